@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace DorroNo
+{
+    public class TweenPlayer
+    {
+        public UIWidget Target;
+        public EnumTweenPreset Preset;
+
+        /// <summary>
+        /// Plays the teleport effect on Target with no completion callback.
+        /// </summary>
+        protected void Start()
+        {
+            Target.TweenTeleport();
+        }
+    }
+}

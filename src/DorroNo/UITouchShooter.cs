@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace DorroNo
+{
+    public class UITouchShooter : MonoBehaviour
+    {
+        public Sprite image;
+        public Transform target;
+        public float accelaration = 100f;
+        public float initialVelocity;
+        public bool autoRotation;
+
+        private float m_screenHalfWidth;
+        private float m_screenHalfHeight;
+
+        /// <summary>
+        /// Half the UIRoot manual size is the offset that turns a screen-space touch position into
+        /// a local position centred on the root. This assumes a UIRoot exists in the scene when
+        /// this component wakes.
+        /// </summary>
+        protected void Awake()
+        {
+            UIRoot uiRoot = FindObjectOfType<UIRoot>();
+            m_screenHalfWidth = uiRoot.manualWidth * 0.5f;
+            m_screenHalfHeight = uiRoot.manualHeight * 0.5f;
+        }
+
+        protected void OnDestroy()
+        {
+        }
+
+        /// <summary>
+        /// Fires a sprite "bullet" from the touch point toward the target, once on press and never
+        /// on release.
+        /// </summary>
+        protected void OnPress(bool pressed)
+        {
+            if (pressed == false)
+                return;
+
+            GameObject go = new GameObject("TouchBullet", new[] {typeof(UIAccelerateMovement), typeof(UI2DSprite)});
+            go.transform.parent = gameObject.transform;
+            go.layer = gameObject.layer;
+
+            // Example: with manualWidth 720 and manualHeight 1280, a touch at (360, 640) lands at
+            // local (0, 0).
+            Vector2 v = UICamera.currentTouch.pos;
+            v.x -= m_screenHalfWidth;
+            v.y -= m_screenHalfHeight;
+
+            go.transform.localPosition = v;
+            go.transform.localScale = Vector3.one;
+
+            UIAccelerateMovement accelMovement = go.GetComponent<UIAccelerateMovement>();
+            accelMovement.accelaration = accelaration;
+            accelMovement.initialVelocity = initialVelocity;
+            // The target's localPosition is copied once, so a target that moves after the press is
+            // not followed.
+            accelMovement.target = target.localPosition;
+            accelMovement.playOnStart = true;
+            // autoRotation is always set to true here, and the inspector's autoRotation flag is
+            // fed into autoDestroy instead.
+            accelMovement.autoRotation = true;
+            accelMovement.autoDestroy = autoRotation;
+
+            UI2DSprite sprite = go.GetComponent<UI2DSprite>();
+            sprite.sprite2D = image;
+        }
+    }
+}

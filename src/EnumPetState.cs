@@ -1,0 +1,8 @@
+using UnityEngine;
+using Spine.Unity;
+
+public enum EnumPetState
+{
+	[LoopAnimation("wait")] Wait,
+
+};

@@ -1,0 +1,7 @@
+using UnityEngine;
+using Spine.Unity;
+
+public enum EnumUIUnitState
+{
+	[LoopAnimation("enter")] LookFar,
+}
