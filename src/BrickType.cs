@@ -7,4 +7,7 @@ public enum BrickType
 	OBSTACLE,
 	GAS_PREV,
 	GAS,
+
+	NORMAL = ORE,
+	PREV_GAS = GAS_PREV,
 }

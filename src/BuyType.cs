@@ -10,4 +10,7 @@ public enum BuyType
 	PlatformStoreCookie	= 0X4,
 	PlatformStorePackage= 0X5,
 	EventPackage		= 0X6,
+	PlatformStorePackageLimited = 0X7,
+
+	Event			= EventPackage,
 }

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Serialization;
 using PlayFab;
 using PlayFab.ClientModels;
-using Security;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using UnityEngine;
 using DorroNo;
 using DorroNo.External;
 using Protocol;
-using DorroNo.Strings;
 
 public class CoinSerfManager : MonoBehaviour {
     public const string AndroidPackageId = "com.obnebex.bico";

@@ -353,7 +353,7 @@ public class DlgAdvertisement : EzDialog
         }
         if (reward.AddGold > 0)
         {
-            items.Add(new ShopRewardItem(TypeID.Gold, reward.AddGold));
+            items.Add(new ShopRewardItem(TypeID.TID_RANKING_GOLDCOIN, reward.AddGold));
         }
         ShopRewardPopup.Show(items.ToArray(), (popup) =>
         {

@@ -2,6 +2,7 @@ using DataModel;
 using System.Collections;
 using UnityEngine;
 using DorroNo;
+using DorroNo.External;
 
 public partial class DlgMission : EzDialog
 {

@@ -92,7 +92,7 @@ public class EventLandController : XBehaviour
         brickDown.transform.DOScale(0.25f, 0.5f).SetEase(Ease.OutCubic).From();
 
         brickDown.SetAlpha(0f);
-        brickDown.FadeIn(fadeInTime: 0.4f, easeType: Ease.Linear);
+        brickDown.FadeIn(0.4f, Ease.Linear);
 
 		brickUp.SetAlpha(1f);
         // After the upper brick fades out, it takes the new brick data and becomes visible again,

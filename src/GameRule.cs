@@ -24,7 +24,7 @@ public class GameRule : XBehaviour
     private EventCoinManager m_eventCoinManager;
 
     #region test
-    [ReadOnly]
+    [DorroNo.ReadOnly]
     public int touchCount;
     public int touchCountLimit;
     #endregion

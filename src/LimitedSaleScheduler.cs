@@ -1,7 +1,6 @@
 using System;
 using DorroNo;
 using DorroNo.External;
-using DorroNo.Network;
 using UnityEngine;
 using DataModel;
 using UnityEngine.Purchasing;

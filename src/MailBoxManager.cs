@@ -1,4 +1,3 @@
-using FL;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 using PlayFab.ClientModels;

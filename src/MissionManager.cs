@@ -257,7 +257,7 @@ public class MissionManager : XBehaviour
 		NetWait.Enter(sender);
 
 		var param = new { missionTID = missionTID, missionType = missionType};
-		External.PlayFabService.Execute("AcceptHelperMission", param, (result) =>
+		DorroNo.External.PlayFabService.Execute("AcceptHelperMission", param, (result) =>
         {
 			NetWait.Exit(sender);
 
@@ -273,7 +273,7 @@ public class MissionManager : XBehaviour
 		NetWait.Enter(sender);
 
 		var param = new { missionTID = missionTID, missionType = missionType};
-		External.PlayFabService.Execute("CompleteHelperMission", param, (result) =>
+		DorroNo.External.PlayFabService.Execute("CompleteHelperMission", param, (result) =>
         {
 			NetWait.Exit(sender);
 

@@ -22,7 +22,7 @@ public class NoticeManager : DorroNo.ServiceBase<NoticeManager>
     {
         m_view = DorroNo.ResourceManager.Instantiate("VP_NoticePopup", null);
         // The view is kept across scene loads and stays hidden until Show is called.
-        DontDestroyOnLoad(m_view);
+        Object.DontDestroyOnLoad(m_view);
         m_view.SetActive(false);
 
         SceneManager.activeSceneChanged += OnActiveSceneChanged;

@@ -111,7 +111,7 @@ public class OreSpawnManager : XBehaviour
                     CreateOreShadow(ore);
                 }
             }
-            List<PlayerOreBrick.SpawnOreData> visibleOres = playerOreBrick.GetVisibleOres();
+            PlayerOreBrick.SpawnOreData[] visibleOres = playerOreBrick.GetVisibleOres();
             foreach(var ore in visibleOres)
             {
                 CreateSpawnedOre(ore);

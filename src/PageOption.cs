@@ -103,11 +103,11 @@ public class PageOption : XBehaviour
    {
       int ptype = Cookie.GetInt("LoginPlatformType", -1);
 
-      switch ((External.LoginPlatform)ptype)
+      switch ((DorroNo.External.LoginPlatform)ptype)
       {
-         case External.LoginPlatform.Facebook: break;
-         case External.LoginPlatform.GooglePlay: break;
-         case External.LoginPlatform.Twitter: break;
+         case DorroNo.External.LoginPlatform.Facebook: break;
+         case DorroNo.External.LoginPlatform.GooglePlay: break;
+         case DorroNo.External.LoginPlatform.Twitter: break;
       }
    }
    

@@ -153,7 +153,7 @@ public class PagePet : XBehaviour
             this.UpdateButton(3);
             // nextTry asks the save to be retried, so ownership reaches storage even if the first
             // attempt fails.
-            GameApp.SaveUserDataAsync(nextTry: true);
+            GameApp.SaveUserDataAsync(forceUpload: true);
 
             DlgMessageBox.Show(Localization.Get("TEXT_BUY_SUCCESS"), MessageBoxType.Ok, null, "OK", "TEXT_NOTICE",
                NGUIText.Alignment.Center);

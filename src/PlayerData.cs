@@ -95,7 +95,7 @@ public class PlayerData : IDataSource
     [JsonIgnore]
     public int Cash { get { return m_serverData.Cash; } }
 
-    private Cipher.Int64x m_gameMoney = new Cipher.Int64x();
+    private DorroNo.Cipher.Int64x m_gameMoney = new DorroNo.Cipher.Int64x();
     public long GameMoney
     {
         get { return m_gameMoney.Value; }

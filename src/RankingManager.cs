@@ -207,7 +207,7 @@ public class RankingManager : XBehaviour
         {
             // The data is stored AES-encrypted under its own key name. Decrypt output that is null
             // or invalid JSON leaves m_data null, and the fallback below handles that.
-            var decryptedData = Cipher.AES.Decrypt(data, "RankingItemInfo");
+            var decryptedData = DorroNo.Cipher.AES.Decrypt(data, "RankingItemInfo");
 
             m_data = JsonConvert.DeserializeObject<LocalData>(decryptedData);
         }
@@ -220,7 +220,7 @@ public class RankingManager : XBehaviour
     private void LocalSave()
     {
         var serializedData = JsonConvert.SerializeObject(m_data, Formatting.None);
-        var encryptedData = Cipher.AES.Encrypt(serializedData, "RankingItemInfo");
+        var encryptedData = DorroNo.Cipher.AES.Encrypt(serializedData, "RankingItemInfo");
 
         PlayerPrefs.SetString("RankingItemInfo", encryptedData);
         PlayerPrefs.Save();

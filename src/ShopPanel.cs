@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DataModel;
 using DG.Tweening;
-using XGame.Zalmezo;
 using DorroNo;
 
 /// <summary>
@@ -148,7 +147,7 @@ public class UCShopPanel : XBehaviour
                 m_bundleGold = GameApp.User.FomulaBuyGold(item0.itemCount);
             }
 
-            if (dataSource.shopData.BuyType == BuyType.VideoAd)
+            if (dataSource.shopData.BuyType == (int)BuyType.VideoAd)
             {
                 ShopHelper.InitFreeGoldRewardedVideo(buttonAd, timeTracker);
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DorroNo;
+using DG.Tweening;
 
 /// <summary>
 /// Shows the cargo art and a fill picture with three levels from the load ratio.

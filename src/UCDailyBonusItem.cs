@@ -6,7 +6,6 @@ using HedgehogTeam.EasyTouch;
 using DorroNo;
 using DorroNo.External;
 using Protocol;
-using Util;
 using DataModel;
 
 /// <summary>

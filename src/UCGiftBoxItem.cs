@@ -1,6 +1,5 @@
 using UnityEngine;
 using DorroNo;
-using DorroNo.Ads;
 using DataModel;
 using System;
 

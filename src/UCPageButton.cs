@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using DorroNo;
+using DataModel;
 
 public class UCPageButton : XBehaviour {
 

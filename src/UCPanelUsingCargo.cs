@@ -17,11 +17,11 @@ using DorroNo;
         public UILabel LabelCapacityOver;
         public UILocalizeText LabelCargoName;
 
-        [ReadOnly]
+        [DorroNo.ReadOnly]
         [SerializeField]
         public int m_capacityMax;
 
-        [ReadOnly]
+        [DorroNo.ReadOnly]
         [SerializeField]
         public int m_capacityNow;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DorroNo;
+using DataModel;
 
 public sealed class UCPuzzleItem : XBehaviour {
 

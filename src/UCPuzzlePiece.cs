@@ -4,7 +4,7 @@ public class UCPuzzlePiece : XBehaviour
 {
     public UITexture PieceTexture;
 
-    public void SetTexture(string imageName, bool isHighLight)
+    public void SetTexture(string imageName, bool isHighLight = false)
     {
         // A null name clears the texture instead of loading one.
         if (imageName == null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DorroNo;
+using DataModel;
 
 public sealed class UCScrollPuzzle : XBehaviour {
     #region Field

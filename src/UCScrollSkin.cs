@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DorroNo;
+using DataModel;
 
 public sealed class UCScrollSkin : XBehaviour {
 

@@ -11,6 +11,7 @@ namespace DorroNo
     public class GameEventArgs : Dictionary<string, object>
     {
         public static readonly GameEventArgs Empty = new GameEventArgs();
+        public static readonly object[] EmptyArgs = new object[0];
 
 
         public GameEventArgs(params object[] args)

@@ -9,6 +9,14 @@ namespace DorroNo {
     /// </summary>
     [ExecuteInEditMode()]
     public class UITimeTracker : MonoBehaviour {
+        /// <summary>
+        /// Values for SetFormatTimeText: 1 shows 00:00:00, 2 (Short) shows 00:00.
+        /// </summary>
+        public static class FormatType
+        {
+            public const int Short = 2;
+        }
+
         public string initialTimeText   = "--:--:--";
         public string completeTimeText  = "00:00:00";
         private string formatTimeText   = "{0:00}:{1:00}:{2:00}";

@@ -16,6 +16,20 @@ namespace DorroNo
 
         protected LogWriter Lw { get; private set; }
 
+        private Transform m_cachedTransform;
+        /// <summary>
+        /// This object's transform, looked up once.
+        /// </summary>
+        protected Transform cachedTransform
+        {
+            get
+            {
+                if (m_cachedTransform == null)
+                    m_cachedTransform = transform;
+                return m_cachedTransform;
+            }
+        }
+
         /// <summary>
         /// Appends ".png" to name before the path lookup. Loaded textures are held until this
         /// object is destroyed and then unloaded.
