@@ -151,8 +151,8 @@ public class PagePet : XBehaviour
 
             // 버튼 갱신
             this.UpdateButton(3);
-            // nextTry asks the save to be retried, so ownership reaches storage even if the first
-            // attempt fails.
+            // Forces the upload, as DlgSkinShop does after a purchase, so ownership reaches the
+            // server save.
             GameApp.SaveUserDataAsync(forceUpload: true);
 
             DlgMessageBox.Show(Localization.Get("TEXT_BUY_SUCCESS"), MessageBoxType.Ok, null, "OK", "TEXT_NOTICE",
