@@ -1,0 +1,158 @@
+// Stand-in for NGUI's input controls: UIButton (runs onClick when clicked while enabled), UIToggle
+// (a checkbox/radio with groups), UIProgressBar/UISlider (a 0..1 value) and UIInput (a text field).
+// The start's `click` sends the "OnClick" message to an object, as NGUI's UICamera does.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    [SerializeField] bool mIsEnabled = true;
+
+    public bool isEnabled
+    {
+        get { return enabled && mIsEnabled; }
+        set { mIsEnabled = value; }
+    }
+
+    protected virtual void OnClick()
+    {
+        if (isEnabled) EventDelegate.Execute(onClick);
+    }
+}
+
+public class UIToggle : MonoBehaviour
+{
+    static readonly List<UIToggle> s_list = new List<UIToggle>();
+
+    public static UIToggle current;
+
+    public int group;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField] bool mIsActive;
+
+    public bool value
+    {
+        get { return mIsActive; }
+        set
+        {
+            if (mIsActive == value) return;
+            // In a group the one toggle that is on stays on until another one is switched on.
+            if (!value && group != 0 && IsOnlyOneOn()) return;
+            mIsActive = value;
+            if (value && group != 0)
+            {
+                foreach (var other in s_list.ToArray())
+                    if (other != this && other.group == group && other.mIsActive) other.Switch(false);
+            }
+            Notify();
+        }
+    }
+
+    bool IsOnlyOneOn()
+    {
+        foreach (var other in s_list)
+            if (other != this && other.group == group && other.mIsActive) return false;
+        return true;
+    }
+
+    void Switch(bool on)
+    {
+        mIsActive = on;
+        Notify();
+    }
+
+    void Notify()
+    {
+        var prev = current;
+        current = this;
+        EventDelegate.Execute(onChange);
+        current = prev;
+    }
+
+    protected void OnEnable() { s_list.Add(this); }
+    protected void OnDisable() { s_list.Remove(this); }
+
+    protected void OnClick()
+    {
+        if (enabled) value = !value;
+    }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+    public delegate void OnDragFinished();
+
+    public static UIProgressBar current;
+
+    public Transform thumb;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public OnDragFinished onDragFinished;
+
+    [SerializeField] float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (mValue == v) return;
+            mValue = v;
+            var prev = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = prev;
+        }
+    }
+}
+
+public class UISlider : UIProgressBar
+{
+    /// <summary>
+    /// Stand-in driver hook: a finger drags the thumb to newValue (0..1) and lets go, as NGUI's
+    /// press/drag/release messages would: the value changes, then onDragFinished runs.
+    /// </summary>
+    public void SimulateDrag(float newValue)
+    {
+        value = newValue;
+        if (onDragFinished != null) onDragFinished();
+    }
+}
+
+public class UIInput : MonoBehaviour
+{
+    public static UIInput current;
+
+    public UILabel label;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField] string mValue = "";
+
+    public bool isSelected { get; private set; }
+
+    /// <summary>The text typed in; setting it shows it on the label and runs onChange.</summary>
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            value = value ?? "";
+            if (mValue == value) return;
+            mValue = value;
+            if (label != null) label.text = value;
+            var prev = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = prev;
+        }
+    }
+
+    /// <summary>NGUI's selection message: the field takes or loses the keyboard focus.</summary>
+    protected void OnSelect(bool selected)
+    {
+        isSelected = selected;
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for NGUI's UILabel (text widget), UIFont and NGUIText.Alignment: the label keeps its
+// text, font, size and alignment so the start can print it.
+using UnityEngine;
+
+public class UILabel : UIWidget
+{
+    [SerializeField] string mText = "";
+    [SerializeField] UIFont mFont;
+    [SerializeField] int mFontSize = 16;
+    [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
+
+    public string text
+    {
+        get { return mText; }
+        set { mText = value ?? ""; }
+    }
+
+    public UIFont bitmapFont
+    {
+        get { return mFont; }
+        set { mFont = value; }
+    }
+
+    public int fontSize
+    {
+        get { return mFontSize; }
+        set { mFontSize = value; }
+    }
+
+    public NGUIText.Alignment alignment
+    {
+        get { return mAlignment; }
+        set { mAlignment = value; }
+    }
+}
+
+public class UIFont : MonoBehaviour
+{
+}
+
+public static class NGUIText
+{
+    public enum Alignment { Automatic, Left, Center, Right, Justified }
+}

@@ -1,0 +1,81 @@
+// Stand-in for spine-unity's SkeletonUtility (keeps the constraints of its bones and updates them
+// after the animation each frame), SkeletonUtilityBone and the Spine inspector attributes
+// SpineSlot and SpineSkin. SkeletonUtilityConstraint and SpineAttributeBase are in the game's own
+// assembly, which this one cannot see: constraints are taken as MonoBehaviours (their DoUpdate is
+// called by name) and the attributes carry SpineAttributeBase's fields themselves.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Spine.Unity
+{
+    public class SkeletonUtility : MonoBehaviour
+    {
+        readonly List<MonoBehaviour> m_constraints = new List<MonoBehaviour>();
+
+        public void RegisterConstraint(MonoBehaviour constraint)
+        {
+            m_constraints.Add(constraint);
+        }
+
+        public void UnregisterConstraint(MonoBehaviour constraint)
+        {
+            m_constraints.Remove(constraint);
+        }
+
+        protected void LateUpdate()
+        {
+            foreach (var c in m_constraints.ToArray())
+                c.GetType().GetMethod("DoUpdate", BindingFlags.Instance | BindingFlags.Public).Invoke(c, null);
+        }
+    }
+
+    public class SkeletonUtilityBone : MonoBehaviour
+    {
+    }
+
+    [System.AttributeUsage(System.AttributeTargets.Field, Inherited = true)]
+    public class SpineSlot : PropertyAttribute
+    {
+        public string dataField = string.Empty;
+        public string startsWith = string.Empty;
+        public bool includeNone = true;
+
+        public SpineSlot(string startsWith = "", string dataField = "", bool includeNone = true)
+        {
+            this.startsWith = startsWith;
+            this.dataField = dataField;
+            this.includeNone = includeNone;
+        }
+    }
+
+    [System.AttributeUsage(System.AttributeTargets.Field, Inherited = true)]
+    public class SpineSkin : PropertyAttribute
+    {
+        public string dataField = string.Empty;
+        public string startsWith = string.Empty;
+        public bool includeNone = true;
+
+        public SpineSkin(string startsWith = "", string dataField = "", bool includeNone = true)
+        {
+            this.startsWith = startsWith;
+            this.dataField = dataField;
+            this.includeNone = includeNone;
+        }
+    }
+}
+
+namespace Spine.Unity.Modules.AttachmentTools
+{
+    public static class SpriteAttachmentExtensions
+    {
+        /// <summary>Puts a quad showing sprite into the named slot of the skeleton and returns it.</summary>
+        public static RegionAttachment AttachUnitySprite(this Skeleton skeleton, string slotName, Sprite sprite, string shaderName = "Spine/Skeleton", bool applyPMA = true)
+        {
+            var attachment = new RegionAttachment(sprite.name);
+            attachment.UpdateOffset();
+            skeleton.slotAttachments[slotName] = attachment;
+            return attachment;
+        }
+    }
+}
