@@ -36,6 +36,8 @@ public class UILabel : UIWidget
 
 public class UIFont : MonoBehaviour
 {
+    /// <summary>The dynamic font behind this bitmap font, if any.</summary>
+    public Font dynamicFont;
 }
 
 public static class NGUIText

@@ -64,6 +64,12 @@ public class UIWidget : UIRect
         get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
     }
 
+    /// <summary>The widget's rectangle in its own space (centred on its position).</summary>
+    public Bounds CalculateBounds()
+    {
+        return new Bounds(Vector3.zero, new Vector3(mWidth, mHeight, 0f));
+    }
+
     // Geometry is rebuilt on the next draw in NGUI; headless there is no geometry to rebuild.
     public virtual void MarkAsChanged() { }
     public void SetDirty() { MarkAsChanged(); }
