@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine's Application, Screen and SystemInfo: an Android player whose data
+// folders live under Engine.DataFolder; Quit() only raises a flag that the Engine loop acts on.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        // Every Debug.Log* message, for the start and tests.
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string message, string stack, LogType type) { logMessageReceived?.Invoke(message, stack, type); }
+        internal static void ClearLogListeners() { logMessageReceived = null; }
+
+        public static string persistentDataPath { get { return Folder("persistent"); } }
+        public static string temporaryCachePath { get { return Folder("cache"); } }
+        public static string dataPath { get { return Path.GetDirectoryName(Path.GetFullPath(Engine.ResourcesFolder).TrimEnd(Path.DirectorySeparatorChar)); } }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        static string Folder(string name)
+        {
+            string p = Path.GetFullPath(Path.Combine(Engine.DataFolder, name));
+            Directory.CreateDirectory(p);
+            return p;
+        }
+
+        public static string version { get; set; } = "1.0.0";
+        public static string identifier { get; set; } = "com.game.app";
+        public static string productName { get; set; } = "Game";
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+        public static void Quit() { Engine.s_quitRequested = true; }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 720;
+        public static int height { get; set; } = 1280;
+        public static float dpi { get { return 320f; } }
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get; set; } = "headless-device-0001";
+        public static string deviceModel { get { return "Headless Android"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
+    }
+}

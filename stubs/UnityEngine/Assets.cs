@@ -1,0 +1,135 @@
+// Stand-in for the Unity engine's asset types: Texture/Texture2D, Sprite, Material, Shader, Mesh,
+// AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (and
+// pixels when set), sounds only their length; Resources hands out blank ones by name.
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        internal int m_width, m_height;
+        public virtual int width { get { return m_width; } set { m_width = value; } }
+        public virtual int height { get { return m_height; } set { m_height = value; } }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture2D : Texture
+    {
+        Color[] m_pixels;
+
+        public Texture2D(int width, int height) { Resize(width, height); }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+
+        internal bool Resize(int width, int height)
+        {
+            m_width = width; m_height = height;
+            m_pixels = new Color[Math.Max(0, width * height)];
+            return true;
+        }
+        public Color GetPixel(int x, int y)
+        {
+            if (m_pixels.Length == 0) return Color.clear;
+            x = Mathf.Clamp(x, 0, m_width - 1); y = Mathf.Clamp(y, 0, m_height - 1);
+            return m_pixels[y * m_width + x];
+        }
+        // The engine's encoders are not here: a PNG keeps the size only (8-byte signature, IHDR).
+        public byte[] EncodeToPNG()
+        {
+            var ms = new MemoryStream();
+            ms.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82 }, 0, 16);
+            foreach (int v in new[] { m_width, m_height }) ms.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
+            return ms.ToArray();
+        }
+        // Reads the size of a PNG; other data gives a blank 8x8 texture, like Unity's "?" image.
+        internal bool LoadImage(byte[] data)
+        {
+            if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+                Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
+            else { Resize(8, 8); return false; }
+            return true;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        internal Material() { }
+        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public int[] triangles { get; set; } = new int[0];
+    }
+
+    public sealed class AudioClip : Object
+    {
+        public float length { get; internal set; }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+        }
+    }
+
+    public sealed class Font : Object
+    {
+        // A headless font draws every character it is asked about.
+        public bool HasCharacter(char c) { return true; }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; this.name = name; }
+        public string text
+        {
+            get
+            {
+                int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+            }
+        }
+        public byte[] bytes { get { return m_bytes; } }
+        public override string ToString() { return text; }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            Engine.CallMessage(so, "Awake");
+            Engine.CallMessage(so, "OnEnable");
+            return so;
+        }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+    }
+}

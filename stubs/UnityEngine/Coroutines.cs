@@ -1,0 +1,97 @@
+// Stand-in for the Unity engine's coroutine and yield types: Coroutine, YieldInstruction, WaitFor*,
+// WaitUntil/WaitWhile, CustomYieldInstruction and AsyncOperation/ResourceRequest. The Engine loop
+// resumes the coroutines; see Engine.Coroutines.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+        // Stand-in only: a yield instruction of another stand-in (e.g. a tween's WaitForCompletion)
+        // overrides this; the coroutine waits while it returns true.
+        protected internal virtual bool KeepWaiting { get { return false; } }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float m_seconds;
+        public WaitForSeconds(float seconds) { m_seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_until;
+        public WaitForSecondsRealtime(float time) { m_until = Time.unscaledTime + time; }
+        public override bool keepWaiting { get { return Time.unscaledTime < m_until; } }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_predicate;
+        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
+        public override bool keepWaiting { get { return !m_predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_predicate;
+        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
+        public override bool keepWaiting { get { return m_predicate(); } }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour m_owner;
+        internal readonly IEnumerator m_root;
+        internal readonly string m_methodName;
+        internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        internal bool m_done;
+        internal Engine.Resume m_resume;
+        internal float m_until;
+        internal int m_stepFrame;
+        internal object m_waitOn;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            m_owner = owner; m_root = routine; m_methodName = methodName;
+            m_stack.Push(routine);
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal bool m_done;
+        internal float m_progress;
+        public bool isDone { get { return m_done; } }
+        public float progress { get { return m_done ? 1f : m_progress; } }
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+        public event Action<AsyncOperation> completed;
+
+        internal void Finish()
+        {
+            if (m_done) return;
+            m_done = true;
+            completed?.Invoke(this);
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_asset;
+        public Object asset { get { return m_asset; } }
+    }
+}
