@@ -4,7 +4,8 @@
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
 //                "active": true, "tag": "..." }   (children, active and tag optional)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
-// made, each null serialized field (public or [SerializeField], not [HideInInspector]) of a
+// made, each null serialized field of the game's scripts (public or [SerializeField], not
+// [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
 // field first — else a new child named after the field carrying that type, itself filled the same
 // way; arrays and lists stay as the code makes them.
@@ -141,11 +142,11 @@ namespace UnityEngine
             for (int i = 0; i < queue.Count; i++)
             {
                 var comp = queue[i];
-                if (comp is Transform || comp.GetType().Namespace == "UnityEngine") continue;
                 foreach (var f in SerializedFields(comp.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.IsDefined(typeof(HideInInspector), true) || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
+                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
                     foreach (var go in objects)

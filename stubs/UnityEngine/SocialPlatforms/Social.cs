@@ -30,7 +30,7 @@ namespace UnityEngine
             public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
             public bool authenticated { get { return false; } }
             public string id { get { return "0"; } }
-            public string userName { get { return "Lerpz"; } }
+            public string userName { get { return ""; } }
         }
         static ISocialPlatform s_active;
 
