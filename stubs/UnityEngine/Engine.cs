@@ -1,8 +1,8 @@
 // Stand-in only (not a Unity API): the engine player's loop, headless. The start (stubs/Player) and
 // the tests drive the game with it: Boot, then Frame/RunFrames/Wait, PressKey, Pause, Quit, Reset.
-// One frame: input, Start, FixedUpdate, Update, Invoke timers and coroutines, LateUpdate,
-// end-of-frame waits, the destroy queue, scene loads and async operations, then the clock moves on
-// by Time.deltaTime (0.02 s scaled by timeScale).
+// One frame: the clock moves on by Time.deltaTime (0.02 s scaled by timeScale), input, Start,
+// FixedUpdate, Update, Invoke timers and coroutines, LateUpdate, end-of-frame waits, the destroy
+// queue, scene loads and async operations.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +81,6 @@ namespace UnityEngine
             ProcessDestroyQueue();
             ProcessSceneLoads();
             ProcessPendingOperations();
-            Time.EndFrame();
             if (s_quitRequested) Quit();
         }
 

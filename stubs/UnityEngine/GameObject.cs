@@ -47,6 +47,18 @@ namespace UnityEngine
             }
         }
 
+        // Active by its own and its parents' flags; the same as activeInHierarchy in a loaded scene,
+        // and what the component queries use on prefab templates (which are in no scene).
+        internal bool ActiveChain
+        {
+            get
+            {
+                for (var t = m_transform; t != null; t = t.m_parent)
+                    if (!t.m_gameObject.m_activeSelf) return false;
+                return !m_destroyed;
+            }
+        }
+
         public void SetActive(bool value)
         {
             if (m_activeSelf == value) return;
@@ -82,7 +94,7 @@ namespace UnityEngine
         {
             for (var t = m_transform; t != null; t = t.m_parent)
             {
-                if (!t.m_gameObject.activeInHierarchy) continue;
+                if (!t.m_gameObject.ActiveChain) continue;
                 var c = t.m_gameObject.GetComponent(typeof(T));
                 if (c != null) return (T)(object)c;
             }
@@ -92,7 +104,7 @@ namespace UnityEngine
         {
             var list = new List<T>();
             for (var t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.activeInHierarchy)
+                if (includeInactive || t.m_gameObject.ActiveChain)
                     foreach (var c in t.m_gameObject.m_components)
                         if (!c.m_destroyed && c is T tc) list.Add(tc);
             return list.ToArray();
@@ -106,7 +118,7 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject go, bool children, bool includeInactive, bool firstOnly, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !go.ActiveChain) return;
             foreach (var c in go.m_components)
             {
                 if (!c.m_destroyed && c is T tc) { list.Add(tc); if (firstOnly) return; }

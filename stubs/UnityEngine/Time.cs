@@ -23,9 +23,6 @@ namespace UnityEngine
         {
             s_frameCount++;
             s_deltaTime = Step * s_timeScale;
-        }
-        internal static void EndFrame()
-        {
             s_time += s_deltaTime;
             s_unscaledTime += Step;
         }
