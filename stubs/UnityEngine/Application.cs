@@ -35,11 +35,9 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void Quit() { Engine.s_quitRequested = true; }
@@ -51,7 +49,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
@@ -59,7 +56,6 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier { get; set; } = "headless-device-0001";
         public static string deviceModel { get { return "Headless Android"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
     }
 }

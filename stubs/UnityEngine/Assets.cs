@@ -14,14 +14,11 @@ namespace UnityEngine
         public virtual int height { get { return m_height; } set { m_height = value; } }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture2D : Texture
     {
         Color[] m_pixels;
 
         public Texture2D(int width, int height) { Resize(width, height); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         internal bool Resize(int width, int height)
         {
@@ -56,12 +53,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, name = texture != null ? texture.name : "" };
         }
     }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 1f;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -21,7 +20,7 @@ namespace UnityEngine
                 foreach (Camera c in Engine.FindAll(typeof(Camera), false))
                 {
                     if (!c.enabled) continue;
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.tag == "MainCamera") return c;
                     if (first == null) first = c;
                 }
                 return first;
@@ -41,9 +40,9 @@ namespace UnityEngine
     {
         Material m_material;
         public bool enabled { get; set; } = true;
+        int m_sortingLayer;
         public Material material { get { return m_material ?? (m_material = new Material { name = "Default-Material" }); } set { m_material = value; } }
-        public string sortingLayerName { get { return SortingLayer.IDToName(sortingLayerID); } set { sortingLayerID = SortingLayer.NameToID(value); } }
-        public int sortingLayerID { get; set; }
+        public string sortingLayerName { get { return SortingLayer.IDToName(m_sortingLayer); } set { m_sortingLayer = SortingLayer.NameToID(value); } }
         public int sortingOrder { get; set; }
     }
 

@@ -7,12 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-        // Stand-in only: a yield instruction of another stand-in (e.g. a tween's WaitForCompletion)
-        // overrides this; the coroutine waits while it returns true.
-        protected internal virtual bool KeepWaiting { get { return false; } }
-    }
+    public class YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {

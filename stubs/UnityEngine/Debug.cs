@@ -24,7 +24,6 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) { LogException(exception); }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", ""); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, "Assertion failed: ", Convert.ToString(message)); }
-        public static bool isDebugBuild { get { return false; } }
     }
 
     public static class Gizmos

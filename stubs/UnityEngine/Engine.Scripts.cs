@@ -203,7 +203,6 @@ namespace UnityEngine
                 case Coroutine other: return other.m_done;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
                 case AsyncOperation op: return op.isDone;
-                case YieldInstruction yi: return !yi.KeepWaiting;
                 default: return true;
             }
         }

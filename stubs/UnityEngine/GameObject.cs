@@ -67,8 +67,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
 
@@ -178,8 +176,7 @@ namespace UnityEngine
             var all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();
             foreach (var o in Engine.FindAll(typeof(GameObject), false))

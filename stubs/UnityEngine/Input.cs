@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Input: keys pressed by the driver (Engine.PressKey) read as down
-// during the next frame; no touches or mouse buttons unless the driver sets them.
+// during the next frame (mouse buttons are KeyCode.Mouse0..2); no touches unless a stand-in sets them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,23 +13,12 @@ namespace UnityEngine
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
     public static class Input
     {
         static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();   // pressed for the next frame
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();      // down this frame
         static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
-        internal static readonly List<Touch> s_touches = new List<Touch>();
+        internal static int s_touchCount;   // fingers down, set by a touch stand-in
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
@@ -39,9 +28,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-        public static int touchCount { get { return s_touches.Count; } }
-        public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static bool anyKeyDown { get { return s_down.Count > 0; } }
+        public static int touchCount { get { return s_touchCount; } }
 
         internal static void Press(KeyCode key) { s_pressed.Add(key); }
         // Called at the start of each frame: last frame's keys go up, pressed keys go down.
@@ -53,6 +40,6 @@ namespace UnityEngine
             s_down.UnionWith(s_pressed);
             s_pressed.Clear();
         }
-        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); s_up.Clear(); s_touches.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); s_up.Clear(); s_touchCount = 0; mousePosition = Vector3.zero; }
     }
 }

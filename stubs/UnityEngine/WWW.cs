@@ -24,7 +24,6 @@ namespace UnityEngine
         }
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, true); }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
 
         public override bool keepWaiting { get { return !m_op.isDone; } }
         public bool isDone { get { return m_op.isDone; } }

@@ -24,7 +24,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_data;
         public byte[] data { get { return m_data; } }
-        public string contentType { get; set; }
         public void Dispose() { }
     }
 
@@ -37,8 +36,6 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         // Stand-in only: the in-process server that answers every non-file request with a status
         // code and a body. Set by the partner server's stand-in (or a test); null = no network.
@@ -69,7 +66,6 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) { m_requestHeaders[name] = value; }
         public string GetRequestHeader(string name) { return m_requestHeaders.TryGetValue(name, out var v) ? v : null; }
-        public string GetResponseHeader(string name) { return m_responseHeaders.TryGetValue(name, out var v) ? v : null; }
         public Dictionary<string, string> GetResponseHeaders() { return new Dictionary<string, string>(m_responseHeaders); }
 
         // The reply arrives on the next frame.
@@ -80,7 +76,6 @@ namespace UnityEngine.Networking
             Engine.CompleteNextFrame(m_op, Complete);
             return m_op;
         }
-        public AsyncOperation SendWebRequest() { return Send(); }
 
         void Complete()
         {
@@ -109,7 +104,6 @@ namespace UnityEngine.Networking
         }
         void Fail(string message) { isError = true; error = message; responseCode = 0; }
 
-        public void Abort() { if (m_op != null && !m_op.isDone) { Fail("Request aborted"); m_op.Finish(); } }
         public void Dispose() { }
     }
 }

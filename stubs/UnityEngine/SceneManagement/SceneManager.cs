@@ -24,7 +24,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_data?.name; } }
         public int buildIndex { get { return m_data != null ? m_data.buildIndex : -1; } }
         public bool isLoaded { get { return m_data != null && m_data.isLoaded; } }
-        public int rootCount { get { return m_data != null ? m_data.roots.Count : 0; } }
         public bool IsValid() { return m_data != null; }
         public GameObject[] GetRootGameObjects() { return m_data != null ? m_data.roots.ToArray() : new GameObject[0]; }
 
@@ -40,9 +39,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return Engine.s_scenes.Count; } }
         public static Scene GetActiveScene() { return new Scene(Engine.ActiveSceneData); }
-        public static Scene GetSceneAt(int index) { return new Scene(Engine.s_scenes[index]); }
         public static Scene GetSceneByName(string name)
         {
             foreach (var s in Engine.s_scenes) if (s.name == name) return new Scene(s);
