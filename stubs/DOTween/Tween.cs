@@ -276,6 +276,8 @@ namespace DG.Tweening
         {
             if (s_updater == null)
             {
+                // No updater (first use, or the engine was reset): tweens of the old world are dropped.
+                s_tweens.Clear();
                 var go = new GameObject("[DOTween]");
                 s_updater = go.AddComponent<TweenUpdater>();
                 UnityEngine.Object.DontDestroyOnLoad(go);

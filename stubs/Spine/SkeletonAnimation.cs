@@ -1,6 +1,6 @@
 // Stand-in for spine-unity's SkeletonRenderer and SkeletonAnimation components: they hold a Skeleton
-// and an AnimationState (made on Awake or first use), and each frame advance the state by
-// Time.deltaTime * timeScale. Nothing is rendered headless.
+// and an AnimationState, and each frame advance the state by Time.deltaTime * timeScale.
+// Nothing is rendered headless.
 using System;
 using UnityEngine;
 
@@ -10,31 +10,16 @@ namespace Spine.Unity
     {
         public bool pmaVertexColors = true;
 
-        [NonSerialized] protected Skeleton m_skeleton;
+        // Made with the component, so a copy of the component gets its own.
+        [NonSerialized] Skeleton m_skeleton = new Skeleton();
 
-        public Skeleton skeleton
-        {
-            get
-            {
-                if (m_skeleton == null) Initialize(false);
-                return m_skeleton;
-            }
-        }
+        public Skeleton skeleton { get { return m_skeleton; } }
+        public Skeleton Skeleton { get { return m_skeleton; } }
 
-        public Skeleton Skeleton { get { return skeleton; } }
-
-        protected bool valid { get { return m_skeleton != null; } }
-
-        /// <summary>Makes a new skeleton (and state); with overwrite false, only when there is none yet.</summary>
+        /// <summary>With overwrite, starts again from a new skeleton; otherwise keeps the current one.</summary>
         public virtual void Initialize(bool overwrite)
         {
-            if (valid && !overwrite) return;
-            m_skeleton = new Skeleton();
-        }
-
-        protected virtual void Awake()
-        {
-            Initialize(false);
+            if (overwrite) m_skeleton = new Skeleton();
         }
     }
 
@@ -43,47 +28,42 @@ namespace Spine.Unity
         public float timeScale = 1f;
         public bool loop;
 
-        [NonSerialized] AnimationState m_state;
-        [SerializeField] string _animationName;
+        [NonSerialized] AnimationState m_state = new AnimationState();
+        [NonSerialized] string m_animationName;
 
-        public AnimationState state
-        {
-            get
-            {
-                if (m_state == null) Initialize(false);
-                return m_state;
-            }
-        }
-
-        public AnimationState AnimationState { get { return state; } }
+        public AnimationState state { get { return m_state; } }
+        public AnimationState AnimationState { get { return m_state; } }
 
         /// <summary>
-        /// Plays the named animation on track 0 (with `loop`); null or empty clears the track.
-        /// Setting the name it already plays with the same loop does nothing.
+        /// Plays the named animation on track 0 (looping when `loop` is set); null or empty clears
+        /// the track. Setting the name that is already set does nothing.
         /// </summary>
         public string AnimationName
         {
-            get { return _animationName; }
+            get { return m_animationName; }
             set
             {
-                if (_animationName == value && !string.IsNullOrEmpty(value)) return;
-                _animationName = value;
-                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
-                else state.SetAnimation(0, value, loop);
+                if (m_animationName == value) return;
+                m_animationName = value;
+                if (string.IsNullOrEmpty(value)) m_state.ClearTrack(0);
+                else m_state.SetAnimation(0, value, loop);
             }
         }
 
+        /// <summary>With overwrite, also starts again from a new animation state (its listeners are dropped).</summary>
         public override void Initialize(bool overwrite)
         {
-            if (valid && m_state != null && !overwrite) return;
-            base.Initialize(true);
-            m_state = new AnimationState();
-            if (!string.IsNullOrEmpty(_animationName)) m_state.SetAnimation(0, _animationName, loop);
+            base.Initialize(overwrite);
+            if (overwrite)
+            {
+                m_state = new AnimationState();
+                m_animationName = null;
+            }
         }
 
         protected virtual void Update()
         {
-            if (m_state != null) m_state.Update(Time.deltaTime * timeScale);
+            m_state.Update(Time.deltaTime * timeScale);
         }
     }
 }
