@@ -146,10 +146,9 @@ namespace UnityEngine
                 if (!root.activeInHierarchy) continue;
                 if (name.Contains("/"))
                 {
-                    string p = name.TrimStart('/');
-                    int slash = p.IndexOf('/');
-                    if (root.name != p.Substring(0, slash)) continue;
-                    var t = root.m_transform.Find(p.Substring(slash + 1));
+                    string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+                    if (root.name != parts[0]) continue;
+                    var t = parts.Length > 1 ? root.m_transform.Find(parts[1]) : root.m_transform;
                     if (t != null && t.m_gameObject.activeInHierarchy) return t.m_gameObject;
                 }
                 else

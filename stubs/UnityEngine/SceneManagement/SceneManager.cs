@@ -72,9 +72,19 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void RaiseLoaded(SceneData s, LoadSceneMode mode) { sceneLoaded?.Invoke(new Scene(s), mode); }
-        internal static void RaiseUnloaded(SceneData s) { sceneUnloaded?.Invoke(new Scene(s)); }
-        internal static void RaiseActiveChanged(SceneData a, SceneData b) { activeSceneChanged?.Invoke(new Scene(a), new Scene(b)); }
+        // Each listener on its own: one that throws is logged and the others still hear the event.
+        static void Raise(System.Delegate d, params object[] args)
+        {
+            if (d == null) return;
+            foreach (var h in d.GetInvocationList())
+            {
+                try { h.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            }
+        }
+        internal static void RaiseLoaded(SceneData s, LoadSceneMode mode) { Raise(sceneLoaded, new Scene(s), mode); }
+        internal static void RaiseUnloaded(SceneData s) { Raise(sceneUnloaded, new Scene(s)); }
+        internal static void RaiseActiveChanged(SceneData a, SceneData b) { Raise(activeSceneChanged, new Scene(a), new Scene(b)); }
         internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
     }
 }
