@@ -30,7 +30,7 @@ namespace UnityEngine
     {
         readonly float m_until;
         public WaitForSecondsRealtime(float time) { m_until = Time.unscaledTime + time; }
-        public override bool keepWaiting { get { return Time.unscaledTime < m_until; } }
+        public override bool keepWaiting { get { return Time.unscaledTime + 1e-4f < m_until; } }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
