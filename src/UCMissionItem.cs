@@ -39,7 +39,7 @@ public class UCMissionItem : XBehaviour {
     // 嘐暮 機遽
     public void AcceptMission()
     {
-        GameEvents eventMenuMissionAccept = GameEvents.MenuMissionAccept;
+        int eventMenuMissionAccept = GameEvents.MenuMissionAccept;
         GameEventArgs uiArgs = new GameEventArgs();
         // The type is sent as an int under the "MissionType" key; listeners must read it under the
         // same key and type.

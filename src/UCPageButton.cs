@@ -37,7 +37,7 @@ public class UCPageButton : XBehaviour {
     /// </summary>
     protected void OnClick()
     {
-        GameEvents menuGetPageWindow = GameEvents.MenuGetPageWindow;
+        int menuGetPageWindow = GameEvents.MenuGetPageWindow;
         GameEventArgs uiArgs = new GameEventArgs();
         uiArgs.Add(GameEventArgsDefine.PageIndex, pageIndex);
 
@@ -115,7 +115,7 @@ public class UCPageButton : XBehaviour {
                             transform.localScale = Vector3.one;
                         });
 
-                    GameEvents fx = GameEvents.FxUnlock;
+                    int fx = GameEvents.FxUnlock;
                     GameEventArgs fxArgs = new GameEventArgs();
                     fxArgs.Add(GameEventArgsDefine.FxPos,
                         transform.position);

@@ -85,5 +85,10 @@ namespace DorroNo
             }
         }
 
+        public enum EventId
+        {
+            UpdateConnectState = 19501,
+            ChangeLanguage = GameEventId.LOCALE_CHANGED,
+        }
     }
 }

@@ -151,6 +151,25 @@ namespace DorroNo
             }
         }
 
+        // Event ids that subclasses use by these names; each is the id of the same event in the
+        // game's event tables.
+        protected const int ET_STAMINA_CHANGED = (int)EventIDs.HERO_STAMINA_CHANGED;
+        protected const int ET_AUTO_DRILL_STARTED = EventID.UseCandy;
+        protected const int ET_AUTO_DRILL_CANCELLED = EventID.StopCandy;
+        protected const int ET_FEVER_TIME_START = (int)CommonEvents.FeverBegan;
+        protected const int ET_FEVER_TIME_END = (int)CommonEvents.FeverEnded;
+        protected const int ET_DIALOG_OPENED = EventID.MenuOpened;
+        protected const int ET_DIALOG_CLOSED = EventID.MenuClosed;
+        protected const int ET_EQUIP_DRILL_CHANGED = (int)EventIDs.DRILL_TID_CHANGED;
+        protected const int ET_ACTIVE_PET_CHANGED = (int)EventIDs.PLAYER_ACTIVE_PET_CHANGED;
+        protected const int ET_GAMERULE_CHANGING = GameEvent.GAME_STAGE_BEFORE_CHANGED;
+        protected const int ET_GAMERULE_CHANGED = GameEvent.GAME_STAGE_AFTER_CHANGED;
+        protected const int ET_SPECIALUNIT_EXCHANGED = (int)EventIDs.UNIT_EXCHANGED;
+        protected const int ET_SPECIALUNIT_UPDATESTATE = (int)EventIDs.UNIT_STATE_CHANGED;
+        protected const int ET_STAGE_SPECIAL_TOUCH = EventID.TutorialOpenMissionPopup;
+        protected const int ET_EVENTSTAGE_ENTER = GameEventID.ENTER_EVENT_STAGE;
+        protected const int ET_EVENTSTAGE_EXIT = GameEventID.EXIT_EVENT_STAGE;
+
         protected void AddEventListener(int eventID, UnityAction<object, GameEventArgs> listener)
         {
             // Listeners are owned by this component. RemoveEventListeners drops all of them and
