@@ -43,7 +43,7 @@ public static class EventID
     public const int MenuPageOpened = 11002;
     public const int MenuPageUpdated = Game.PageButtonTapped;
     public const int NextDigLand = (int)EventIDs.PLAYER_STAGE_CHANGED;
-    public const int NotifyTutorialText = 11003;
+    public const int NotifyTutorialText = GameEventEnum.TapScreen;
     public const int PlayerStageDepthChanged = (int)EventIDs.BRICK_UPDATED;
     public const int PlayerTutorialCurrentLectureUpdated = (int)EventIDs.TUTORIAL_UPDATE;
     public const int PlayerTutorialCurrentPhaseCompleted = (int)EventIDs.TUTORIAL_PHASE_COMPLETED;

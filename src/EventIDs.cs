@@ -3,18 +3,21 @@
 /// EventSoundPlayer, EventTiltController and EventTransformFollwer parse them from strings, and the
 /// value is the id sent through EventService. Ids that the code also uses as raw numbers keep that
 /// number (e.g. 4518 heard by TreasureBoxSpawnManager); the others use the 7000 block. Two names
-/// share one value only where a listener's name differs from its sender's (marked below).
+/// share one value only where a listener's name differs from its sender's (marked below); the
+/// listener's name stays right after the sender's, so ToString of the value gives the sender's.
 /// </summary>
 public enum EventIDs
 {
     UNDEFINDED = 0,
 
     COST_GOLD_UPDATED = 4001,
+    PLAYER_PROPERTY_CHANGED = COST_GOLD_UPDATED,       // heard by UCPanelNextCargo
     CASH_UPDATED = 4003,
     PLAYER_SKIN_ADDED = 4106,
     CARGO_CHANGED = 4301,
     CARGO_LOADING_SIZE = 4302,
     CARGO_ORE_CHANGED = 4303,
+    PLAYER_MATERIAL_CHANGED = CARGO_ORE_CHANGED,       // heard by UCPanelOre, UCPanelNextCargo
     OWEND_RELIC_PIECE_COUNT_CHANGED = 4405,
     PLAYER_STAGE_CHANGED = 4501,
     BRICK_GAS_HP_CHANGED = 4512,
@@ -68,15 +71,10 @@ public enum EventIDs
     UI_READY_TO_UPGRADE_CARGO = 7042,
     UI_READY_TO_UPGRADE_DRILL = 7043,
     UNIT_EXCHANGED = 7044,
+    SPECIAL_UNIT_EXCHANGED = UNIT_EXCHANGED,           // heard by NoticeMarkManager
     UNIT_LEVEL_CHANGED = 7045,
     UNIT_STATE_CHANGED = 7046,
     USE_ITEM_CANDY = 7047,
     USE_ITEM_DYNAMITE = 7048,
     USE_ITEM_FEVER_POTION = 7049,
-
-    // Listener names of events sent under another name (UCPanelOre/UCPanelNextCargo,
-    // NoticeMarkManager).
-    PLAYER_MATERIAL_CHANGED = CARGO_ORE_CHANGED,
-    PLAYER_PROPERTY_CHANGED = COST_GOLD_UPDATED,
-    SPECIAL_UNIT_EXCHANGED = UNIT_EXCHANGED,
 }
