@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Boots the game in process as the start does, on a fresh data folder (or a given one, to start
+/// the program a second time on the same data).
+/// </summary>
+public static class TestGame
+{
+    public static string Boot(string dataFolder = null)
+    {
+        Engine.Reset();
+        Engine.DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Engine.Boot(typeof(GameApp).Assembly);
+        Engine.RunFrames(1);
+        return Engine.DataFolder;
+    }
+}
