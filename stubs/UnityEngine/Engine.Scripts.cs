@@ -35,6 +35,9 @@ namespace UnityEngine
                 if (m.GetParameters().Length == 0) return m.Invoke(target, null);
                 var p = m.GetParameters()[0].ParameterType;
                 if (arg == null && p.IsValueType) arg = Activator.CreateInstance(p);
+                // The start's `send` passes its argument as text: convert it to a simple parameter type.
+                if (arg is string && p != typeof(string) && typeof(IConvertible).IsAssignableFrom(p))
+                    arg = p.IsEnum ? Enum.Parse(p, (string)arg) : Convert.ChangeType(arg, p, System.Globalization.CultureInfo.InvariantCulture);
                 return m.Invoke(target, new[] { arg });
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
