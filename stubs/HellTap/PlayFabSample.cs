@@ -1,0 +1,8 @@
+// Stand-in for HellTap's PlayFab sample namespace (HellTap.PlayFabSample): src only imports it,
+// nothing of it is used.
+namespace HellTap.PlayFabSample
+{
+    internal static class PlayFabSampleNamespace
+    {
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements.Advertisement): after Initialize an ad is ready;
+// Show plays the video to its end over later frames and reports ShowResult.Finished.
+using System;
+using System.Collections;
+using StandIn.Sdk;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished,
+    }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        private static bool s_showing;
+
+        public static bool isInitialized { get; private set; }
+
+        public static void Initialize(string gameId, bool testMode)
+        {
+            if (!string.IsNullOrEmpty(gameId)) isInitialized = true;
+        }
+
+        public static bool IsReady(string placementId = null)
+        {
+            return isInitialized && !s_showing;
+        }
+
+        public static void Show(ShowOptions options)
+        {
+            Show(null, options);
+        }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            if (!IsReady(placementId))
+            {
+                SdkUpdater.NextFrame(() => Report(options, ShowResult.Failed));
+                return;
+            }
+            s_showing = true;
+            SdkUpdater.Run(Play(options));
+        }
+
+        private static IEnumerator Play(ShowOptions options)
+        {
+            // One frame for the video to open, one for it to play to its end, then it closes.
+            yield return null;
+            yield return null;
+            s_showing = false;
+            Report(options, ShowResult.Finished);
+        }
+
+        private static void Report(ShowOptions options, ShowResult result)
+        {
+            if (options != null && options.resultCallback != null) options.resultCallback(result);
+        }
+    }
+}
