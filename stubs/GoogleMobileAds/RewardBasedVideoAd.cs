@@ -11,8 +11,6 @@ namespace GoogleMobileAds.Api
         private static readonly RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
 
         private bool m_loaded;
-        private bool m_loading;
-        private bool m_showing;
 
         public static RewardBasedVideoAd Instance
         {
@@ -26,11 +24,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (m_loading || m_loaded) return;
-            m_loading = true;
             SdkUpdater.NextFrame(() =>
             {
-                m_loading = false;
                 if (string.IsNullOrEmpty(adUnitId))
                 {
                     if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
@@ -48,9 +43,8 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!m_loaded || m_showing) return;
+            if (!m_loaded) return;
             m_loaded = false;
-            m_showing = true;
             SdkUpdater.Run(Play());
         }
 
@@ -61,7 +55,6 @@ namespace GoogleMobileAds.Api
             yield return null;
             if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             yield return null;
-            m_showing = false;
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }

@@ -20,8 +20,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        private static bool s_showing;
-
         public static bool isInitialized { get; private set; }
 
         public static void Initialize(string gameId, bool testMode)
@@ -31,7 +29,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId = null)
         {
-            return isInitialized && !s_showing;
+            return isInitialized;
         }
 
         public static void Show(ShowOptions options)
@@ -46,7 +44,6 @@ namespace UnityEngine.Advertisements
                 SdkUpdater.NextFrame(() => Report(options, ShowResult.Failed));
                 return;
             }
-            s_showing = true;
             SdkUpdater.Run(Play(options));
         }
 
@@ -55,7 +52,6 @@ namespace UnityEngine.Advertisements
             // One frame for the video to open, one for it to play to its end, then it closes.
             yield return null;
             yield return null;
-            s_showing = false;
             Report(options, ShowResult.Finished);
         }
 
