@@ -148,7 +148,7 @@ public static class Program
 
     static void Show(Transform t, int depth, StringBuilder sb)
     {
-        if (!t.gameObject.activeSelf)
+        if (!t.gameObject.activeSelf || (t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0)
             return;
         sb.Append(' ', depth * 2).Append(t.name);
         var label = t.GetComponent<UILabel>();
