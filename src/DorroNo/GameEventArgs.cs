@@ -86,5 +86,10 @@ namespace DorroNo
             }
         }
 
+        public enum EventId
+        {
+            UpdateConnectState = 19501,
+            ChangeLanguage = GameEventId.LOCALE_CHANGED,
+        }
     }
 }
