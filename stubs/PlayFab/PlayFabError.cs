@@ -1,0 +1,35 @@
+// Stand-in for the PlayFab SDK's PlayFabError and PlayFabErrorCode: the error a failed call hands to its
+// error callback. The codes are the ones the game checks plus the ones the in-process server raises.
+namespace PlayFab
+{
+    public enum PlayFabErrorCode
+    {
+        Unknown,
+        InvalidParams,
+        NotAuthenticated,
+        AccountNotFound,
+        AccountBanned,
+        InvalidFacebookToken,
+        NameNotAvailable,
+        AccountAlreadyLinked,
+        LinkedAccountAlreadyClaimed,
+        LinkedIdentifierAlreadyClaimed,
+        AccountNotLinked,
+        InvalidReceipt,
+        ReceiptAlreadyUsed,
+        ServiceUnavailable,
+    }
+
+    public class PlayFabError
+    {
+        public string ApiEndpoint;
+        public int HttpCode;
+        public PlayFabErrorCode Error;
+        public string ErrorMessage;
+
+        public string GenerateErrorReport()
+        {
+            return ApiEndpoint + ": " + ErrorMessage;
+        }
+    }
+}
