@@ -240,7 +240,7 @@ public class FeverController : XBehaviour
         {
             if (self.Result != EzDialog.DialogResult.Yes) return;
 
-            SendEvent((int)GameEvents.OpenShop, new GameEventArgs().Add("Category", "Item"));
+            SendEvent((int)GameEvents.OpenShop, new GameEventArgs { { "Category", "Item" } });
         });
     }
 
@@ -473,6 +473,6 @@ public class FeverController : XBehaviour
             yield return new WaitForFixedUpdate();
         }
 
-        SendEvent((int)GameEvents.TapUseFeverPotion, new GameEventArgs().Add("IsAuto", true));
+        SendEvent((int)GameEvents.TapUseFeverPotion, new GameEventArgs { { "IsAuto", true } });
     }
 }
