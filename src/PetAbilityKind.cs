@@ -1,6 +1,6 @@
 /// <summary>
 /// Pet ability, read from PetAbilityData.AbilityKinds; Nothing (0) is what PlayerPet returns for a
-/// pet without ability data.
+/// pet without ability data. 1 to 6 as in Resources/Data/PetAbilityData (ABILITY_NAME_* texts).
 /// </summary>
 public enum PetAbilityKind
 {

@@ -6,7 +6,7 @@
 /// UCHudUseItem's obstaclePhaseCategory = 6, DynamiteController blocks below 6), HERO_GROGGY_STATE
 /// = 7 (GameRule/StaminaBar stamina lock up to phase 7), APPEAR_GAS_BRICK = 11 (HandleBrickChanged
 /// moves to 9000011). The rest follow IsCompletedPhase's numbered order; phase 1 is the opening
-/// talk, which the code never names.
+/// talk, which the code never names (Resources/Data/TutorialData: lectures 1 and 2).
 /// </summary>
 public enum PhaseCategory
 {

@@ -1,18 +1,18 @@
 /// <summary>
-/// Quest TIDs (QuestData.TID; PlayerQuest.TID is cast to and from this). Quest level TIDs are
-/// TID + 100000 + level (TypeID.MakeQuestLevelTID, whose example is quest 10), so the quests are
-/// spaced by ten, in the order QuestManager lists them.
+/// Quest TIDs (QuestData.TID; PlayerQuest.TID is cast to and from this), in the order QuestManager
+/// lists them; the game data (Resources/Data/QuestData.json, QUEST_NAME_* texts) numbers them
+/// 2001000 to 2010000 in that order.
 /// </summary>
 public enum QuestKind
 {
-    REACHING_METER_DEPTH = 10,
-    UPGRADE_CARGO = 20,
-    GATHERING_ORES = 30,
-    GATHERING_MONEY = 40,
-    LEVEL_UP_DRILL = 50,
-    GATHERING_PUZZLE = 60,
-    LEVEL_UP_HERO = 70,
-    GATHERING_NEW_RELIC = 80,
-    PLAY_TIME = 90,
-    USE_FEVER_POTION = 100,
+    REACHING_METER_DEPTH = 2001000,
+    UPGRADE_CARGO = 2002000,
+    GATHERING_ORES = 2003000,
+    GATHERING_MONEY = 2004000,
+    LEVEL_UP_DRILL = 2005000,
+    GATHERING_PUZZLE = 2006000,
+    LEVEL_UP_HERO = 2007000,
+    GATHERING_NEW_RELIC = 2008000,
+    PLAY_TIME = 2009000,
+    USE_FEVER_POTION = 2010000,
 }
