@@ -27,6 +27,7 @@ namespace PlayFab.Internal
             if (s_instance == null)
             {
                 var go = new GameObject("PlayFabHttp");
+                go.hideFlags = HideFlags.HideAndDontSave;
                 DontDestroyOnLoad(go);
                 s_instance = go.AddComponent<PlayFabHttp>();
             }
