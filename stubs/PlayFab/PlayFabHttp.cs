@@ -26,6 +26,8 @@ namespace PlayFab.Internal
                 throw new InvalidOperationException("Must have PlayFabSettings.TitleId set to call this method");
             if (s_instance == null)
             {
+                // Callbacks queued on an object that is gone (an engine reset) are lost with it.
+                s_pending.Clear();
                 var go = new GameObject("PlayFabHttp");
                 go.hideFlags = HideFlags.HideAndDontSave;
                 DontDestroyOnLoad(go);
