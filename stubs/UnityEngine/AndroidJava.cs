@@ -9,7 +9,14 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaClass : IDisposable
+    public class AndroidJavaObject : IDisposable
+    {
+        public T Call<T>(string methodName, params object[] args) { throw new AndroidJavaException("No Java VM"); }
+        public void Call(string methodName, params object[] args) { throw new AndroidJavaException("No Java VM"); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className)
         {
@@ -17,6 +24,5 @@ namespace UnityEngine
         }
         public T CallStatic<T>(string methodName, params object[] args) { throw new AndroidJavaException("No Java VM"); }
         public T GetStatic<T>(string fieldName) { throw new AndroidJavaException("No Java VM"); }
-        public void Dispose() { }
     }
 }

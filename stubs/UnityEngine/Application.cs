@@ -29,7 +29,7 @@ namespace UnityEngine
             return p;
         }
 
-        public static string version { get; set; } = "1.0.0";
+        public static string version { get; set; } = "1";
         public static string identifier { get; set; } = "com.game.app";
         public static string productName { get; set; } = "Game";
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
