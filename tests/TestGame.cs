@@ -13,7 +13,10 @@ public static class TestGame
 {
     public static string Boot(string dataFolder = null)
     {
+        // The last run quits first, so its scripts unhook themselves from the static events.
+        Engine.Quit();
         Engine.Reset();
+        PlayFab.Internal.PlayFabServer.Reset();
         Engine.DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Engine.Boot(typeof(GameApp).Assembly);
         Engine.RunFrames(1);
