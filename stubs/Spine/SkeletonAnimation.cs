@@ -50,14 +50,17 @@ namespace Spine.Unity
             }
         }
 
-        /// <summary>With overwrite, also starts again from a new animation state (its listeners are dropped).</summary>
+        /// <summary>
+        /// With overwrite, also starts again from a new animation state (its listeners are dropped)
+        /// that plays the set (starting) animation, if any.
+        /// </summary>
         public override void Initialize(bool overwrite)
         {
             base.Initialize(overwrite);
             if (overwrite)
             {
                 m_state = new AnimationState();
-                m_animationName = null;
+                if (!string.IsNullOrEmpty(m_animationName)) m_state.SetAnimation(0, m_animationName, loop);
             }
         }
 

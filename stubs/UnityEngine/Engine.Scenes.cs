@@ -3,6 +3,9 @@
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
 //                "active": true, "tag": "..." }   (children, active and tag optional)
+//   "fields": { "[Type.]member": value } on an object sets what the editor would have: a field or
+//   property of its scripts to the value, or, for a GameObject/Component member, to the prefab of
+//   Prefabs.json of that name (a prefab asset dragged in).
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
@@ -24,6 +27,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
+        static readonly Dictionary<GameObject, JObject> s_fields = new Dictionary<GameObject, JObject>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_pendingLoads = new List<(string, LoadSceneMode, AsyncOperation)>();
 
         static void ClearResourceCaches()
@@ -120,6 +124,7 @@ namespace UnityEngine
             if (parent != null) { go.m_transform.m_parent = parent; parent.m_children.Add(go.m_transform); }
             if (o["active"] != null) go.m_activeSelf = (bool)o["active"];
             if (o["tag"] != null) go.tag = (string)o["tag"];
+            if (o["fields"] is JObject fields) s_fields[go] = fields;
             if (o["components"] is JArray comps)
                 foreach (var c in comps)
                 {
@@ -139,6 +144,9 @@ namespace UnityEngine
             foreach (var r in roots) AddTree(r, objects);
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
+            foreach (var go in objects)
+                if (s_fields.Remove(go, out var fields))
+                    foreach (var p in fields.Properties()) SetMember(go, p.Name, p.Value);
             for (int i = 0; i < queue.Count; i++)
             {
                 var comp = queue[i];
@@ -170,6 +178,29 @@ namespace UnityEngine
                     if (value != null) f.SetValue(comp, value);
                 }
             }
+        }
+        static void SetMember(GameObject go, string key, JToken value)
+        {
+            string typeName = key.Contains(".") ? key.Substring(0, key.LastIndexOf('.')) : null, name = key.Substring(key.LastIndexOf('.') + 1);
+            foreach (var c in go.m_components)
+            {
+                if (typeName != null && c.GetType().Name != typeName && c.GetType().FullName != typeName) continue;
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                var f = c.GetType().GetField(name, all); var p = f == null ? c.GetType().GetProperty(name, all) : null;
+                var t = f?.FieldType ?? p?.PropertyType;
+                if (t == null) continue;
+                object v;
+                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+                {
+                    var prefab = Prefab((string)value);
+                    if (prefab == null) Debug.LogError("No prefab '" + value + "' in Prefabs.json");
+                    v = prefab == null ? null : t == typeof(GameObject) ? prefab : t == typeof(Transform) ? prefab.m_transform : (object)prefab.GetComponent(t);
+                }
+                else v = value.ToObject(t);
+                if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+                return;
+            }
+            Debug.LogError("No member '" + key + "' on '" + go.name + "'");
         }
         static void AddTree(GameObject go, List<GameObject> list)
         {

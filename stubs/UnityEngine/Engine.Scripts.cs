@@ -38,6 +38,9 @@ namespace UnityEngine
                 // The start's `send` passes its argument as text: convert it to a simple parameter type.
                 if (arg is string && p != typeof(string) && typeof(IConvertible).IsAssignableFrom(p))
                     arg = p.IsEnum ? Enum.Parse(p, (string)arg) : Convert.ChangeType(arg, p, System.Globalization.CultureInfo.InvariantCulture);
+                // ... or, for a component parameter (a widget passing itself), the active object of that name.
+                else if (arg is string && typeof(Component).IsAssignableFrom(p))
+                    arg = GameObject.Find((string)arg)?.GetComponent(p);
                 return m.Invoke(target, new[] { arg });
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
