@@ -2,10 +2,9 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "..." }   (children, active and tag optional)
-//   "fields": { "[Type.]member": value } on an object sets what the editor would have: a field or
-//   property of its scripts to the value, or, for a GameObject/Component member, to the prefab of
-//   Prefabs.json of that name (a prefab asset dragged in).
+//                "active": true, "tag": "...", "fields": { "Type.field": value } }   (all but name optional;
+//                fields: values the editor would have set on a component of the object; a reference, or an
+//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
@@ -15,6 +14,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
@@ -24,10 +24,10 @@ namespace UnityEngine
     public static partial class Engine
     {
         static JObject s_scenesJson, s_prefabsJson;
+        static readonly List<(Component comp, FieldInfo field, JToken value)> s_refs = new List<(Component, FieldInfo, JToken)>();
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
-        static readonly Dictionary<GameObject, JObject> s_fields = new Dictionary<GameObject, JObject>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_pendingLoads = new List<(string, LoadSceneMode, AsyncOperation)>();
 
         static void ClearResourceCaches()
@@ -124,13 +124,22 @@ namespace UnityEngine
             if (parent != null) { go.m_transform.m_parent = parent; parent.m_children.Add(go.m_transform); }
             if (o["active"] != null) go.m_activeSelf = (bool)o["active"];
             if (o["tag"] != null) go.tag = (string)o["tag"];
-            if (o["fields"] is JObject fields) s_fields[go] = fields;
             if (o["components"] is JArray comps)
                 foreach (var c in comps)
                 {
                     var type = FindType((string)c);
                     if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogError("Unknown component type '" + c + "' on '" + go.name + "'");
                     else if (type != typeof(Transform) && go.GetComponent(type) == null) AddComponent(go, type);
+                }
+            if (o["fields"] is JObject fields)
+                foreach (var p in fields.Properties())
+                {
+                    int dot = p.Name.LastIndexOf('.');
+                    var comp = go.GetComponent(FindType(p.Name.Substring(0, dot)));
+                    var f = comp == null ? null : Array.Find(CopyableFields(comp.GetType()), x => x.Name == p.Name.Substring(dot + 1));
+                    if (f == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((comp, f, p.Value));
+                    else f.SetValue(comp, p.Value.ToObject(f.FieldType));
                 }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
@@ -142,11 +151,23 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
+            foreach (var r in s_refs.ToArray())
+            {
+                if (!objects.Contains(r.comp.m_gameObject)) continue;
+                s_refs.Remove(r);
+                var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
+                var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
+                var found = Array.CreateInstance(type, names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var go = objects.Find(x => x.name == names[i]) ?? Prefab(names[i]);
+                    if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
+                    else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
+                }
+                r.field.SetValue(r.comp, r.field.FieldType.IsArray ? found : found.GetValue(0));
+            }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
-            foreach (var go in objects)
-                if (s_fields.Remove(go, out var fields))
-                    foreach (var p in fields.Properties()) SetMember(go, p.Name, p.Value);
             for (int i = 0; i < queue.Count; i++)
             {
                 var comp = queue[i];
@@ -178,29 +199,6 @@ namespace UnityEngine
                     if (value != null) f.SetValue(comp, value);
                 }
             }
-        }
-        static void SetMember(GameObject go, string key, JToken value)
-        {
-            string typeName = key.Contains(".") ? key.Substring(0, key.LastIndexOf('.')) : null, name = key.Substring(key.LastIndexOf('.') + 1);
-            foreach (var c in go.m_components)
-            {
-                if (typeName != null && c.GetType().Name != typeName && c.GetType().FullName != typeName) continue;
-                const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                var f = c.GetType().GetField(name, all); var p = f == null ? c.GetType().GetProperty(name, all) : null;
-                var t = f?.FieldType ?? p?.PropertyType;
-                if (t == null) continue;
-                object v;
-                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
-                {
-                    var prefab = Prefab((string)value);
-                    if (prefab == null) Debug.LogError("No prefab '" + value + "' in Prefabs.json");
-                    v = prefab == null ? null : t == typeof(GameObject) ? prefab : t == typeof(Transform) ? prefab.m_transform : (object)prefab.GetComponent(t);
-                }
-                else v = value.ToObject(t);
-                if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
-                return;
-            }
-            Debug.LogError("No member '" + key + "' on '" + go.name + "'");
         }
         static void AddTree(GameObject go, List<GameObject> list)
         {
