@@ -1,6 +1,7 @@
-// Stand-in for the NAS offer-wall SDK (Nas.Plugin, Nas.EventHandler): the wall opens and is closed
-// without an offer taken; the user's points are kept here (0 at start) and buying an item costs one
-// point per item. Answers go, on a later frame, to the Nas.EventHandler on the object named at init.
+// Stand-in for the NAS offer-wall SDK (Nas.Plugin, Nas.EventHandler): the wall opens, one offer is
+// done to its end (as an ad is watched to its end) and earns kOfferPoints, and the wall is closed; the
+// user's points are kept here (0 at start) and buying an item costs one point per item. Answers go,
+// on a later frame, to the Nas.EventHandler on the object named at init.
 using StandIn.Sdk;
 using UnityEngine;
 
@@ -36,6 +37,7 @@ namespace Nas
     public class Plugin
     {
         private const string kUnit = "P";
+        private const int kOfferPoints = 1;
         private static readonly Plugin s_instance = new Plugin();
 
         private string m_handlerObjectName;
@@ -53,6 +55,7 @@ namespace Nas
 
         public void open(string userId)
         {
+            m_points += kOfferPoints;
             Answer(handler => handler.OnNASWallClose());
         }
 

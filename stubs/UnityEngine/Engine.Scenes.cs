@@ -7,11 +7,12 @@
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
-// field first — else a new child named after the field carrying that type, itself filled the same
+// field first, in the script's own subtree first — else a new child named after the field carrying that type, itself filled the same
 // way; arrays and lists stay as the code makes them.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
@@ -149,7 +150,10 @@ namespace UnityEngine
                         || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
-                    foreach (var go in objects)
+                    // The component's own subtree first, so a widget repeated in the tree gets its own children.
+                    var own = new List<GameObject>();
+                    AddTree(comp.m_gameObject, own);
+                    foreach (var go in own.Concat(objects))
                     {
                         if (ft == typeof(GameObject) || ft == typeof(Transform)) { if (SameName(go.name, f.Name)) value = ft == typeof(GameObject) ? (Object)go : go.m_transform; }
                         else
