@@ -8,7 +8,8 @@
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
 // field first, in the script's own subtree first — else a new child named after the field carrying that type, itself filled the same
-// way; arrays and lists stay as the code makes them.
+// way; a null array of them gets the objects named "<field>_0", "<field>_1", ..., other arrays and lists
+// stay as the code makes them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -146,8 +147,9 @@ namespace UnityEngine
                 foreach (var f in SerializedFields(comp.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
-                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    if (ft.IsArray && f.GetValue(comp) == null) { WireArray(comp, f, objects); continue; }
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
                     // The component's own subtree first, so a widget repeated in the tree gets its own children.
@@ -174,6 +176,23 @@ namespace UnityEngine
                     if (value != null) f.SetValue(comp, value);
                 }
             }
+        }
+        // A null array of objects gets the tree's objects named "<field>_0", "<field>_1", ... in that order.
+        static void WireArray(Component comp, FieldInfo f, List<GameObject> objects)
+        {
+            var et = f.FieldType.GetElementType();
+            if (et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et)) return;
+            var items = new List<object>();
+            for (int n = 0; ; n++)
+            {
+                var go = objects.Find(o => SameName(o.name, f.Name + "_" + n));
+                if (go == null) break;
+                items.Add(et == typeof(GameObject) ? go : (object)go.GetComponent(et));
+            }
+            if (items.Count == 0) return;
+            var array = Array.CreateInstance(et, items.Count);
+            for (int n = 0; n < items.Count; n++) array.SetValue(items[n], n);
+            f.SetValue(comp, array);
         }
         static void AddTree(GameObject go, List<GameObject> list)
         {
