@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Reflection;
+using DataModel;
+using DorroNo;
+using PlayFab.Internal;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>Shop and offers (group D, jobs 41–46): each driven as the start drives it, through the game's code.</summary>
+public class ShopTests
+{
+    /// <summary>A new account in GameMain with the tutorial cleared (the game's own debug cheat), where the offers live.</summary>
+    static void EnterMainCleared(double giftWaitStartedMinutesAgo = 0)
+    {
+        // The game keeps some services and its panel stack in statics; a new run in this process starts them afresh.
+        foreach (var name in new[] { "mEventService", "mDataService" })
+            typeof(IDataSource).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        EzPanel.CloseAll();
+        // TEMPORARY until TestGame.EnterMain lands (h-i4)
+        TestGame.Boot();
+        Engine.Wait(6);
+        var login = UnityEngine.Object.FindObjectOfType<PlayFabLogin>();
+        bool done = false;
+        login.StartCoroutine(login.LoginWithDeviceId((err, r) => done = true));
+        for (int i = 0; i < 500 && !done; i++) Engine.RunFrames(1);
+        UnityEngine.Object.FindObjectOfType<SceneGameTitle>().SendMessage("TryEnterGameMain");
+        Engine.Wait(5);
+        UnityEngine.Object.FindObjectOfType<SceneGameMain>().IsEnterComplete = true;
+        PlayFabServer.ClockOffset = TimeSpan.FromMinutes(-giftWaitStartedMinutesAgo);
+        SROptions.Current.ClearTutorial();   // UCPlayTimeGift asks CS:GetPlayTimeGiftInfo now: the wait starts
+        Engine.Wait(1);
+        PlayFabServer.ClockOffset = TimeSpan.Zero;
+    }
+
+    // The start's `send`: a message to an active object, then a frame.
+    static void Send(string path, string method, object arg = null)
+    {
+        var go = Program.FindObject(path);
+        Assert.True(go != null, "no active " + path);
+        if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+        Engine.RunFrames(1);
+    }
+
+    static void CloseMessageBox()
+    {
+        Engine.Wait(4);   // the reward popup closes itself after 3 s
+        Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+        Engine.Wait(1);
+    }
+
+    [Fact]
+    public void BuyingWithCookiesPaysTheServerAndAddsTheBundle_TooFewCookiesIsRefused()
+    {
+        EnterMainCleared();
+        var gold = GameApp.User.GameMoney;
+        Send("PageShop", "SelectCategory", "Gold");
+        Send("PageShop/scrollView/grid/3110002", "NotifyButtonClick");   // 30 cookies for FomulaBuyGold(5)
+        Engine.Wait(1);
+
+        Assert.Equal(70, GameApp.User.Cash);
+        Assert.Equal(70, PlayFabServer.CurrentAccount.CK);
+        Assert.Equal(gold + GameApp.User.FomulaBuyGold(5), GameApp.User.GameMoney);
+        Assert.Contains("labelValue \"x500\"", Program.Show());   // the reward popup
+        CloseMessageBox();
+
+        Send("PageShop/scrollView/grid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70
+        Engine.Wait(1);
+        Assert.Contains("SYS_ERR_COOKIE", Program.Show());
+        Assert.Equal(70, PlayFabServer.CurrentAccount.CK);
+    }
+
+    [Fact]
+    public void StorePurchaseIsDeclinedUnpaid_APaidOneIsValidatedAndItsCookiesSynced()
+    {
+        EnterMainCleared();
+        Send("PageShop", "SelectCategory", "Cookie");
+        Assert.Contains("4.99", Program.Show());
+        Send("PageShop/scrollView/grid/3120002", "NotifyButtonClick");   // cookie_tier_5: 550 cookies
+        Engine.Wait(1);
+        Assert.Equal(100, GameApp.User.Cash);
+        Assert.Empty(PlayFabServer.CurrentAccount.Receipts);
+
+        StandInBilling.PayNextPurchase = true;
+        Send("PageShop/scrollView/grid/3120002", "NotifyButtonClick");
+        Engine.Wait(1);
+        Assert.Equal(650, GameApp.User.Cash);
+        Assert.Single(PlayFabServer.CurrentAccount.Receipts);
+        Assert.Contains("x550", Program.Show());
+    }
+
+    [Fact]
+    public void PackageOfferOpensAfterEntry_ALimitedPackageIsBoughtOnce()
+    {
+        EnterMainCleared();
+        Engine.Wait(11);   // UCHudPackage retries every 10 s until the scene's entry is complete
+        Assert.Contains("CP_Event_Popup", Program.Show());
+        Assert.Contains("itemPriceValue \"4.99\"", Program.Show());   // package_a_tier_5 (ShopData 3140001)
+
+        Send("CP_Event_Popup(Clone)", "Purchase");   // unpaid
+        Engine.Wait(1);
+        Assert.Contains("TEXT_BUY_FAILED", Program.Show());
+        Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+        Engine.Wait(1);
+
+        var potions = GameApp.User.UseItem.FeverPotionCount;
+        StandInBilling.PayNextPurchase = true;
+        Send("CP_Event_Popup(Clone)", "Purchase");
+        Engine.Wait(1);
+        Assert.Equal(potions + 5, GameApp.User.UseItem.FeverPotionCount);
+        Assert.True(GameApp.User.FindPlayerPet(500101).IsOwned);
+        Assert.Equal(1, PlayerPrefs.GetInt("Buy_3140001"));
+        Assert.Equal(1, PlayFabServer.CurrentAccount.Stat("Buy_3140001"));
+
+        StandInBilling.PayNextPurchase = true;   // bought once: refused before the store is asked
+        Send("CP_Event_Popup(Clone)", "Purchase");
+        Engine.Wait(1);
+        Assert.True(StandInBilling.PayNextPurchase);
+        Assert.Equal(potions + 5, GameApp.User.UseItem.FeverPotionCount);
+        StandInBilling.PayNextPurchase = false;
+    }
+
+    [Fact]
+    public void FreeGoldVideoPaysOncePerCoolDown_TheNasWallPaysCookies()
+    {
+        EnterMainCleared();
+        var gold = GameApp.User.GameMoney;
+        Send("PageShop/scrollView/grid/3110001", "NotifyButtonClick");   // video ad, then CS:UpdateAdReward
+        Engine.Wait(1);
+        Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
+
+        // The record on the device is lost: the button is free again, but the server keeps its cool-down.
+        PlayerPrefs.DeleteKey("LastShopVideoRewardTime");
+        Send("PageShop/scrollView/grid/3110001", "NotifyButtonClick");
+        Engine.Wait(1);
+        Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
+
+        Send("PageShop", "SelectCategory", "Cookie");
+        Send("PageShop/scrollView/grid/3120006", "NotifyButtonClick");   // NAS wall: one offer done, one point
+        Engine.Wait(2);
+        Assert.Equal(101, GameApp.User.Cash);
+        Assert.Equal(101, PlayFabServer.CurrentAccount.CK);
+    }
+
+    [Fact]
+    public void PlayTimeGiftOpensWhenDue_OneBoxFreeThenOneAfterAVideo()
+    {
+        EnterMainCleared(giftWaitStartedMinutesAgo: 31);
+        Engine.Wait(2);
+        var before = GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount;
+
+        Send("PlayTimeGift", "NotifyTap");
+        Engine.Wait(1);
+        Send("CP_DlgPlayTimeGift(Clone)/box1", "OnClickRecieve");
+        Engine.Wait(4);
+        Send("CP_DlgPlayTimeGift(Clone)/box2", "OnClickAd");
+        Engine.Wait(5);
+        Assert.Equal(before + 2, GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount);
+        Assert.DoesNotContain("CP_DlgPlayTimeGift", Program.Show());
+
+        Send("PlayTimeGift", "NotifyTap");   // the next gift is 30 minutes away
+        Engine.Wait(1);
+        Assert.DoesNotContain("CP_DlgPlayTimeGift", Program.Show());
+    }
+
+    [Fact(Skip = "waits for the HUD's parts in the GameMain scene (h-i4)")]
+    public void StoreReviewIsAskedOnceFromTheThirdStage()
+    {
+        EnterMainCleared();
+        var output = Console.Out;
+        var console = new StringWriter();
+        Console.SetOut(console);
+        try
+        {
+            GameApp.User.CurrentStageTID = 400003;
+            Engine.Wait(11);
+            Send("CP_DlgReview(Clone)", "OnClickOK");
+        }
+        finally { Console.SetOut(output); }
+        Assert.Contains("OpenURL: market://details?id=", console.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("OpenedStoreReview"));
+    }
+}
