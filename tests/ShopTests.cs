@@ -122,6 +122,26 @@ public class ShopTests
     }
 
     [Fact]
+    public void EventPackageOffersTheScheduledOne_AfterItsPurchaseTheNextOne()
+    {
+        EnterMainCleared();
+        Send("CP_Event_Popup(Clone)", "Close");   // the 30-day package offered on entry
+        Engine.Wait(1);
+        Send("EventPackage", "OnClickButton");
+        Engine.Wait(1);
+        Assert.Contains("itemPriceValue \"2.99\"", Program.Show());   // package_hw_a_tier_3 (ShopData 3150001)
+        Assert.Contains("labelWarningEvent", Program.Show());
+
+        StandInBilling.PayNextPurchase = true;
+        Send("CP_Event_Popup(Clone)", "Purchase");
+        Engine.Wait(5);
+        Send("CP_Event_Popup(Clone)", "Close");
+        Engine.Wait(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("Buy_3150001"));
+        Assert.Contains("\"ItemTid\":3150002", PlayerPrefs.GetString("LimitedSaleSchedule"));
+    }
+
+    [Fact]
     public void FreeGoldVideoPaysOncePerCoolDown_TheNasWallPaysCookies()
     {
         EnterMainCleared();
