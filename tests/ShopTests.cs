@@ -65,10 +65,18 @@ public class ShopTests
         Assert.Contains("labelValue \"x500\"", Program.Show());   // the reward popup
         CloseMessageBox();
 
-        Send("PageShop/scrollView/grid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70
+        Send("PageShop/scrollView/grid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70: the client refuses
         Engine.Wait(1);
         Assert.Contains("SYS_ERR_COOKIE", Program.Show());
         Assert.Equal(70, PlayFabServer.CurrentAccount.CK);
+        Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+
+        PlayFabServer.CurrentAccount.CK = 10;   // spent elsewhere: the client's balance is stale, the server refuses
+        gold = GameApp.User.GameMoney;
+        Send("PageShop/scrollView/grid/3110002", "NotifyButtonClick");
+        Engine.Wait(1);
+        Assert.Equal(gold, GameApp.User.GameMoney);
+        Assert.Equal(10, PlayFabServer.CurrentAccount.CK);
     }
 
     [Fact]
