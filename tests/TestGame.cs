@@ -22,4 +22,54 @@ public static class TestGame
         Engine.RunFrames(1);
         return Engine.DataFolder;
     }
+
+    /// <summary>
+    /// Boots and gives the inputs a player gives the title (tap, terms OK, guest login, nickname,
+    /// the prologue's taps) until "GameMain" is entered; returns the data folder. On a second start
+    /// (same folder) the saved login and name make the title skip those steps.
+    /// </summary>
+    public static string EnterMain(string dataFolder = null, string nickname = "Digger")
+    {
+        string folder = Boot(dataFolder);
+        for (int step = 0; step < 600 && UnityEngine.Object.FindObjectOfType<SceneGameMain>() == null; step++)
+        {
+            Engine.Wait(0.5f);
+            if (Send("CP_DlgTerms(Clone)/toggleAgreement_1", "OnClick"))
+            {
+                Send("CP_DlgTerms(Clone)/toggleAgreement_2", "OnClick");
+                Send("CP_DlgTerms(Clone)", "OnClickOK");
+            }
+            else if (Send("CP_DlgMessageBox(Clone)", "ButtonNo_Click")) { }   // guest warnings: stay a guest
+            else if (Program.FindObject("CP_DlgNickName_Change(Clone)") is GameObject nick)
+            {
+                var dlg = nick.GetComponent<DlgChangeNick>();
+                dlg.labelName.text = nickname;
+                dlg.OnChangedInput(dlg.labelName);
+                Send("CP_DlgNickName_Change(Clone)", "OnClickButton");
+            }
+            else if (Send("CP_Prologue(Clone)", "OnClick")) { }
+            else if (Send("SceneGameTitle/loginButtonGroup/buttonGuest", null))
+                Send("SceneGameTitle", "TapGuestLogin");
+            else if (Program.FindObject("SceneGameTitle") != null && Program.FindObject("NetWait(Clone)") == null)
+            {
+                HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100));
+                Engine.RunFrames(1);
+            }
+        }
+        Engine.Wait(1);
+        return folder;
+    }
+
+    // The start's `send`/`click`: a message to an active object; false when there is none.
+    static bool Send(string path, string method)
+    {
+        GameObject target = Program.FindObject(path);
+        if (target == null) return false;
+        if (method != null)
+        {
+            target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+            Engine.RunFrames(1);
+        }
+        return true;
+    }
 }

@@ -29,7 +29,8 @@ namespace Spine.Unity
         public bool loop;
 
         [NonSerialized] AnimationState m_state = new AnimationState();
-        [NonSerialized] string m_animationName;
+        // The starting animation set in the editor (Prefabs.json "fields"), then the one playing.
+        [SerializeField] string m_animationName;
 
         public AnimationState state { get { return m_state; } }
         public AnimationState AnimationState { get { return m_state; } }
@@ -50,14 +51,15 @@ namespace Spine.Unity
             }
         }
 
-        /// <summary>With overwrite, also starts again from a new animation state (its listeners are dropped).</summary>
+        /// <summary>With overwrite, also starts again from a new animation state (its listeners are dropped)
+        /// playing the current animation name from its start.</summary>
         public override void Initialize(bool overwrite)
         {
             base.Initialize(overwrite);
             if (overwrite)
             {
                 m_state = new AnimationState();
-                m_animationName = null;
+                if (!string.IsNullOrEmpty(m_animationName)) m_state.SetAnimation(0, m_animationName, loop);
             }
         }
 

@@ -2,16 +2,19 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "..." }   (children, active and tag optional)
+//                "active": true, "tag": "...", "fields": { "Type.field": value } }   (all but name optional;
+//                fields: values the editor would have set on a component of the object; a reference, or an
+//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
 // field first — else a new child named after the field carrying that type, itself filled the same
-// way; arrays and lists stay as the code makes them.
+// way; a null serialized array, list or [Serializable] class gets an empty one, as Unity's serializer makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
@@ -21,6 +24,16 @@ namespace UnityEngine
     public static partial class Engine
     {
         static JObject s_scenesJson, s_prefabsJson;
+        static readonly List<(GameObject owner, object target, FieldInfo field, JToken value)> s_refs = new List<(GameObject, object, FieldInfo, JToken)>();
+        static FieldInfo FindField(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
+        }
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
@@ -127,6 +140,28 @@ namespace UnityEngine
                     if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogError("Unknown component type '" + c + "' on '" + go.name + "'");
                     else if (type != typeof(Transform) && go.GetComponent(type) == null) AddComponent(go, type);
                 }
+            if (o["fields"] is JObject fields)
+                foreach (var p in fields.Properties())
+                {
+                    // "Type.field" or "Type.field.member" (a member of a serializable class field).
+                    var path = p.Name.Split('.');
+                    object target = go.GetComponent(FindType(path[0]));
+                    FieldInfo f = null;
+                    for (int i = 1; target != null && i < path.Length; i++)
+                    {
+                        if (f != null)
+                        {
+                            var inner = f.GetValue(target) ?? Activator.CreateInstance(f.FieldType);
+                            f.SetValue(target, inner);
+                            target = inner;
+                        }
+                        f = FindField(target.GetType(), path[i]);
+                        if (f == null) target = null;
+                    }
+                    if (target == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((go, target, f, p.Value));
+                    else f.SetValue(target, p.Value.ToObject(f.FieldType));
+                }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
             return go;
@@ -137,6 +172,21 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
+            foreach (var r in s_refs.ToArray())
+            {
+                if (!objects.Contains(r.owner)) continue;
+                s_refs.Remove(r);
+                var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
+                var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
+                var found = Array.CreateInstance(type, names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var go = objects.Find(x => x.name == names[i]) ?? Prefab(names[i]);
+                    if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
+                    else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
+                }
+                r.field.SetValue(r.target, r.field.FieldType.IsArray ? found : found.GetValue(0));
+            }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
             for (int i = 0; i < queue.Count; i++)
@@ -145,8 +195,12 @@ namespace UnityEngine
                 foreach (var f in SerializedFields(comp.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
-                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    // As Unity's serializer does: a serialized array, list or [Serializable] class is never null.
+                    if (f.GetValue(comp) == null && (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null)))
+                        f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
                     foreach (var go in objects)
