@@ -18,16 +18,8 @@ public class ShopTests
         foreach (var name in new[] { "mEventService", "mDataService" })
             typeof(IDataSource).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         EzPanel.CloseAll();
-        // TEMPORARY until TestGame.EnterMain lands (h-i4)
-        TestGame.Boot();
-        Engine.Wait(6);
-        var login = UnityEngine.Object.FindObjectOfType<PlayFabLogin>();
-        bool done = false;
-        login.StartCoroutine(login.LoginWithDeviceId((err, r) => done = true));
-        for (int i = 0; i < 500 && !done; i++) Engine.RunFrames(1);
-        UnityEngine.Object.FindObjectOfType<SceneGameTitle>().SendMessage("TryEnterGameMain");
-        Engine.Wait(5);
-        UnityEngine.Object.FindObjectOfType<SceneGameMain>().IsEnterComplete = true;
+        TestGame.EnterMain();
+        Send("WebView(Clone)", "Close");   // the day's web notice: with the tutorial not cleared, the entry is then complete
         PlayFabServer.ClockOffset = TimeSpan.FromMinutes(-giftWaitStartedMinutesAgo);
         SROptions.Current.ClearTutorial();   // UCPlayTimeGift asks CS:GetPlayTimeGiftInfo now: the wait starts
         Engine.Wait(1);
@@ -43,6 +35,17 @@ public class ShopTests
         Engine.RunFrames(1);
     }
 
+    // The shop (menu page 5) opened as the game opens it (2007, SceneGameMain.HandleTapItemShop), then a tab chosen.
+    static void OpenShop(string category)
+    {
+        ServiceBase<EventService>.Instance.SendEvent(null, EventID.ShopOpen, new GameEventArgs());
+        Engine.Wait(1);
+        // The shop tab's toggle shows its page through UITapGroup.OnTapChanged (wired in the editor).
+        var tabs = UnityEngine.Object.FindObjectOfType<UITapGroup>();
+        tabs.OnTapChanged(tabs.TapButtons[5], tabs.TapPages[5], tabs.TapNoticeMark[5]);
+        Send("PageShop", "SelectCategory", category);
+    }
+
     static void CloseMessageBox()
     {
         Engine.Wait(4);   // the reward popup closes itself after 3 s
@@ -55,7 +58,7 @@ public class ShopTests
     {
         EnterMainCleared();
         var gold = GameApp.User.GameMoney;
-        Send("PageShop", "SelectCategory", "Gold");
+        OpenShop("Gold");
         Send("PageShop/scrollView/grid/3110002", "NotifyButtonClick");   // 30 cookies for FomulaBuyGold(5)
         Engine.Wait(1);
 
@@ -83,7 +86,7 @@ public class ShopTests
     public void StorePurchaseIsDeclinedUnpaid_APaidOneIsValidatedAndItsCookiesSynced()
     {
         EnterMainCleared();
-        Send("PageShop", "SelectCategory", "Cookie");
+        OpenShop("Cookie");
         Assert.Contains("4.99", Program.Show());
         Send("PageShop/scrollView/grid/3120002", "NotifyButtonClick");   // cookie_tier_5: 550 cookies
         Engine.Wait(1);
@@ -135,7 +138,7 @@ public class ShopTests
         EnterMainCleared();
         Send("CP_Event_Popup(Clone)", "Close");   // the 30-day package offered on entry
         Engine.Wait(1);
-        Send("EventPackage", "OnClickButton");
+        Send("UCEventPackage", "OnClickButton");
         Engine.Wait(1);
         Assert.Contains("itemPriceValue \"2.99\"", Program.Show());   // package_hw_a_tier_3 (ShopData 3150001)
         Assert.Contains("labelWarningEvent", Program.Show());
@@ -154,6 +157,7 @@ public class ShopTests
     {
         EnterMainCleared();
         var gold = GameApp.User.GameMoney;
+        OpenShop("Gold");
         Send("PageShop/scrollView/grid/3110001", "NotifyButtonClick");   // video ad, then CS:UpdateAdReward
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
@@ -164,7 +168,7 @@ public class ShopTests
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
 
-        Send("PageShop", "SelectCategory", "Cookie");
+        OpenShop("Cookie");
         Send("PageShop/scrollView/grid/3120006", "NotifyButtonClick");   // NAS wall: one offer done, one point
         Engine.Wait(2);
         Assert.Equal(101, GameApp.User.Cash);
@@ -178,7 +182,7 @@ public class ShopTests
         Engine.Wait(2);
         var before = GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount;
 
-        Send("PlayTimeGift", "NotifyTap");
+        Send("UCPlayTimeGift", "NotifyTap");
         Engine.Wait(1);
         Send("CP_DlgPlayTimeGift(Clone)/box1", "OnClickRecieve");
         Engine.Wait(4);
@@ -187,15 +191,16 @@ public class ShopTests
         Assert.Equal(before + 2, GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount);
         Assert.DoesNotContain("CP_DlgPlayTimeGift", Program.Show());
 
-        Send("PlayTimeGift", "NotifyTap");   // the next gift is 30 minutes away
+        Send("UCPlayTimeGift", "NotifyTap");   // the next gift is 30 minutes away
         Engine.Wait(1);
         Assert.DoesNotContain("CP_DlgPlayTimeGift", Program.Show());
     }
 
-    [Fact(Skip = "waits for the HUD's parts in the GameMain scene (h-i4)")]
+    [Fact]
     public void StoreReviewIsAskedOnceFromTheThirdStage()
     {
         EnterMainCleared();
+        Send("CP_Event_Popup(Clone)", "Close");   // the review waits until no dialog is up
         var output = Console.Out;
         var console = new StringWriter();
         Console.SetOut(console);
@@ -207,6 +212,8 @@ public class ShopTests
         }
         finally { Console.SetOut(output); }
         Assert.Contains("OpenURL: market://details?id=", console.ToString());
-        Assert.Equal(1, PlayerPrefs.GetInt("OpenedStoreReview"));
+        GameApp.User.CurrentStageTID = 400004;
+        Engine.Wait(11);
+        Assert.DoesNotContain("CP_DlgReview", Program.Show());
     }
 }
