@@ -5,7 +5,9 @@
 //   frames <n>       run n frames
 //   tap <x> <y>      an EasyTouch touch start and tap at a screen point
 //   click <path>     a button press: the OnClick message (UIButton runs its onClick)
-//   send <path> <method> [arg]   SendMessage to an object
+//   send <path> <method> [arg]   SendMessage to an object (a component parameter: the name of an
+//                    object in the receiver's tree that carries it)
+//   type <path> <text>   type text into the input field (UIInput) of an object
 //   key <KeyCode>    a key press (e.g. key Escape)
 //   pause / resume   OnApplicationPause(true / false)
 //   show             print the active objects with their labels' text
@@ -77,6 +79,16 @@ public static class Program
                     target.SendMessage(words[2], string.Join(" ", words, 3, words.Length - 3));
                 else
                     target.SendMessage(words[2]);
+                Engine.RunFrames(1);
+                break;
+            case "type":
+                UIInput field = FindObject(words[1])?.GetComponent<UIInput>();
+                if (field == null)
+                {
+                    Console.WriteLine("No input field '" + words[1] + "'");
+                    break;
+                }
+                field.value = string.Join(" ", words, 2, words.Length - 2);
                 Engine.RunFrames(1);
                 break;
             case "key":

@@ -38,6 +38,9 @@ namespace UnityEngine
                 // The start's `send` passes its argument as text: convert it to a simple parameter type.
                 if (arg is string && p != typeof(string) && typeof(IConvertible).IsAssignableFrom(p))
                     arg = p.IsEnum ? Enum.Parse(p, (string)arg) : Convert.ChangeType(arg, p, System.Globalization.CultureInfo.InvariantCulture);
+                // ... or, for a component parameter, name the object in the receiver's tree that carries it.
+                else if (arg is string name && typeof(Component).IsAssignableFrom(p) && target is Component receiver)
+                    arg = Array.Find(receiver.GetComponentsInChildren<Component>(true), c => c.name == name && p.IsInstanceOfType(c));
                 return m.Invoke(target, new[] { arg });
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
