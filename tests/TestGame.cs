@@ -18,6 +18,14 @@ public static class TestGame
         Engine.Reset();
         PlayFab.Internal.PlayFabServer.Reset();
         Engine.DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        // What a new process starts without: the login cookie read afresh (its file path is fixed at
+        // the first use in this process, so a fresh run removes it) and Play Games not set up yet.
+        const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        var cookie = typeof(DorroNo.Cookie);
+        cookie.GetField("mData", statics).SetValue(null, null);
+        if (dataFolder == null)
+            File.Delete((string)cookie.GetNestedType("CookieData", statics).GetField("FilePath").GetValue(null));
+        typeof(DorroNo.External.GooglePlayLogin).GetField("mInited", statics).SetValue(null, false);
         Engine.Boot(typeof(GameApp).Assembly);
         Engine.RunFrames(1);
         return Engine.DataFolder;
@@ -26,9 +34,10 @@ public static class TestGame
     /// <summary>
     /// Boots and gives the inputs a player gives the title (tap, terms OK, guest login, nickname,
     /// the prologue's taps) until "GameMain" is entered; returns the data folder. On a second start
-    /// (same folder) the saved login and name make the title skip those steps.
+    /// (same folder) the saved login and name make the title skip those steps. `login` is the title's
+    /// login button (TapGuestLogin, TapFacebookLogin, TapTwitterLogin, TapGooglePlayLogin).
     /// </summary>
-    public static string EnterMain(string dataFolder = null, string nickname = "Digger")
+    public static string EnterMain(string dataFolder = null, string nickname = "Digger", string login = "TapGuestLogin")
     {
         string folder = Boot(dataFolder);
         for (int step = 0; step < 600 && UnityEngine.Object.FindObjectOfType<SceneGameMain>() == null; step++)
@@ -48,8 +57,8 @@ public static class TestGame
                 Send("CP_DlgNickName_Change(Clone)", "OnClickButton");
             }
             else if (Send("CP_Prologue(Clone)", "OnClick")) { }
-            else if (Send("SceneGameTitle/loginButtonGroup/buttonGuest", null))
-                Send("SceneGameTitle", "TapGuestLogin");
+            else if (Send("SceneGameTitle/loginButtonGroup", null))
+                Send("SceneGameTitle", login);
             else if (Program.FindObject("SceneGameTitle") != null && Program.FindObject("NetWait(Clone)") == null)
             {
                 HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100));
