@@ -17,7 +17,7 @@ public class StartAndAccountTests
     static void Send(string path, string method, string arg = null)
     {
         GameObject target = Program.FindObject(path);
-        Assert.True(target != null, "no active " + path);
+        Assert.True(target != null, "no active " + path + "\n" + Program.Show());
         if (arg == null) target.SendMessage(method); else target.SendMessage(method, arg);
         Engine.RunFrames(1);
     }
@@ -93,5 +93,82 @@ public class StartAndAccountTests
         Assert.Equal(account.PlayFabId, PlayFabServer.CurrentPlayFabId);
         Assert.Equal("Platformer", GameApp.User.NickName);
         Assert.Single(PlayFabServer.Accounts);
+    }
+
+
+    static void AgreeTermsAndLogInAsGuest()
+    {
+        TestGame.Boot();
+        Engine.Wait(6);
+        Tap();
+        Engine.Wait(1);
+        Send("CP_DlgTerms(Clone)/toggleAgreement_1", "OnClick");
+        Send("CP_DlgTerms(Clone)/toggleAgreement_2", "OnClick");
+        Send("CP_DlgTerms(Clone)", "OnClickOK");
+        Engine.Wait(1);
+        Send("SceneGameTitle", "TapGuestLogin");
+        Engine.Wait(1);
+        Send("CP_DlgMessageBox(Clone)", "ButtonNo_Click");
+        Engine.Wait(3);
+    }
+
+    [Theory]
+    [InlineData("TapFacebookLogin", LoginPlatform.Facebook)]
+    [InlineData("TapTwitterLogin", LoginPlatform.Twitter)]
+    public void GuestWhoChoosesToLinkKeepsTheAccountAndLogsInWithThePlatformNextTime(string button, LoginPlatform platform)
+    {
+        AgreeTermsAndLogInAsGuest();
+        string guest = PlayFabServer.CurrentPlayFabId;
+        Send("CP_DlgMessageBox(Clone)", "ButtonYes_Click");   // the guest warning: link an account
+        Engine.Wait(1);
+
+        Send("SceneGameTitle", button);
+        Engine.Wait(3);
+
+        Assert.Equal(platform, LoginHelper.GetLoginPlatform());
+        var account = PlayFabServer.GetAccount(guest);
+        Assert.True(account.FacebookToken != null || account.CustomId != null);
+        Assert.NotNull(Open<DlgChangeNick>());
+
+        string folder = Engine.DataFolder;
+        TestGame.EnterMain(folder, "Linked");
+        Assert.Equal(guest, PlayFabServer.CurrentPlayFabId);
+        Assert.Single(PlayFabServer.Accounts);
+    }
+
+    static void TypeNickname(string name)
+    {
+        Program.FindObject("CP_DlgNickName_Change(Clone)/input").GetComponent<UIInput>().value = name;
+        Send("CP_DlgNickName_Change(Clone)", "OnChangedInput", "labelName");
+        Send("CP_DlgNickName_Change(Clone)", "OnClickButton");
+        Engine.Wait(1);
+    }
+
+    [Fact]
+    public void FirstLoginNicknameRefusesEmptyBannedSpacedOddAndTakenNamesAndKeepsAValidOne()
+    {
+        AgreeTermsAndLogInAsGuest();
+        Send("CP_DlgMessageBox(Clone)", "ButtonNo_Click");   // stay a guest
+        Engine.Wait(3);
+        var dialog = Open<DlgChangeNick>();
+
+        TypeNickname("");
+        Assert.False(dialog.buttonFree.isEnabled);
+        foreach (var (name, refusal) in new[] { ("", "INFO_NICK_CHANGE_ERR_2"), ("admin", "INFO_NICK_CHANGE_ERR_7"),
+            ("dig ger", "INFO_NICK_CHANGE_ERR_4"), ("dig!ger", "INFO_NICK_CHANGE_ERR_6"), ("GoldDigger", "SYS_ERR_RESITERED_NICKNAME") })
+        {
+            TypeNickname(name);
+            Assert.Contains(refusal, Program.Show());
+            Assert.Null(PlayFabServer.CurrentAccount.DisplayName);
+            Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+            Engine.Wait(1);
+        }
+
+        TypeNickname("Digger");
+
+        Assert.Equal("Digger", PlayFabServer.CurrentAccount.DisplayName);
+        Assert.Equal("Digger", GameApp.User.NickName);
+        Assert.Null(Open<DlgChangeNick>());
+        Assert.NotNull(Open<Prologue>());
     }
 }
