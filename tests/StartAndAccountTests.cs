@@ -96,9 +96,11 @@ public class StartAndAccountTests
     }
 
 
-    static void AgreeTermsAndLogInAsGuest()
+    static void AgreeTermsAndLogInAsGuest(string versionInfo = null)
     {
         TestGame.Boot();
+        if (versionInfo != null)
+            PlayFabServer.TitleData["_VersionInfo"] = versionInfo;
         Engine.Wait(6);
         Tap();
         Engine.Wait(1);
@@ -170,5 +172,38 @@ public class StartAndAccountTests
         Assert.Equal("Digger", GameApp.User.NickName);
         Assert.Null(Open<DlgChangeNick>());
         Assert.NotNull(Open<Prologue>());
+    }
+
+    static string Maintenance(int fromHours, int toHours, int forceUpdateVersion = 1)
+    {
+        return Newtonsoft.Json.JsonConvert.SerializeObject(new
+        {
+            ForceUpdateVersionAOS = forceUpdateVersion,
+            Maintenance = new { Began = System.DateTime.UtcNow.AddHours(fromHours), Ended = System.DateTime.UtcNow.AddHours(toHours) }
+        });
+    }
+
+    [Fact]
+    public void MaintenanceInTitleDataRefusesTheLoginAndShowsItsHours()
+    {
+        AgreeTermsAndLogInAsGuest(Maintenance(-1, 1));
+
+        Assert.NotNull(Open<DlgMaintenance>());
+        Assert.False(LoginHelper.HasSavedLoginData());
+        Assert.Equal("GameTitle", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void InGameMainTheHeartbeatSeesAForcedUpdateAndSendsThePlayerBackToSplash()
+    {
+        TestGame.EnterMain();
+        PlayFabServer.TitleData["_VersionInfo"] = Maintenance(-3, -2, forceUpdateVersion: 99);
+
+        Engine.Wait(12);
+        Assert.Contains("SYS_ERR_IS_NOT_LATEST_VERSION", Program.Show());
+        Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+        Engine.Wait(2);
+
+        Assert.NotNull(Open<SceneSplash>());
     }
 }
