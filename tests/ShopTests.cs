@@ -14,16 +14,21 @@ public class ShopTests
     /// <summary>A new account in GameMain with the tutorial cleared (the game's own debug cheat), where the offers live.</summary>
     static void EnterMainCleared(double giftWaitStartedMinutesAgo = 0)
     {
-        // The game keeps some services and its panel stack in statics; a new run in this process starts them afresh.
-        foreach (var name in new[] { "mEventService", "mDataService" })
-            typeof(IDataSource).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        EzPanel.CloseAll();
-        TestGame.EnterMain();
+        EnterMain();
         Send("WebView(Clone)", "Close");   // the day's web notice: with the tutorial not cleared, the entry is then complete
         PlayFabServer.ClockOffset = TimeSpan.FromMinutes(-giftWaitStartedMinutesAgo);
         SROptions.Current.ClearTutorial();   // UCPlayTimeGift asks CS:GetPlayTimeGiftInfo now: the wait starts
         Engine.Wait(1);
         PlayFabServer.ClockOffset = TimeSpan.Zero;
+    }
+
+    // The game keeps some services and its panel stack in statics; a new run in this process starts them afresh.
+    static void EnterMain(string dataFolder = null)
+    {
+        foreach (var name in new[] { "mEventService", "mDataService" })
+            typeof(IDataSource).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        EzPanel.CloseAll();
+        TestGame.EnterMain(dataFolder);
     }
 
     // The start's `send`: a message to an active object, then a frame.
@@ -200,20 +205,28 @@ public class ShopTests
     public void StoreReviewIsAskedOnceFromTheThirdStage()
     {
         EnterMainCleared();
-        Send("CP_Event_Popup(Clone)", "Close");   // the review waits until no dialog is up
+        Send("CP_Event_Popup(Clone)", "Close");
+        NextStage();   // to stage 2, saved when the game quits
+        EnterMain(Engine.DataFolder);   // a second start on the same data, at stage 2
+        Engine.Wait(2);
+        Send("CP_DlgCalender(Clone)", "Close");   // the day's login bonus; then no dialog is up and the review may open
+        NextStage();
+        Assert.Equal(400003, GameApp.User.CurrentStageTID);
+        Engine.Wait(10);
         var output = Console.Out;
         var console = new StringWriter();
         Console.SetOut(console);
-        try
-        {
-            GameApp.User.CurrentStageTID = 400003;
-            Engine.Wait(11);
-            Send("CP_DlgReview(Clone)", "OnClickOK");
-        }
+        try { Send("CP_DlgReview(Clone)", "OnClickOK"); }
         finally { Console.SetOut(output); }
         Assert.Contains("OpenURL: market://details?id=", console.ToString());
-        GameApp.User.CurrentStageTID = 400004;
-        Engine.Wait(11);
-        Assert.DoesNotContain("CP_DlgReview", Program.Show());
+        Assert.Equal(1, PlayerPrefs.GetInt("OpenedStoreReview"));   // asked once: the flag is kept
+    }
+
+    // The HUD's next-stage button: the first press opens the next stage, the second moves to it.
+    static void NextStage()
+    {
+        Send("Hud", "NotifyClickButtonTryNextStage");
+        Send("Hud", "NotifyClickButtonTryNextStage");
+        Engine.Wait(1);
     }
 }
