@@ -40,15 +40,11 @@ public class ShopTests
         Engine.RunFrames(1);
     }
 
-    // The shop (menu page 5) opened as the game opens it (2007, SceneGameMain.HandleTapItemShop), then a tab chosen.
+    // The shop opened on a tab as the game opens it (2007 with a Category: CandyController, SceneGameMain.HandleTapItemShop).
     static void OpenShop(string category)
     {
-        ServiceBase<EventService>.Instance.SendEvent(null, EventID.ShopOpen, new GameEventArgs());
+        ServiceBase<EventService>.Instance.SendEvent(null, EventID.ShopOpen, new GameEventArgs { { "Category", category } });
         Engine.Wait(1);
-        // The shop tab's toggle shows its page through UITapGroup.OnTapChanged (wired in the editor).
-        var tabs = UnityEngine.Object.FindObjectOfType<UITapGroup>();
-        tabs.OnTapChanged(tabs.TapButtons[5], tabs.TapPages[5], tabs.TapNoticeMark[5]);
-        Send("PageShop", "SelectCategory", category);
     }
 
     static void CloseMessageBox()
@@ -64,7 +60,7 @@ public class ShopTests
         EnterMainCleared();
         var gold = GameApp.User.GameMoney;
         OpenShop("Gold");
-        Send("PageShop/scrollView/grid/3110002", "NotifyButtonClick");   // 30 cookies for FomulaBuyGold(5)
+        Send("ShopGrid/3110002", "NotifyButtonClick");   // 30 cookies for FomulaBuyGold(5)
         Engine.Wait(1);
 
         Assert.Equal(70, GameApp.User.Cash);
@@ -73,7 +69,7 @@ public class ShopTests
         Assert.Contains("labelValue \"x500\"", Program.Show());   // the reward popup
         CloseMessageBox();
 
-        Send("PageShop/scrollView/grid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70: the client refuses
+        Send("ShopGrid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70: the client refuses
         Engine.Wait(1);
         Assert.Contains("SYS_ERR_COOKIE", Program.Show());
         Assert.Equal(70, PlayFabServer.CurrentAccount.CK);
@@ -81,7 +77,7 @@ public class ShopTests
 
         PlayFabServer.CurrentAccount.CK = 10;   // spent elsewhere: the client's balance is stale, the server refuses
         gold = GameApp.User.GameMoney;
-        Send("PageShop/scrollView/grid/3110002", "NotifyButtonClick");
+        Send("ShopGrid/3110002", "NotifyButtonClick");
         Engine.Wait(1);
         Assert.Equal(gold, GameApp.User.GameMoney);
         Assert.Equal(10, PlayFabServer.CurrentAccount.CK);
@@ -93,13 +89,13 @@ public class ShopTests
         EnterMainCleared();
         OpenShop("Cookie");
         Assert.Contains("4.99", Program.Show());
-        Send("PageShop/scrollView/grid/3120002", "NotifyButtonClick");   // cookie_tier_5: 550 cookies
+        Send("ShopGrid/3120002", "NotifyButtonClick");   // cookie_tier_5: 550 cookies
         Engine.Wait(1);
         Assert.Equal(100, GameApp.User.Cash);
         Assert.Empty(PlayFabServer.CurrentAccount.Receipts);
 
         StandInBilling.PayNextPurchase = true;
-        Send("PageShop/scrollView/grid/3120002", "NotifyButtonClick");
+        Send("ShopGrid/3120002", "NotifyButtonClick");
         Engine.Wait(1);
         Assert.Equal(650, GameApp.User.Cash);
         Assert.Single(PlayFabServer.CurrentAccount.Receipts);
@@ -163,18 +159,18 @@ public class ShopTests
         EnterMainCleared();
         var gold = GameApp.User.GameMoney;
         OpenShop("Gold");
-        Send("PageShop/scrollView/grid/3110001", "NotifyButtonClick");   // video ad, then CS:UpdateAdReward
+        Send("ShopGrid/3110001", "NotifyButtonClick");   // video ad, then CS:UpdateAdReward
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
 
         // The record on the device is lost: the button is free again, but the server keeps its cool-down.
         PlayerPrefs.DeleteKey("LastShopVideoRewardTime");
-        Send("PageShop/scrollView/grid/3110001", "NotifyButtonClick");
+        Send("ShopGrid/3110001", "NotifyButtonClick");
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
 
         OpenShop("Cookie");
-        Send("PageShop/scrollView/grid/3120006", "NotifyButtonClick");   // NAS wall: one offer done, one point
+        Send("ShopGrid/3120006", "NotifyButtonClick");   // NAS wall: one offer done, one point
         Engine.Wait(2);
         Assert.Equal(101, GameApp.User.Cash);
         Assert.Equal(101, PlayFabServer.CurrentAccount.CK);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's EventDelegate (a callback or a target + method name, run by the controls),
+// Stand-in for NGUI's EventDelegate (a callback or a target + method name and its arguments, run by the controls),
 // NGUITools (AddChild, FindInParents) and UICamera (the NGUI event camera's statics: the current
 // touch, the last event position, the touch-count hook).
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ public class EventDelegate
     readonly Callback m_callback;
     readonly MonoBehaviour m_target;
     readonly string m_methodName;
+    readonly object[] m_parameters = new object[0];
 
     public EventDelegate(Callback call)
     {
@@ -22,6 +23,12 @@ public class EventDelegate
     {
         m_target = target;
         m_methodName = methodName;
+    }
+
+    /// <summary>With the arguments the inspector gives the method (stand-in only: scenes are wired from JSON).</summary>
+    public EventDelegate(MonoBehaviour target, string methodName, object[] parameters) : this(target, methodName)
+    {
+        m_parameters = parameters;
     }
 
     /// <summary>Runs the callback, or the named method of the target (found by reflection, public or not).</summary>
@@ -35,10 +42,11 @@ public class EventDelegate
         if (m_target == null || string.IsNullOrEmpty(m_methodName)) return false;
         for (var type = m_target.GetType(); type != null; type = type.BaseType)
         {
-            var method = type.GetMethod(m_methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+            var method = System.Array.Find(type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                m => m.Name == m_methodName && m.GetParameters().Length == m_parameters.Length);
             if (method != null)
             {
-                method.Invoke(m_target, null);
+                method.Invoke(m_target, m_parameters.Length == 0 ? null : m_parameters);
                 return true;
             }
         }

@@ -160,7 +160,8 @@ namespace UnityEngine
                         if (f == null) target = null;
                     }
                     if (target == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
-                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((go, target, f, p.Value));
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)
+                        || f.FieldType == typeof(List<EventDelegate>)) s_refs.Add((go, target, f, p.Value));
                     else f.SetValue(target, p.Value.ToObject(f.FieldType));
                 }
             if (o["children"] is JArray children)
@@ -177,6 +178,7 @@ namespace UnityEngine
             {
                 if (!objects.Contains(r.owner)) continue;
                 s_refs.Remove(r);
+                if (r.field.FieldType == typeof(List<EventDelegate>)) { r.field.SetValue(r.target, Delegates((JArray)r.value, objects)); continue; }
                 var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
                 var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
                 var found = Array.CreateInstance(type, names.Length);
@@ -228,6 +230,28 @@ namespace UnityEngine
                     if (value != null) f.SetValue(comp, value);
                 }
             }
+        }
+        // An NGUI event list as the inspector sets it: [{ "target": object, "method": name, "parameters": [object, ...] }];
+        // the target is the object's script with that method, a parameter the object or its component of the parameter's type.
+        static List<EventDelegate> Delegates(JArray value, List<GameObject> objects)
+        {
+            var list = new List<EventDelegate>();
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (JObject d in value)
+            {
+                string method = (string)d["method"];
+                var go = objects.Find(x => x.name == (string)d["target"]);
+                var script = go?.m_components.OfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, any) != null);
+                if (script == null) { Debug.LogError("No script with " + method + " on '" + d["target"] + "'"); continue; }
+                var types = script.GetType().GetMethod(method, any).GetParameters();
+                var args = (d["parameters"] as JArray ?? new JArray()).Select((n, i) =>
+                {
+                    var o = objects.Find(x => x.name == (string)n);
+                    return types[i].ParameterType == typeof(GameObject) ? (object)o : o?.GetComponent(types[i].ParameterType);
+                }).ToArray();
+                list.Add(new EventDelegate(script, method, args));
+            }
+            return list;
         }
         static void AddTree(GameObject go, List<GameObject> list)
         {
