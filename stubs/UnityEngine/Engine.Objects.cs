@@ -57,6 +57,10 @@ namespace UnityEngine
             foreach (var f in SerializedFields(c.GetType()))
                 if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && !f.FieldType.IsAbstract)
                     f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+                // Nor a serialized array or list of a game script: it is empty, not null.
+                else if (f.DeclaringType.Assembly != typeof(Engine).Assembly && f.GetValue(c) == null
+                    && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             if (c is MonoBehaviour mb) s_behaviours.Add(mb);
         }
 
