@@ -2,10 +2,7 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "...", "fields": { "<field>": <value>, ... } }   (all but name optional)
-// "fields" sets serialized fields of the object's scripts as the editor would: a number, string or
-// bool as it is; for a GameObject/Component field (or an array/list of them) the name(s) of objects
-// in the same tree (the object's own children first).
+//                "active": true, "tag": "..." }   (children, active and tag optional)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
@@ -13,7 +10,6 @@
 // field first — else a new child named after the field carrying that type, itself filled the same
 // way; arrays and lists stay as the code makes them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -133,7 +129,6 @@ namespace UnityEngine
                 }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
-            if (o["fields"] is JObject fields) s_fieldValues[go] = fields;
             return go;
         }
 
@@ -142,8 +137,6 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
-            foreach (var go in objects)
-                if (s_fieldValues.TryGetValue(go, out var fields)) { s_fieldValues.Remove(go); SetFields(go, fields, objects); }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
             for (int i = 0; i < queue.Count; i++)
@@ -176,33 +169,6 @@ namespace UnityEngine
                     }
                     if (value != null) f.SetValue(comp, value);
                 }
-            }
-        }
-        static readonly Dictionary<GameObject, JObject> s_fieldValues = new Dictionary<GameObject, JObject>();
-        static void SetFields(GameObject go, JObject fields, List<GameObject> objects)
-        {
-            foreach (var p in fields.Properties())
-            {
-                FieldInfo f = null; Component comp = null;
-                foreach (var c in go.m_components)
-                    foreach (var sf in SerializedFields(c.GetType()))
-                        if (f == null && sf.Name == p.Name) { f = sf; comp = c; }
-                if (f == null) { Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'"); continue; }
-                var ft = f.FieldType;
-                var et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : ft;
-                if (et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et)) { f.SetValue(comp, p.Value.ToObject(ft)); continue; }
-                var names = p.Value is JArray a ? a.ToObject<string[]>() : new[] { (string)p.Value };
-                var list = (IList)(ft.IsArray ? Array.CreateInstance(et, names.Length) : Activator.CreateInstance(ft));
-                for (int i = 0; i < names.Length; i++)
-                {
-                    var inTree = new List<GameObject>();
-                    AddTree(go, inTree);
-                    var target = inTree.Find(x => x.name == names[i]) ?? objects.Find(x => x.name == names[i]);
-                    object v = target == null ? null : et == typeof(GameObject) ? target : (object)target.GetComponent(et);
-                    if (v == null) Debug.LogError("Field '" + p.Name + "' of '" + go.name + "': no " + et.Name + " '" + names[i] + "'");
-                    if (ft.IsArray) list[i] = v; else if (ft == et) { f.SetValue(comp, v); break; } else list.Add(v);
-                }
-                if (ft != et) f.SetValue(comp, list);
             }
         }
         static void AddTree(GameObject go, List<GameObject> list)
