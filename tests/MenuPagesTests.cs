@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The menu pages of GameMain (jobs 29–40): each job runs through the page's own handler, as the
-/// start's `send`/`click` reaches it.
+/// The menu pages of GameMain (jobs 29–40): each job runs through the page's own handler, reached
+/// as the start's `send`/`click` reaches it.
 /// </summary>
 public class MenuPagesTests
 {
@@ -25,10 +25,140 @@ public class MenuPagesTests
         Assert.Equal("GameMain", SceneManager.GetActiveScene().name);
     }
 
+    // The start's `send <path> <method>`.
+    static void Send(string path, string method)
+    {
+        var target = Program.FindObject(path);
+        Assert.True(target != null, "no active " + path);
+        target.SendMessage(method);
+        Engine.RunFrames(1);
+    }
+
+    // The message box that a refusal shows, read and closed.
+    static string TakeMessage()
+    {
+        var box = Object.FindObjectsOfType<DlgMessageBox>().LastOrDefault();
+        if (box == null) return null;
+        string text = box.TextLabel.text;
+        box.Close();
+        Engine.Wait(1);
+        return text;
+    }
+
+    static void OpenMenu(int page)
+    {
+        Send("StageCargo", "OnNotifyTapCargo");
+        if (page != 2) Object.FindObjectOfType<DlgMainMenu>().Open(page);
+        Engine.Wait(1);
+    }
+
     [Fact]
-    public void Probe()
+    public void CargoTapOpensMenuAndReadyCargoUpgradeLightsItsNotice()
     {
         EnterMain();
-        System.Console.WriteLine(Program.Show());
+        Send("StageCargo", "OnNotifyTapCargo");
+        var menu = Object.FindObjectOfType<DlgMainMenu>();
+        Assert.True(menu.gameObject.activeSelf);
+        Assert.Equal(2, menu.pageIndex);
+        Assert.False(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
+        GameApp.User.Cargo.UsedCargoTID = 300002;   // the next cargo: 150 gold, 5 coal, 3 copper
+        GameApp.User.Cargo.LoadingMaxSize = 40;
+        GameApp.User.Cargo.AddOre(700001, 5);
+        GameApp.User.Cargo.AddOre(700002, 3);
+        GameApp.User.GameMoney = 150;
+        Engine.RunFrames(1);
+        Assert.True(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
+        GameApp.User.GameMoney = 10;
+        Engine.RunFrames(1);
+        Assert.False(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
+        menu.Close();
+        Assert.False(menu.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SellOneOreThenAllButTheUpgradeMaterials()
+    {
+        EnterMain();
+        var cargo = GameApp.User.Cargo;
+        cargo.LoadingMaxSize = 100;
+        cargo.AddOre(700001, 10);    // 3 gold each
+        cargo.AddOre(700002, 6);     // 4 gold each
+        OpenMenu(2);
+        var panel = Object.FindObjectsOfType<UCPanelOre>().First(p => p.OreTID == 700001);
+        Assert.Equal(30L, panel.SellPrice);
+        panel.OnNotifyButtonSell();
+        Engine.RunFrames(1);
+        Assert.Equal(30L, GameApp.User.GameMoney);
+        Assert.Equal(0, cargo.GetOresCountByTID(700001));
+
+        // Drill level 2 → 3 needs 5 of 700001 and 2 of 700002; the next cargo needs 0 ores.
+        GameApp.User.Drill.Level = 2;
+        cargo.AddOre(700001, 10);
+        Send("UsingCargo", "OnNotifyOpenDlgSellingOres");
+        Send("CP_DlgOreSell(Clone)", "OnNotifySellAllOresExceptMaterial");
+        Engine.Wait(1);
+        Assert.Equal(5, cargo.GetOresCountByTID(700001));
+        Assert.Equal(2, cargo.GetOresCountByTID(700002));
+        Assert.Equal(30L + 5 * 3 + 4 * 4, GameApp.User.GameMoney);
+
+        Send("UsingCargo", "OnNotifyOpenDlgSellingOres");
+        Send("CP_DlgOreSell(Clone)", "OnNotifySellAllOres");
+        Engine.Wait(1);
+        Assert.Equal(0, cargo.LoadingSize);
+        Assert.Equal(30L + 31 + 15 + 8, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void CargoUpgradeIsRefusedWithoutGoldThenPaid()
+    {
+        EnterMain();
+        OpenMenu(2);
+        GameApp.User.GameMoney = 49;
+        Send("NextCargo", "OnNotifyUpgrade");
+        Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
+        Assert.Equal(300001, GameApp.User.Cargo.UsedCargoTID);
+
+        GameApp.User.GameMoney = 60;
+        Send("NextCargo", "OnNotifyUpgrade");
+        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
+        Assert.Equal(40, GameApp.User.Cargo.LoadingMaxSize);
+        Assert.Equal(10L, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void DrillLevelUpIsRefusedWithoutGoldOrOresThenPaid()
+    {
+        EnterMain();
+        OpenMenu(1);
+        GameApp.User.GameMoney = 29;
+        Send("PageDrill", "OnNotifyLevelUp");
+        Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
+        Assert.Equal(1, GameApp.User.Drill.Level);
+
+        GameApp.User.GameMoney = 1000;
+        Send("PageDrill", "OnNotifyLevelUp");
+        Assert.Equal(2, GameApp.User.Drill.Level);
+        Assert.Equal(970L, GameApp.User.GameMoney);
+
+        Send("PageDrill", "OnNotifyLevelUp");     // level 3 wants 5 coal and 2 copper
+        Assert.Equal(Localization.Get("SYS_ERR_ORE"), TakeMessage());
+        Assert.Equal(2, GameApp.User.Drill.Level);
+    }
+
+    [Fact]
+    public void HeroLevelUpIsRefusedWithoutGoldThenPaid()
+    {
+        EnterMain();
+        OpenMenu(0);
+        long cost = XGameApp.FindService<DataService>().Find<HeroData>(110001).LevelUpCost;
+        GameApp.User.GameMoney = cost - 1;
+        Send("HeroUnit", "OnNotifyButtonLevelUp");
+        Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
+        Assert.Equal(1, GameApp.User.Hero.Level);
+
+        GameApp.User.GameMoney = cost;
+        Send("HeroUnit", "OnNotifyButtonLevelUp");
+        Assert.Equal(2, GameApp.User.Hero.Level);
+        Assert.Equal(0L, GameApp.User.GameMoney);
     }
 }

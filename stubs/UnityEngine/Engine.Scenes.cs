@@ -137,18 +137,33 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
-            var queue = new List<Component>();
-            foreach (var go in objects) queue.AddRange(go.m_components);
+            // A serializable plain class held in a field (not an engine object) is made, as Unity
+            // does, and its own fields are filled under a child named after the field.
+            var queue = new List<(Component comp, object owner, GameObject holder)>();
+            foreach (var go in objects) foreach (var c in go.m_components) queue.Add((c, c, null));
             for (int i = 0; i < queue.Count; i++)
             {
-                var comp = queue[i];
-                foreach (var f in SerializedFields(comp.GetType()))
+                var (comp, owner, holder) = queue[i];
+                foreach (var f in SerializedFields(owner.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
-                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
-                    if (f.GetValue(comp) is Object current && current != null) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsSerializable && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Engine).Assembly
+                        && !ft.IsArray && !ft.IsGenericType && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var inner = f.GetValue(owner) ?? Activator.CreateInstance(ft);
+                        f.SetValue(owner, inner);
+                        var innerHolder = new GameObject(f.Name, (SceneData)null);
+                        innerHolder.m_transform.m_parent = (holder ?? comp.m_gameObject).m_transform;
+                        (holder ?? comp.m_gameObject).m_transform.m_children.Add(innerHolder.m_transform);
+                        objects.Add(innerHolder);
+                        queue.Add((comp, inner, innerHolder));
+                        continue;
+                    }
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
+                    if (f.GetValue(owner) is Object current && current != null) continue;
                     Object value = null;
+                    if (holder == null)
                     foreach (var go in objects)
                     {
                         if (ft == typeof(GameObject) || ft == typeof(Transform)) { if (SameName(go.name, f.Name)) value = ft == typeof(GameObject) ? (Object)go : go.m_transform; }
@@ -160,14 +175,14 @@ namespace UnityEngine
                     if (value == null && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name, (SceneData)null);
-                        child.m_transform.m_parent = comp.m_gameObject.m_transform;
-                        comp.m_gameObject.m_transform.m_children.Add(child.m_transform);
+                        child.m_transform.m_parent = (holder ?? comp.m_gameObject).m_transform;
+                        (holder ?? comp.m_gameObject).m_transform.m_children.Add(child.m_transform);
                         objects.Add(child);
                         if (ft == typeof(GameObject)) value = child;
                         else if (ft == typeof(Transform)) value = child.m_transform;
-                        else { value = AddComponent(child, ft); queue.AddRange(child.m_components); }
+                        else { value = AddComponent(child, ft); foreach (var c in child.m_components) queue.Add((c, c, null)); }
                     }
-                    if (value != null) f.SetValue(comp, value);
+                    if (value != null) f.SetValue(owner, value);
                 }
             }
         }
