@@ -14,6 +14,9 @@ public class MenuPagesTests
     // Into GameMain as a new guest account: the title's own login, then its change of scene.
     static void EnterMain()
     {
+        // The data objects keep the services of the first boot in statics; a new boot gets new ones.
+        foreach (var name in new[] { "mDataService", "mEventService" })
+            typeof(IDataSource).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         TestGame.Boot();
         Engine.Wait(6);
         var title = Object.FindObjectOfType<SceneGameTitle>();
