@@ -164,4 +164,73 @@ public class MenuPagesTests
         Assert.Equal(2, GameApp.User.Hero.Level);
         Assert.Equal(0L, GameApp.User.GameMoney);
     }
+
+    // Stage 2, whose helper is unit 100002 (3 stars to exchange).
+    static PlayerSpecialUnit ToStageTwo()
+    {
+        GameApp.User.CurrentStageTID = 400002;
+        Engine.RunFrames(1);
+        return GameApp.User.FindPlayerSpecialUnit(100002);
+    }
+
+    [Fact]
+    public void StarsBuyTheHelperThenLevelItUpWhileStarsLast()
+    {
+        EnterMain();
+        var unit = ToStageTwo();
+        OpenMenu(0);
+        GameApp.User.GetCurrentPlayerStage().AddStar(3);
+        Send("PageUnit", "TapButtonExchange");
+        Assert.True(unit.IsExchanged);
+        Assert.Equal(0, GameApp.User.GetCurrentPlayerStage().CollectedStarCount);
+
+        Send("StageSpecialUnit", "OnNotifyButtonLevelUp");
+        Assert.Equal(Localization.Get("SYS_ERR_STAR"), TakeMessage());
+        Assert.Equal(1, unit.Level);
+
+        GameApp.User.GetCurrentPlayerStage().AddStar(5);
+        Send("StageSpecialUnit", "OnNotifyButtonLevelUp");
+        Assert.Equal(2, unit.Level);
+        Assert.True(GameApp.User.GetCurrentPlayerStage().CollectedStarCount < 5);
+    }
+
+    [Fact]
+    public void HelperMissionIsAcceptedStoppedThenCompletedThroughTheServer()
+    {
+        EnterMain();
+        var unit = ToStageTwo();
+        GameApp.User.GetCurrentPlayerStage().AddStar(3);
+        OpenMenu(0);
+        Send("PageUnit", "TapButtonExchange");
+        Object.FindObjectOfType<DlgMainMenu>().Close();
+
+        Send("UnitStageSpecial", "NotifyButtonClick");
+        Send("CP_DlgMission(Clone)/missionSelect/ItemOre", "AcceptMission");
+        Engine.Wait(1);
+        Assert.Equal((int)SpecialUnitState.SEARCHING, unit.State);
+        Assert.Equal((int)MissionType.Ore, unit.MissionType);
+
+        Send("CP_DlgMission(Clone)/missionProgressing", "OnNotifyStopButton");
+        Object.FindObjectsOfType<DlgMessageBox>().Last().ButtonYes_Click();
+        Engine.Wait(1);
+        Assert.Equal((int)SpecialUnitState.WAIT_FOR_SEARCHING, unit.State);
+
+        Send("UnitStageSpecial", "NotifyButtonClick");
+        Send("CP_DlgMission(Clone)/missionSelect/ItemStar", "AcceptMission");
+        Engine.Wait(1);
+        Send("CP_DlgMission(Clone)/missionProgressing", "OnNotifyContinueButton");
+        Engine.Wait(1);
+        // The star mission takes two minutes: its start is put back, as if they had passed.
+        UtcTimeTable.RecordTime("SpecialUnitMissionStartTime100002", System.DateTime.UtcNow.AddMinutes(-3));
+        Engine.Wait(2);
+        Assert.Equal((int)SpecialUnitState.FINISH_SEARCHING, unit.State);
+
+        int stars = GameApp.User.GetCurrentPlayerStage().CollectedStarCount;
+        Send("UnitStageSpecial", "NotifyButtonClick");
+        Engine.Wait(1);
+        Send("CP_DlgMission(Clone)/missionComplete", "Receive");
+        Engine.Wait(1);
+        Assert.True(GameApp.User.GetCurrentPlayerStage().CollectedStarCount > stars);
+        Assert.Equal((int)SpecialUnitState.WAIT_FOR_SEARCHING, unit.State);
+    }
 }

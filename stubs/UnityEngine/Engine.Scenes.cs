@@ -2,7 +2,9 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "..." }   (children, active and tag optional)
+//                "active": true, "tag": "...", "fields": { "Type.field": value } }   (all but name optional;
+//                fields: values the editor would have set on a component of the object; a reference, or an
+//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
@@ -12,6 +14,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
@@ -21,6 +24,7 @@ namespace UnityEngine
     public static partial class Engine
     {
         static JObject s_scenesJson, s_prefabsJson;
+        static readonly List<(Component comp, FieldInfo field, JToken value)> s_refs = new List<(Component, FieldInfo, JToken)>();
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
@@ -127,6 +131,16 @@ namespace UnityEngine
                     if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogError("Unknown component type '" + c + "' on '" + go.name + "'");
                     else if (type != typeof(Transform) && go.GetComponent(type) == null) AddComponent(go, type);
                 }
+            if (o["fields"] is JObject fields)
+                foreach (var p in fields.Properties())
+                {
+                    int dot = p.Name.LastIndexOf('.');
+                    var comp = go.GetComponent(FindType(p.Name.Substring(0, dot)));
+                    var f = comp == null ? null : Array.Find(CopyableFields(comp.GetType()), x => x.Name == p.Name.Substring(dot + 1));
+                    if (f == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((comp, f, p.Value));
+                    else f.SetValue(comp, p.Value.ToObject(f.FieldType));
+                }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
             return go;
@@ -137,6 +151,21 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
+            foreach (var r in s_refs.ToArray())
+            {
+                if (!objects.Contains(r.comp.m_gameObject)) continue;
+                s_refs.Remove(r);
+                var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
+                var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
+                var found = Array.CreateInstance(type, names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var go = objects.Find(x => x.name == names[i]) ?? Prefab(names[i]);
+                    if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
+                    else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
+                }
+                r.field.SetValue(r.comp, r.field.FieldType.IsArray ? found : found.GetValue(0));
+            }
             // A serializable plain class held in a field (not an engine object) is made, as Unity
             // does, and its own fields are filled under a child named after the field.
             var queue = new List<(Component comp, object owner, GameObject holder)>();
