@@ -205,6 +205,7 @@ public class MenuPagesTests
         Object.FindObjectOfType<DlgMainMenu>().Close();
 
         Send("UnitStageSpecial", "NotifyButtonClick");
+        Engine.Wait(1);
         Send("CP_DlgMission(Clone)/missionSelect/ItemOre", "AcceptMission");
         Engine.Wait(1);
         Assert.Equal((int)SpecialUnitState.SEARCHING, unit.State);
@@ -216,6 +217,7 @@ public class MenuPagesTests
         Assert.Equal((int)SpecialUnitState.WAIT_FOR_SEARCHING, unit.State);
 
         Send("UnitStageSpecial", "NotifyButtonClick");
+        Engine.Wait(1);
         Send("CP_DlgMission(Clone)/missionSelect/ItemStar", "AcceptMission");
         Engine.Wait(1);
         Send("CP_DlgMission(Clone)/missionProgressing", "OnNotifyContinueButton");
