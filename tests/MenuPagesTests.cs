@@ -235,4 +235,52 @@ public class MenuPagesTests
         Assert.True(GameApp.User.GetCurrentPlayerStage().CollectedStarCount > stars);
         Assert.Equal((int)SpecialUnitState.WAIT_FOR_SEARCHING, unit.State);
     }
+
+    // Cookies are the server's: the account is credited there, then the game syncs its balance.
+    static void GiveCookies(int count)
+    {
+        PlayFab.Internal.PlayFabServer.CurrentAccount.CK = count;
+        GameApp.User.ServerData.SyncCash();
+        Engine.Wait(1);
+        Assert.Equal(count, GameApp.User.Cash);
+    }
+
+    [Fact]
+    public void PetIsBoughtWithCookiesThenUsedHiddenAndItsAbilitySwitchedOff()
+    {
+        EnterMain();
+        OpenMenu(4);
+        var page = Object.FindObjectOfType<PagePet>();
+        Program.FindObject("PagePet").SendMessage("SetDataSource", 500005);   // 1200 cookies, auto fever potion
+        Send("PagePet", "OnNotifyButtonBuy");
+        Assert.Equal(Localization.Get("SYS_ERR_COOKIE"), TakeMessage());
+        Assert.False(GameApp.User.FindPlayerPet(500005).IsOwned);
+
+        GiveCookies(1700);
+        Send("PagePet", "OnNotifyButtonBuy");
+        Engine.Wait(1);
+        TakeMessage();
+        var pet = GameApp.User.FindPlayerPet(500005);
+        Assert.True(pet.IsOwned);
+        Assert.Equal(500005, GameApp.User.ActivePetTID);
+        Assert.Equal(500, PlayFab.Internal.PlayFabServer.CurrentAccount.CK);
+        Assert.Equal(500, GameApp.User.Cash);
+
+        page.toggleActiveAbility.value = false;
+        page.OnToggleActiveAbility(page.toggleActiveAbility);
+        Assert.True(pet.AbilityOff);
+
+        Program.FindObject("PagePet").SendMessage("SetDataSource", 500001);
+        Send("PagePet", "OnNotifyButtonBuy");
+        Engine.Wait(1);
+        TakeMessage();
+        Assert.Equal(500001, GameApp.User.ActivePetTID);
+        Program.FindObject("PagePet").SendMessage("SetDataSource", 500005);
+        page.toggleVisible.value = false;
+        page.OnToggleVisible(page.toggleVisible);
+        Assert.False(pet.Visible);
+        Send("PagePet", "OnNotifyButtonUsing");
+        Assert.Equal(500005, GameApp.User.ActivePetTID);
+        Assert.True(pet.Visible);
+    }
 }
