@@ -283,4 +283,26 @@ public class MenuPagesTests
         Assert.Equal(500005, GameApp.User.ActivePetTID);
         Assert.True(pet.Visible);
     }
+
+    [Fact]
+    public void SkinIsBoughtWithCookiesAndWornOnceTheyCoverItsPrice()
+    {
+        EnterMain();
+        OpenMenu(0);
+        Send("HeroUnit", "OnNotifyButtonSkin");
+        Engine.Wait(1);
+        var shop = Object.FindObjectOfType<DlgSkinShop>();
+        Assert.Equal(140002, shop.SelectedSkin.TID);      // 500 cookies
+        Send("CP_DlgSkin(Clone)", "BuySelectedSkin");
+        Assert.Equal(Localization.Get("SYS_ERR_COOKIE"), TakeMessage());
+        Assert.False(GameApp.User.Hero.HasSkin(140002));
+
+        GiveCookies(700);
+        Send("CP_DlgSkin(Clone)", "BuySelectedSkin");
+        Engine.Wait(1);
+        TakeMessage();
+        Assert.True(GameApp.User.Hero.HasSkin(140002));
+        Assert.Equal(140002, GameApp.User.Hero.UsingSkinTID);
+        Assert.Equal(200, PlayFab.Internal.PlayFabServer.CurrentAccount.CK);
+    }
 }
