@@ -305,4 +305,82 @@ public class MenuPagesTests
         Assert.Equal(140002, GameApp.User.Hero.UsingSkinTID);
         Assert.Equal(200, PlayFab.Internal.PlayFabServer.CurrentAccount.CK);
     }
+
+    // The reward popup, closed as its button does (its closing pays what it shows).
+    static void ClosePopup()
+    {
+        Engine.Wait(1);
+        Object.FindObjectsOfType<ShopRewardPopup>().Last().Close();
+        Engine.Wait(1);
+    }
+
+    [Fact]
+    public void HeroLevelsClearTheirQuestAndTheRewardPaysGoldOnce()
+    {
+        EnterMain();
+        OpenMenu(0);
+        var quest = GameApp.User.FindPlayerQuest((int)QuestKind.LEVEL_UP_HERO);
+        GameApp.User.GameMoney = 100000;
+        Send("HeroUnit", "OnNotifyButtonLevelUp");       // level 2 clears "hero level 2"
+        Assert.True(quest.isClear);
+
+        OpenMenu(3);
+        long gold = GameApp.User.GameMoney;
+        var tid = typeof(UCPanelQuest).GetField("m_tid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var panel = Object.FindObjectsOfType<UCPanelQuest>().Single(p => (int)tid.GetValue(p) == quest.TID);
+        panel.OnNotifyReward();
+        ClosePopup();
+        Assert.Equal(gold + 300, GameApp.User.GameMoney);
+        Assert.Equal(2, quest.Level);
+        Assert.False(quest.isClear);
+    }
+
+    [Fact]
+    public void RelicPaysCookiesFirstThenGold()
+    {
+        EnterMain();
+        ToStageTwo();
+        GameApp.User.AddItem(1010001, 1);      // a relic is found one at a time
+        GameApp.User.AddItem(1010001, 1);
+        OpenMenu(3);
+        UCPanelRelic Panel() => Object.FindObjectsOfType<UCPanelRelic>().Single(p => p.LocalizeName.key == "1010001-Name");
+        int cookies = GameApp.User.Cash;
+        Panel().OnNotifyButtonReward();
+        Engine.Wait(1);
+        ClosePopup();
+        Assert.Equal(cookies + 10, PlayFab.Internal.PlayFabServer.CurrentAccount.CK);
+        Assert.Equal(cookies + 10, GameApp.User.Cash);
+        Assert.Equal(1, GameApp.User.FindPlayerRelic(1010001).Count);
+
+        long gold = GameApp.User.GameMoney;
+        Panel().OnNotifyButtonReward();
+        ClosePopup();
+        Assert.Equal(gold + 200, GameApp.User.GameMoney);
+        Assert.Equal(0, GameApp.User.FindPlayerRelic(1010001).Count);
+    }
+
+    [Fact]
+    public void EventQuestIsClaimedOnlyOnceItsCountIsReached()
+    {
+        EnterMain();
+        OpenMenu(3);
+        var tid = typeof(UCPanelEvent).GetField("m_tid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        UCPanelEvent Panel() => Object.FindObjectsOfType<UCPanelEvent>().FirstOrDefault(p => (int)tid.GetValue(p) == 7100001);
+        int Items() { var u = GameApp.User.UseItem; return u.FeverPotionCount + u.DynamiteCount + u.CandyCount + u.VideoAdSkipTicketCount; }
+        for (int i = 0; i < 4; i++) GameApp.User.ServerData.AddEventQuestValue(7100001);   // the UFO's count
+        Engine.Wait(1);
+        Panel().OnNotifyReward();                                // 4 of 5: the server refuses
+        Engine.Wait(1);
+        Assert.False(GameApp.User.GetEventQuestByTID("7100001").rewarded);
+
+        GameApp.User.ServerData.AddEventQuestValue(7100001);
+        Engine.Wait(1);
+        int before = Items();
+        Panel().OnNotifyReward();
+        Engine.Wait(1);
+        ClosePopup();
+        Assert.True(GameApp.User.GetEventQuestByTID("7100001").rewarded);
+        Assert.Equal(before + 3, Items());
+        Assert.Null(Panel());
+    }
 }
