@@ -71,9 +71,12 @@ public class MenuPagesTests
         GameApp.User.GameMoney = 150;
         Engine.RunFrames(1);
         Assert.True(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
+        Assert.Contains("TabCargoMark", Program.Show());
+        Assert.DoesNotContain("TabDrillMark", Program.Show());
         GameApp.User.GameMoney = 10;
         Engine.RunFrames(1);
         Assert.False(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
+        Assert.DoesNotContain("TabCargoMark", Program.Show());
         menu.Close();
         Assert.False(menu.gameObject.activeSelf);
     }
