@@ -11,20 +11,13 @@ using Xunit;
 /// </summary>
 public class MenuPagesTests
 {
-    // Into GameMain as a new guest account: the title's own login, then its change of scene.
+    // Into GameMain as a new guest account, through the title as a player goes.
     static void EnterMain()
     {
         // The data objects keep the services of the first boot in statics; a new boot gets new ones.
         foreach (var name in new[] { "mDataService", "mEventService" })
             typeof(IDataSource).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        TestGame.Boot();
-        Engine.Wait(6);
-        var title = Object.FindObjectOfType<SceneGameTitle>();
-        var login = title.GetComponent<PlayFabLogin>();
-        title.StartCoroutine(login.LoginWithDeviceId((error, result) => { }, null, false));
-        Engine.Wait(2);
-        title.ChangeScene("GameMain", "FadeLoading");
-        Engine.Wait(5);
+        TestGame.EnterMain();
         Assert.Equal("GameMain", SceneManager.GetActiveScene().name);
     }
 
@@ -50,7 +43,7 @@ public class MenuPagesTests
 
     static void OpenMenu(int page)
     {
-        Send("StageCargo", "OnNotifyTapCargo");
+        Send("Rule/Cargo", "OnNotifyTapCargo");
         if (page != 2) Object.FindObjectOfType<DlgMainMenu>().Open(page);
         Engine.Wait(1);
     }
@@ -59,7 +52,7 @@ public class MenuPagesTests
     public void CargoTapOpensMenuAndReadyCargoUpgradeLightsItsNotice()
     {
         EnterMain();
-        Send("StageCargo", "OnNotifyTapCargo");
+        Send("Rule/Cargo", "OnNotifyTapCargo");
         var menu = Object.FindObjectOfType<DlgMainMenu>();
         Assert.True(menu.gameObject.activeSelf);
         Assert.Equal(2, menu.pageIndex);
@@ -71,12 +64,12 @@ public class MenuPagesTests
         GameApp.User.GameMoney = 150;
         Engine.RunFrames(1);
         Assert.True(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
-        Assert.Contains("TabCargoMark", Program.Show());
-        Assert.DoesNotContain("TabDrillMark", Program.Show());
+        Assert.Contains("TabMark2", Program.Show());
+        Assert.DoesNotContain("TabMark1", Program.Show());
         GameApp.User.GameMoney = 10;
         Engine.RunFrames(1);
         Assert.False(GameApp.User.IsNoticeEnabled(NoticeItem.ReadyToUpgradeCargo));
-        Assert.DoesNotContain("TabCargoMark", Program.Show());
+        Assert.DoesNotContain("TabMark2", Program.Show());
         menu.Close();
         Assert.False(menu.gameObject.activeSelf);
     }
@@ -100,14 +93,14 @@ public class MenuPagesTests
         // Drill level 2 → 3 needs 5 of 700001 and 2 of 700002; the next cargo needs 0 ores.
         GameApp.User.Drill.Level = 2;
         cargo.AddOre(700001, 10);
-        Send("UsingCargo", "OnNotifyOpenDlgSellingOres");
+        Send("UCPanelUsingCargo", "OnNotifyOpenDlgSellingOres");
         Send("CP_DlgOreSell(Clone)", "OnNotifySellAllOresExceptMaterial");
         Engine.Wait(1);
         Assert.Equal(5, cargo.GetOresCountByTID(700001));
         Assert.Equal(2, cargo.GetOresCountByTID(700002));
         Assert.Equal(30L + 5 * 3 + 4 * 4, GameApp.User.GameMoney);
 
-        Send("UsingCargo", "OnNotifyOpenDlgSellingOres");
+        Send("UCPanelUsingCargo", "OnNotifyOpenDlgSellingOres");
         Send("CP_DlgOreSell(Clone)", "OnNotifySellAllOres");
         Engine.Wait(1);
         Assert.Equal(0, cargo.LoadingSize);
@@ -120,12 +113,12 @@ public class MenuPagesTests
         EnterMain();
         OpenMenu(2);
         GameApp.User.GameMoney = 49;
-        Send("NextCargo", "OnNotifyUpgrade");
+        Send("UCPanelNextCargo", "OnNotifyUpgrade");
         Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
         Assert.Equal(300001, GameApp.User.Cargo.UsedCargoTID);
 
         GameApp.User.GameMoney = 60;
-        Send("NextCargo", "OnNotifyUpgrade");
+        Send("UCPanelNextCargo", "OnNotifyUpgrade");
         Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
         Assert.Equal(40, GameApp.User.Cargo.LoadingMaxSize);
         Assert.Equal(10L, GameApp.User.GameMoney);
@@ -158,12 +151,12 @@ public class MenuPagesTests
         OpenMenu(0);
         long cost = XGameApp.FindService<DataService>().Find<HeroData>(110001).LevelUpCost;
         GameApp.User.GameMoney = cost - 1;
-        Send("HeroUnit", "OnNotifyButtonLevelUp");
+        Send("Hero", "OnNotifyButtonLevelUp");
         Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
         Assert.Equal(1, GameApp.User.Hero.Level);
 
         GameApp.User.GameMoney = cost;
-        Send("HeroUnit", "OnNotifyButtonLevelUp");
+        Send("Hero", "OnNotifyButtonLevelUp");
         Assert.Equal(2, GameApp.User.Hero.Level);
         Assert.Equal(0L, GameApp.User.GameMoney);
     }
@@ -187,12 +180,12 @@ public class MenuPagesTests
         Assert.True(unit.IsExchanged);
         Assert.Equal(0, GameApp.User.GetCurrentPlayerStage().CollectedStarCount);
 
-        Send("StageSpecialUnit", "OnNotifyButtonLevelUp");
+        Send("SpecialUnit", "OnNotifyButtonLevelUp");
         Assert.Equal(Localization.Get("SYS_ERR_STAR"), TakeMessage());
         Assert.Equal(1, unit.Level);
 
         GameApp.User.GetCurrentPlayerStage().AddStar(5);
-        Send("StageSpecialUnit", "OnNotifyButtonLevelUp");
+        Send("SpecialUnit", "OnNotifyButtonLevelUp");
         Assert.Equal(2, unit.Level);
         Assert.True(GameApp.User.GetCurrentPlayerStage().CollectedStarCount < 5);
     }
@@ -292,7 +285,7 @@ public class MenuPagesTests
     {
         EnterMain();
         OpenMenu(0);
-        Send("HeroUnit", "OnNotifyButtonSkin");
+        Send("Hero", "OnNotifyButtonSkin");
         Engine.Wait(1);
         var shop = Object.FindObjectOfType<DlgSkinShop>();
         Assert.Equal(140002, shop.SelectedSkin.TID);      // 500 cookies
@@ -324,7 +317,7 @@ public class MenuPagesTests
         OpenMenu(0);
         var quest = GameApp.User.FindPlayerQuest((int)QuestKind.LEVEL_UP_HERO);
         GameApp.User.GameMoney = 100000;
-        Send("HeroUnit", "OnNotifyButtonLevelUp");       // level 2 clears "hero level 2"
+        Send("Hero", "OnNotifyButtonLevelUp");       // level 2 clears "hero level 2"
         Assert.True(quest.isClear);
 
         OpenMenu(3);
