@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Vector2, Vector3 and Vector4 value types and their operators.
+// Stand-in for the Unity engine's Vector2, Vector3 and Vector4 value types and their operators. A vector
+// saved with Json.NET keeps its components; `normalized` (itself a vector) is left out, so the save does not loop.
 using System;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
         public float this[int i] { get { return i == 0 ? x : i == 1 ? y : throw new IndexOutOfRangeException(); } set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException(); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        [Newtonsoft.Json.JsonIgnore] public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
         public void Set(float newX, float newY) { x = newX; y = newY; }
 
@@ -83,7 +84,7 @@ namespace UnityEngine
         }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-        public Vector3 normalized { get { return Normalize(this); } }
+        [Newtonsoft.Json.JsonIgnore] public Vector3 normalized { get { return Normalize(this); } }
         public void Normalize() { this = Normalize(this); }
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
