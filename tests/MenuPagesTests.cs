@@ -108,6 +108,31 @@ public class MenuPagesTests
     }
 
     [Fact]
+    public void MaterialsKeptFromASaleAddUpWhenDrillAndCargoNeedTheSameOre()
+    {
+        EnterMain();
+        var cargo = GameApp.User.Cargo;
+        GameApp.User.Drill.Level = 2;          // level 3: 5 coal, 2 copper
+        cargo.UsedCargoTID = 300002;           // cargo 3: 5 coal, 3 copper
+        cargo.LoadingMaxSize = 100;
+        cargo.AddOre(700001, 12);
+        cargo.AddOre(700002, 4);
+        OpenMenu(2);
+
+        Send("UCPanelUsingCargo", "OnNotifyOpenDlgSellingOres");
+        Object.FindObjectOfType<DlgSellOres>().Close();      // closed without a choice: nothing is sold
+        Engine.Wait(1);
+        Assert.Equal(16, cargo.LoadingSize);
+
+        Send("UCPanelUsingCargo", "OnNotifyOpenDlgSellingOres");
+        Send("CP_DlgOreSell(Clone)", "OnNotifySellAllOresExceptMaterial");
+        Engine.Wait(1);
+        Assert.Equal(10, cargo.GetOresCountByTID(700001));
+        Assert.Equal(4, cargo.GetOresCountByTID(700002));  // fewer than the 5 kept: none sold
+        Assert.Equal(2L * 3, GameApp.User.GameMoney);
+    }
+
+    [Fact]
     public void CargoUpgradeIsRefusedWithoutGoldThenPaid()
     {
         EnterMain();
