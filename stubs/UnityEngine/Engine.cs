@@ -38,6 +38,9 @@ namespace UnityEngine
         public static void Boot(params Assembly[] gameAssemblies)
         {
             s_gameAssemblies = gameAssemblies ?? new Assembly[0];
+            // The device is offline to the outside: System.Net requests (the game's reachability check)
+            // go through a proxy on a closed port of this machine and fail as with no network.
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9");
             s_typeCache.Clear();
             PlayerPrefs.Load();
             var before = new List<MethodInfo>();
