@@ -71,7 +71,7 @@ public class ShopTests
 
         Send("ShopGrid/3110004", "NotifyButtonClick");   // 250 (on sale) > 70: the client refuses
         Engine.Wait(1);
-        Assert.Contains("SYS_ERR_COOKIE", Program.Show());
+        Assert.Contains(Localization.Get("SYS_ERR_COOKIE"), Program.Show());
         Assert.Equal(70, PlayFabServer.CurrentAccount.CK);
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
 
