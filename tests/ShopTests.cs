@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using DataModel;
 using DorroNo;
 using PlayFab.Internal;
 using UnityEngine;
@@ -163,8 +162,8 @@ public class ShopTests
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
 
-        // The record on the device is lost: the button is free again, but the server keeps its cool-down.
-        PlayerPrefs.DeleteKey("LastShopVideoRewardTime");
+        // Within the 300 s cool-down the button is off; pressed anyway, the server refuses (CS:UpdateAdReward).
+        Assert.False(Program.FindObject("ShopGrid/3110001/buttonAd").GetComponent<UIButton>().isEnabled);
         Send("ShopGrid/3110001", "NotifyButtonClick");
         Engine.Wait(1);
         Assert.Equal(gold + GameApp.User.FomulaBuyGold(1), GameApp.User.GameMoney);
