@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using DorroNo;
 using DorroNo.External;
@@ -205,5 +206,50 @@ public class StartAndAccountTests
         Engine.Wait(2);
 
         Assert.NotNull(Open<SceneSplash>());
+    }
+
+    [Theory]
+    [InlineData("TapGuestLogin", true)]
+    [InlineData("TapFacebookLogin", false)]
+    public void SessionTicketIsRenewedByDeviceLoginOnlyForADeviceAccount(string login, bool renewed)
+    {
+        TestGame.EnterMain(login: login);
+        var scene = Open<SceneGameMain>();
+        var lastLogin = PlayFabServer.CurrentAccount.LastLogin;
+        // Four hours of the session have passed.
+        typeof(SceneGameMain).GetField("m_nextSessionTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(scene, System.DateTime.UtcNow.AddSeconds(-1));
+
+        Engine.Wait(301);
+
+        Assert.Equal(renewed, PlayFabServer.CurrentAccount.LastLogin > lastLogin);
+        Assert.Single(PlayFabServer.Accounts);
+        Assert.Equal("GameMain", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void PauseUploadsTheSaveAHeldBackOneStaysEncryptedLocallyAndTheNextStartLoadsTheNewest()
+    {
+        string folder = TestGame.EnterMain();
+        string temp = Path.Combine(Application.temporaryCachePath, "Temp.dat");
+        GameApp.User.GameMoney = 4321;
+        Engine.Pause(true);
+        Engine.RunFrames(1);
+
+        Assert.False(File.Exists(temp));
+        Assert.Contains("\"GameMoney\":4321", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
+
+        // Within 5 s of an upload the save is only written locally.
+        Engine.Pause(false);
+        GameApp.User.GameMoney = 5555;
+        Engine.Pause(true);
+        Engine.RunFrames(1);
+        Assert.True(File.Exists(temp));
+        Assert.DoesNotContain("GameMoney", File.ReadAllText(temp));
+        Assert.Contains("\"GameMoney\":4321", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
+
+        TestGame.EnterMain(folder);
+        Assert.Equal(5555, GameApp.User.GameMoney);
+        Assert.Equal("Digger", GameApp.User.NickName);
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]   // saved as its fields, as Unity does
     public struct Color : IEquatable<Color>
     {
         public float r, g, b, a;

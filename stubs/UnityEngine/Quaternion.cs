@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]   // saved as its fields, as Unity does
     public struct Quaternion : IEquatable<Quaternion>
     {
         public float x, y, z, w;

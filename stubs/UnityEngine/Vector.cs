@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]   // saved as its fields, as Unity does
     public struct Vector2 : IEquatable<Vector2>
     {
         public float x, y;
@@ -61,6 +62,7 @@ namespace UnityEngine
         public string ToString(string format) { return "(" + x.ToString(format) + ", " + y.ToString(format) + ")"; }
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]   // saved as its fields, as Unity does
     public struct Vector3 : IEquatable<Vector3>
     {
         public float x, y, z;
@@ -126,6 +128,7 @@ namespace UnityEngine
         public string ToString(string format) { return "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ")"; }
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]   // saved as its fields, as Unity does
     public struct Vector4 : IEquatable<Vector4>
     {
         public float x, y, z, w;
