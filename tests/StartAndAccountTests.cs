@@ -252,4 +252,87 @@ public class StartAndAccountTests
         Assert.Equal(5555, GameApp.User.GameMoney);
         Assert.Equal("Digger", GameApp.User.NickName);
     }
+
+    [Fact]
+    public void EnteringGameMainShowsTheWebNoticeOnceADay()
+    {
+        string folder = TestGame.EnterMain();
+        Assert.NotNull(Open<UniWebView>());
+        Assert.False(Open<SceneGameMain>().IsEnterComplete);
+
+        Send("WebView(Clone)", "Close");
+        Engine.Wait(1);
+        Assert.Null(Open<UniWebView>());
+        Assert.True(Open<SceneGameMain>().IsEnterComplete);
+
+        TestGame.EnterMain(folder);
+        Assert.Null(Open<UniWebView>());
+    }
+
+    // A player past the tutorial, in GameMain, the day's web notice closed.
+    static string EnterMainPastTheTutorial()
+    {
+        string folder = TestGame.EnterMain();
+        Send("WebView(Clone)", "Close");
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+        return folder;
+    }
+
+    [Fact]
+    public void ResumingAfterAnHourAwayRestartsThroughTheTitleWelcomesBackAndPaysTheOfflineReward()
+    {
+        EnterMainPastTheTutorial();
+        Engine.Pause(true);
+        UtcTimeTable.RecordTime("LastPausedTime", System.DateTime.UtcNow.AddMinutes(-90));
+        Engine.Pause(false);
+        Engine.Wait(1);
+        Assert.NotNull(Open<SceneSplash>());
+
+        PlayFabServer.ClockOffset = System.TimeSpan.FromMinutes(90);
+        TestGame.PlayTitleToMain();
+
+        var dialog = Open<DlgOfflineReward>();
+        Assert.NotNull(dialog);
+        long reward = long.Parse(dialog.gameMoneyLabel.text);
+        Assert.True(reward > 0);
+        long before = GameApp.User.GameMoney;
+        Send("CP_Offline_Reward(Clone)", "OnClickOK");
+        Engine.Wait(4);
+        Assert.NotNull(Open<DlgDailyBonus>());   // the next entry pop-up, its day 1 paying 300
+        Assert.Equal(before + reward + 300, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void TheFirstEntryOfTheDayOpensTheDailyBonusAndGrantsThatDayOnce()
+    {
+        string folder = EnterMainPastTheTutorial();
+
+        TestGame.EnterMain(folder);
+        Assert.NotNull(Open<DlgDailyBonus>());
+        Assert.Equal(300, GameApp.User.GameMoney);   // day 1 of DailyBonusData: 300 gold
+        Assert.Equal(1, PlayFabServer.CurrentAccount.DailyBonusIndex);
+
+        TestGame.EnterMain(folder);
+        Assert.Null(Open<DlgDailyBonus>());
+        Assert.Equal(300, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void EscapeAsksToExitAndOkSavesAndQuits()
+    {
+        TestGame.EnterMain();
+        Send("WebView(Clone)", "Close");
+        Engine.Wait(1);
+        GameApp.User.GameMoney = 777;
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Wait(1);
+        Assert.NotNull(Open<DlgExitGame>());
+        Send("CP_DlgEnd(Clone)", "ClickOK");
+        Engine.RunFrames(2);
+
+        Assert.True(Engine.QuitRequested);
+        Assert.Contains("\"GameMoney\":777", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
+    }
 }

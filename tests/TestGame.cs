@@ -40,6 +40,13 @@ public static class TestGame
     public static string EnterMain(string dataFolder = null, string nickname = "Digger", string login = "TapGuestLogin")
     {
         string folder = Boot(dataFolder);
+        PlayTitleToMain(nickname, login);
+        return folder;
+    }
+
+    /// <summary>The title's inputs (see EnterMain) until "GameMain" is entered, in the running game.</summary>
+    public static void PlayTitleToMain(string nickname = "Digger", string login = "TapGuestLogin")
+    {
         for (int step = 0; step < 600 && UnityEngine.Object.FindObjectOfType<SceneGameMain>() == null; step++)
         {
             Engine.Wait(0.5f);
@@ -66,7 +73,6 @@ public static class TestGame
             }
         }
         Engine.Wait(1);
-        return folder;
     }
 
     // The start's `send`/`click`: a message to an active object; false when there is none.
