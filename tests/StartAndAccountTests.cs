@@ -64,7 +64,7 @@ public class StartAndAccountTests
 
         Send("CP_DlgTerms(Clone)/toggleAgreement_1", "OnClick");
         Send("CP_DlgTerms(Clone)", "OnClickOK");
-        Assert.Contains("ERR_NEED_USER_AGREEMENT", Program.Show());
+        Assert.Contains(Localization.Get("ERR_NEED_USER_AGREEMENT"), Program.Show());
         Assert.False(PlayerPrefs.HasKey("UserAgreementVersion"));
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
 
@@ -161,7 +161,7 @@ public class StartAndAccountTests
             ("dig ger", "INFO_NICK_CHANGE_ERR_4"), ("dig!ger", "INFO_NICK_CHANGE_ERR_6"), ("GoldDigger", "SYS_ERR_RESITERED_NICKNAME") })
         {
             TypeNickname(name);
-            Assert.Contains(refusal, Program.Show());
+            Assert.Contains(Localization.Get(refusal), Program.Show());
             Assert.Null(PlayFabServer.CurrentAccount.DisplayName);
             Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
             Engine.Wait(1);
@@ -201,7 +201,7 @@ public class StartAndAccountTests
         PlayFabServer.TitleData["_VersionInfo"] = Maintenance(-3, -2, forceUpdateVersion: 99);
 
         Engine.Wait(12);
-        Assert.Contains("SYS_ERR_IS_NOT_LATEST_VERSION", Program.Show());
+        Assert.Contains(Localization.Get("SYS_ERR_IS_NOT_LATEST_VERSION"), Program.Show());
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
         Engine.Wait(2);
 
