@@ -97,6 +97,19 @@ public class StartAndAccountTests
     }
 
 
+    [Fact]
+    public void AGuestSavedByTheOldVersionLogsInWithoutChoosingAgain()
+    {
+        TestGame.Boot();
+        PlayerPrefs.SetInt(PlayerPrefsID.LoginPlatformType, (int)LoginPlatform.Reserved);
+        TestGame.PlayTitleToMain();
+
+        Assert.NotNull(Open<SceneGameMain>());
+        Assert.False(PlayerPrefs.HasKey(PlayerPrefsID.LoginPlatformType));
+        Assert.Equal(LoginPlatform.Reserved, LoginHelper.GetLoginPlatform());
+        Assert.NotEmpty(PlayFabServer.CurrentAccount.AndroidDeviceIds);
+    }
+
     static void AgreeTermsAndLogInAsGuest(string versionInfo = null)
     {
         TestGame.Boot();
