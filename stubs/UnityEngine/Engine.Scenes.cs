@@ -9,8 +9,9 @@
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
-// field first — else a new child named after the field carrying that type, itself filled the same
-// way; arrays and lists stay as the code makes them.
+// field first, in the script's own subtree first — else a new child named after the field carrying that type,
+// itself filled the same way; a null serialized array, list or [Serializable] class gets an empty one, as
+// Unity's serializer makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,7 +25,16 @@ namespace UnityEngine
     public static partial class Engine
     {
         static JObject s_scenesJson, s_prefabsJson;
-        static readonly List<(Component comp, FieldInfo field, JToken value)> s_refs = new List<(Component, FieldInfo, JToken)>();
+        static readonly List<(GameObject owner, object target, FieldInfo field, JToken value)> s_refs = new List<(GameObject, object, FieldInfo, JToken)>();
+        static FieldInfo FindField(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
+        }
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
@@ -134,12 +144,24 @@ namespace UnityEngine
             if (o["fields"] is JObject fields)
                 foreach (var p in fields.Properties())
                 {
-                    int dot = p.Name.LastIndexOf('.');
-                    var comp = go.GetComponent(FindType(p.Name.Substring(0, dot)));
-                    var f = comp == null ? null : Array.Find(CopyableFields(comp.GetType()), x => x.Name == p.Name.Substring(dot + 1));
-                    if (f == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
-                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((comp, f, p.Value));
-                    else f.SetValue(comp, p.Value.ToObject(f.FieldType));
+                    // "Type.field" or "Type.field.member" (a member of a serializable class field).
+                    var path = p.Name.Split('.');
+                    object target = go.GetComponent(FindType(path[0]));
+                    FieldInfo f = null;
+                    for (int i = 1; target != null && i < path.Length; i++)
+                    {
+                        if (f != null)
+                        {
+                            var inner = f.GetValue(target) ?? Activator.CreateInstance(f.FieldType);
+                            f.SetValue(target, inner);
+                            target = inner;
+                        }
+                        f = FindField(target.GetType(), path[i]);
+                        if (f == null) target = null;
+                    }
+                    if (target == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((go, target, f, p.Value));
+                    else f.SetValue(target, p.Value.ToObject(f.FieldType));
                 }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
@@ -153,7 +175,7 @@ namespace UnityEngine
             foreach (var r in roots) AddTree(r, objects);
             foreach (var r in s_refs.ToArray())
             {
-                if (!objects.Contains(r.comp.m_gameObject)) continue;
+                if (!objects.Contains(r.owner)) continue;
                 s_refs.Remove(r);
                 var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
                 var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
@@ -164,7 +186,7 @@ namespace UnityEngine
                     if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
                     else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
                 }
-                r.field.SetValue(r.comp, r.field.FieldType.IsArray ? found : found.GetValue(0));
+                r.field.SetValue(r.target, r.field.FieldType.IsArray ? found : found.GetValue(0));
             }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
@@ -174,11 +196,18 @@ namespace UnityEngine
                 foreach (var f in SerializedFields(comp.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
-                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    // As Unity's serializer does: a serialized array, list or [Serializable] class is never null.
+                    if (f.GetValue(comp) == null && (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null)))
+                        f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
-                    foreach (var go in objects)
+                    // The component's own subtree first, so a widget repeated in the tree gets its own children.
+                    var own = new List<GameObject>();
+                    AddTree(comp.m_gameObject, own);
+                    foreach (var go in own.Concat(objects))
                     {
                         if (ft == typeof(GameObject) || ft == typeof(Transform)) { if (SameName(go.name, f.Name)) value = ft == typeof(GameObject) ? (Object)go : go.m_transform; }
                         else
