@@ -106,7 +106,7 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
+        public bool loop;
         // Playing from Play() until the clip's length has passed in game time (for ever when looping).
         public bool isPlaying { get { return m_endTime >= 0f && (loop || Time.time < m_endTime) && isActiveAndEnabled; } }
         public void Play() { m_endTime = Time.time + (clip != null ? clip.length / System.Math.Max(0.01f, System.Math.Abs(pitch)) : 0f); }
@@ -166,7 +166,7 @@ namespace UnityEngine
     {
         float m_end = -1f;
         public float duration { get; set; } = 1f;
-        public bool loop { get; set; }
+        public bool loop;
         public bool isPlaying { get { return m_end >= 0f && (loop || Time.time < m_end); } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_end = Time.time + duration; }
