@@ -47,4 +47,87 @@ public class OptionsTutorialTests
         Assert.False(Find("CP_DlgSound(Clone)/toggleBGM").GetComponent<UIToggle>().value);
         Assert.True(Find("CP_DlgSound(Clone)/toggleSFX").GetComponent<UIToggle>().value);
     }
+
+    [Fact]
+    public void LanguageDialogSwitchesTheLanguageKeepsItForTheNextStartAndRelabels()
+    {
+        string folder = TestGame.EnterMain();
+        Assert.Equal("Kr", Localization.language);
+        Assert.Equal("확인", Localization.Get("OK"));                                  // LocaleData row
+        Assert.Equal("코인서프 연동이 해제되었습니다.", Localization.Get("TEXT_COINSEF_UNLINKED"));   // RemoteLocaleData (title data)
+        OpenOptions();
+        Send("PageOption", "OpenDlgLanguage");
+        Assert.True(Find("CP_DlgLanguage(Clone)/Kr").GetComponent<UIToggle>().value);
+
+        Send("CP_DlgLanguage(Clone)/Us", "OnClick");
+        Send("CP_DlgLanguage(Clone)", "ToggleValueChanged", "Us");
+
+        Assert.Equal("Us", Localization.language);
+        Assert.Equal("Us", PlayerPrefs.GetString("Language"));
+        Assert.Equal("Your CoinSerf account is unlinked.", Localization.Get("TEXT_COINSEF_UNLINKED"));
+        Send("CP_DlgLanguage(Clone)", "Close");
+
+        TestGame.Boot(folder);
+        Assert.Equal("Us", Localization.language);
+        Assert.Equal("OK", Localization.Get("OK"));
+    }
+
+    [Fact]
+    public void HelpDialogShowsHelpDataPagesAndWrapsAround()
+    {
+        TestGame.EnterMain();
+        OpenOptions();
+        Send("PageOption", "OpenDlgGuide");
+        Assert.Equal("1/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        string first = Text("CP_DlgHelp(Clone)/titleLabel");
+        Assert.Equal(Localization.Get("HELP_TITLE_01"), first);
+
+        Send("CP_DlgHelp(Clone)", "OnNotifyLeftButton");
+        Assert.Equal("5/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        Assert.Equal(Localization.Get("HELP_TEXT_05"), Text("CP_DlgHelp(Clone)/contentLabel"));
+        Send("CP_DlgHelp(Clone)", "OnNotifyRightButton");
+        Send("CP_DlgHelp(Clone)", "OnNotifyRightButton");
+        Assert.Equal("2/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        Assert.Equal(Localization.Get("HELP_TITLE_02"), Text("CP_DlgHelp(Clone)/titleLabel"));
+    }
+
+    [Fact]
+    public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
+    {
+        TestGame.EnterMain();
+        Engine.Wait(2);
+        Assert.Equal(9100001, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Assert.Equal(Localization.Get("91000011_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+
+        var seen = new System.Collections.Generic.List<int>();
+        for (int i = 0; i < 10 && Find("Tutorial-Quest(Clone)") == null; i++)
+        {
+            Tap();
+            Engine.Wait(1.5f);
+            seen.Add(GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        }
+        Assert.Equal(new[] { 9100001, 9100002, 9100003, 9100004 }, seen.Distinct());
+        Assert.Equal(9000002, GameApp.User.CurrentTutorialTID);
+        Assert.StartsWith(Localization.Get("91000041_Desc") + "\n(", Text("Tutorial-Quest(Clone)/LabelDesc"));
+        Assert.Null(Find("Tutorial-Text(Clone)"));
+    }
+
+    [Fact]
+    public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
+    {
+        TestGame.EnterMain();
+        Engine.Wait(2);
+        Assert.Null(Find("UCHudCalendar"));
+        Assert.Null(Find("UCHudRanking"));
+        Assert.NotNull(Find("Tutorial-Text(Clone)"));
+
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+
+        Assert.True(GameApp.User.IsClearTutorial());
+        Assert.NotNull(Find("UCHudCalendar"));
+        Assert.NotNull(Find("UCHudRanking"));
+        Assert.NotNull(Find("UCPlayTimeGift"));
+        Assert.Null(Find("Tutorial-Text(Clone)"));
+    }
 }
