@@ -133,4 +133,32 @@ public class OptionsTutorialTests
         Assert.NotNull(Find("UCPlayTimeGift"));
         Assert.Null(Find("Tutorial-Text(Clone)"));
     }
+
+    [Fact]
+    public void LastStageDugAfterTheTutorialPlaysTheEpilogueOnceThenItsLecture()
+    {
+        TestGame.EnterMain();
+        SROptions.Current.ClearTutorial();
+        GameApp.User.CurrentStageTID = 400013;
+        Engine.Wait(1);
+
+        GameApp.User.GetCurrentPlayerStage().SetDiggingComplete();   // the last brick of the last stage broken
+        Assert.True(GameApp.User.IsShowEpilogue);
+        int taps = 0;
+        for (int i = 0; i < 6 && Find("CP_Epilogue(Clone)") != null; i++)
+        {
+            Engine.Wait(2.5f);   // a clip plays (and the one it chains); the next waits for a tap
+            if (Find("CP_Epilogue(Clone)") == null) break;
+            Send("CP_Epilogue(Clone)", "OnClick");
+            taps++;
+        }
+        Assert.Equal(2, taps);
+        Engine.Wait(1);
+        Assert.Null(Find("CP_Epilogue(Clone)"));
+        Assert.Equal(Localization.Get("91000401_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+
+        GameApp.User.GetCurrentPlayerStage().SetDiggingComplete();
+        Engine.Wait(0.5f);
+        Assert.Null(Find("CP_Epilogue(Clone)"));
+    }
 }
