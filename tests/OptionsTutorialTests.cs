@@ -161,4 +161,28 @@ public class OptionsTutorialTests
         Engine.Wait(0.5f);
         Assert.Null(Find("CP_Epilogue(Clone)"));
     }
+
+    [Fact]
+    public void BackgroundChecksReportSpeedHackTapMacroAndRefreshVersionInfo()
+    {
+        TestGame.EnterMain();
+        var account = PlayFabServer.CurrentAccount;
+        var info = Newtonsoft.Json.Linq.JObject.Parse(PlayFabServer.TitleData["_VersionInfo"]);
+        info["ForceUpdateVersionIOS"] = 7;
+        PlayFabServer.TitleData["_VersionInfo"] = info.ToString();
+
+        Time.timeScale = 2f;                 // NativeAndroid: a second played faster than real time
+        Engine.Wait(2f);
+        Time.timeScale = 1f;
+        Assert.Equal(1, account.Stat("SpeedHackHour"));
+        Assert.Equal(0, account.Stat("Input_Macro_Abuse"));
+
+        Engine.Wait(60f);                    // TouchAnalystics' first ten-second window opens after a minute
+        for (int i = 0; i < 120; i++) Tap(500, 80);
+        Engine.Wait(10f);
+        Assert.Equal(1, account.Stat("Input_Macro_Abuse"));
+        Assert.Contains(PlayFabServer.Events, e => e.EventName == "player_pattern_abuse");
+        Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_tapcount_abuse");   // 120 taps stay under 390
+        Assert.Equal(7, VersionInfo.Instance.ForceUpdateVersionIOS);   // PlayFabHeartbeat, every ten seconds
+    }
 }
