@@ -7,6 +7,14 @@ using Xunit;
 /// <summary>Options (sound, language, help), the tutorial, the epilogue and the background checks (issue 9).</summary>
 public class OptionsTutorialTests
 {
+    // The data objects and the panel stack keep the first boot's services in statics; a new run starts them afresh.
+    static string EnterMain()
+    {
+        foreach (var name in new[] { "mEventService", "mDataService" })
+            typeof(IDataSource).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        EzPanel.CloseAll();
+        return TestGame.EnterMain();
+    }
     static GameObject Find(string path) { return Program.FindObject(path); }
     static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
     static void Send(string path, string method, object arg = null)
@@ -33,7 +41,7 @@ public class OptionsTutorialTests
     [Fact]
     public void SoundDialogOfTheOptionsPageMutesTheMusicAndKeepsIt()
     {
-        TestGame.EnterMain();
+        EnterMain();
         var music = Object.FindObjectOfType<SceneGameMain>().GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
 
@@ -54,7 +62,7 @@ public class OptionsTutorialTests
     [Fact]
     public void LanguageDialogSwitchesTheLanguageKeepsItForTheNextStartAndRelabels()
     {
-        string folder = TestGame.EnterMain();
+        string folder = EnterMain();
         Assert.Equal("Kr", Localization.language);
         Assert.Equal("확인", Localization.Get("OK"));                                  // LocaleData row
         Assert.Equal("코인서프 연동이 해제되었습니다.", Localization.Get("TEXT_COINSEF_UNLINKED"));   // RemoteLocaleData (title data)
@@ -78,7 +86,7 @@ public class OptionsTutorialTests
     [Fact]
     public void HelpDialogShowsHelpDataPagesAndWrapsAround()
     {
-        TestGame.EnterMain();
+        EnterMain();
         OpenOptions();
         Send("PageOption", "OpenDlgGuide");
         Assert.Equal("1/5", Text("CP_DlgHelp(Clone)/indexLabel"));
@@ -97,7 +105,7 @@ public class OptionsTutorialTests
     [Fact]
     public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
     {
-        TestGame.EnterMain();
+        EnterMain();
         Engine.Wait(2);
         Assert.Equal(9100001, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
         Assert.Equal(Localization.Get("91000011_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
@@ -118,7 +126,7 @@ public class OptionsTutorialTests
     [Fact]
     public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
     {
-        TestGame.EnterMain();
+        EnterMain();
         Engine.Wait(2);
         Assert.Null(Find("UCHudCalendar"));
         Assert.Null(Find("UCHudRanking"));
@@ -137,7 +145,7 @@ public class OptionsTutorialTests
     [Fact]
     public void LastStageDugAfterTheTutorialPlaysTheEpilogueOnceThenItsLecture()
     {
-        TestGame.EnterMain();
+        EnterMain();
         SROptions.Current.ClearTutorial();
         GameApp.User.CurrentStageTID = 400013;
         Engine.Wait(1);
@@ -165,7 +173,7 @@ public class OptionsTutorialTests
     [Fact]
     public void BackgroundChecksReportSpeedHackTapMacroAndRefreshVersionInfo()
     {
-        TestGame.EnterMain();
+        EnterMain();
         var account = PlayFabServer.CurrentAccount;
         var info = Newtonsoft.Json.Linq.JObject.Parse(PlayFabServer.TitleData["_VersionInfo"]);
         info["ForceUpdateVersionIOS"] = 7;
