@@ -24,10 +24,7 @@ public class OptionsTutorialTests
     }
     static void Tap(float x = 300, float y = 300)
     {
-        // TouchFxManager sends the tap (TapScreen) first, then draws its trail; until the trail
-        // prefabs of the digging scene land (issue 5) drawing fails, which a tap here outlives.
-        try { HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(x, y)); }
-        catch (System.NullReferenceException ex) when (ex.StackTrace.Contains("TouchFxManager.GenerateTrail")) { }
+        HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(x, y));
         Engine.RunFrames(1);
     }
 

@@ -44,8 +44,12 @@ namespace HedgehogTeam.EasyTouch
             UICamera.lastEventPosition = screenPosition;
 
             var gesture = new Gesture { position = screenPosition, touchCount = 1 };
-            if (On_TouchStart != null) On_TouchStart(gesture);
-            if (On_SimpleTap != null) On_SimpleTap(gesture);
+            // EasyTouch raises these from its Update: an exception in a handler is logged, as the
+            // engine logs one thrown by a script, and the game runs on.
+            try { if (On_TouchStart != null) On_TouchStart(gesture); }
+            catch (System.Exception ex) { Debug.LogException(ex); }
+            try { if (On_SimpleTap != null) On_SimpleTap(gesture); }
+            catch (System.Exception ex) { Debug.LogException(ex); }
         }
     }
 }
