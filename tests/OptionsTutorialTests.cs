@@ -118,6 +118,24 @@ public class OptionsTutorialTests
         Assert.Equal(9000002, GameApp.User.CurrentTutorialTID);
         Assert.StartsWith(Localization.Get("91000041_Desc") + "\n(", Text("Tutorial-Quest(Clone)/LabelDesc"));
         Assert.Null(Find("Tutorial-Text(Clone)"));
+
+        // Digging fills the quest; the guide then leads to the cargo upgrade through its own buttons.
+        for (int i = 0; i < 60 && Find("Tutorial-Menu(Clone)") == null; i++)
+        {
+            if (Find("CP_Reward_Popup_Item(Clone)") != null) Send("CP_Reward_Popup_Item(Clone)", "ClickReward");
+            else Tap();
+            Engine.Wait(1.2f);
+        }
+        Assert.Equal(9000003, GameApp.User.CurrentTutorialTID);
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/menubutton"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapCargo");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/upgradeCargo"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyUpgradeCargo");
+        Engine.Wait(1);
+        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
+        Assert.Null(Find("Tutorial-Menu(Clone)"));
+        Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
     }
 
     [Fact]
