@@ -19,6 +19,7 @@ public static class TestGame
         PlayFab.Internal.PlayFabServer.Reset();
         Engine.DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Engine.Boot(typeof(GameApp).Assembly);
+        CoinSerf.PartnerServer.Install();
         Engine.RunFrames(1);
         return Engine.DataFolder;
     }

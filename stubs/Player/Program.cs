@@ -29,6 +29,7 @@ public static class Program
         }
 
         Engine.Boot(typeof(GameApp).Assembly);
+        CoinSerf.PartnerServer.Install();
         Engine.RunFrames(1);
 
         TextReader input = script != null ? new StreamReader(script) : Console.In;
