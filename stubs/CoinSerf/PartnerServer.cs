@@ -4,7 +4,8 @@
 // The host is only matched, never contacted. Each answer has the fields of the protocol's response class
 // (BaseCoinSerfResponse.Code, 200 = OK, plus AccessToken/Mid/Piece/Email where the class has them). The code only
 // says that 2003 means "not linked" (CoinSerfManager.UnkinkAccountAsync); the other refusals are kept simple:
-// 1000 = a required field is missing, 2001 = the e-mail is malformed, 2002 = already linked, 2004 = wrong token.
+// 1000 = a bad request (a field the server needs is missing; the game shows this text for any failed request too),
+// 2001 = the e-mail is empty or malformed, 2002 = already linked, 2004 = the access token does not match.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -24,7 +25,7 @@ namespace CoinSerf
             public string Email;
             public string Mid;
             public string AccessToken;
-            public int Piece;
+            public int Piece = 0;   // the partner app's own count; nothing here adds to it
         }
 
         private static readonly Dictionary<string, Link> s_links = new Dictionary<string, Link>();   // by AppId (PlayFabId)
@@ -100,9 +101,9 @@ namespace CoinSerf
         // CoinSerfMemberLinkResponse
         private static JObject Insert(string email, string appId)
         {
-            if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(appId))
+            if (string.IsNullOrEmpty(appId))
                 return Code(1000);
-            if (!s_email.IsMatch(email))
+            if (email == null || !s_email.IsMatch(email))
                 return Code(2001);
             if (s_links.ContainsKey(appId))
                 return Code(2002);
