@@ -26,6 +26,9 @@ public static class TestGame
         if (dataFolder == null)
             File.Delete((string)cookie.GetNestedType("CookieData", statics).GetField("FilePath").GetValue(null));
         typeof(DorroNo.External.GooglePlayLogin).GetField("mInited", statics).SetValue(null, false);
+        // The data models' cached services (found once per process) belong to the last run.
+        typeof(IDataSource).GetField("mDataService", statics).SetValue(null, null);
+        typeof(IDataSource).GetField("mEventService", statics).SetValue(null, null);
         Engine.Boot(typeof(GameApp).Assembly);
         CoinSerf.PartnerServer.Install();
         Engine.RunFrames(1);
