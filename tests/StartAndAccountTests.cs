@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using DorroNo;
 using DorroNo.External;
@@ -63,7 +64,7 @@ public class StartAndAccountTests
 
         Send("CP_DlgTerms(Clone)/toggleAgreement_1", "OnClick");
         Send("CP_DlgTerms(Clone)", "OnClickOK");
-        Assert.Contains("ERR_NEED_USER_AGREEMENT", Program.Show());
+        Assert.Contains(Localization.Get("ERR_NEED_USER_AGREEMENT"), Program.Show());
         Assert.False(PlayerPrefs.HasKey("UserAgreementVersion"));
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
 
@@ -95,6 +96,19 @@ public class StartAndAccountTests
         Assert.Single(PlayFabServer.Accounts);
     }
 
+
+    [Fact]
+    public void AGuestSavedByTheOldVersionLogsInWithoutChoosingAgain()
+    {
+        TestGame.Boot();
+        PlayerPrefs.SetInt(PlayerPrefsID.LoginPlatformType, (int)LoginPlatform.Reserved);
+        TestGame.PlayTitleToMain();
+
+        Assert.NotNull(Open<SceneGameMain>());
+        Assert.False(PlayerPrefs.HasKey(PlayerPrefsID.LoginPlatformType));
+        Assert.Equal(LoginPlatform.Reserved, LoginHelper.GetLoginPlatform());
+        Assert.NotEmpty(PlayFabServer.CurrentAccount.AndroidDeviceIds);
+    }
 
     static void AgreeTermsAndLogInAsGuest(string versionInfo = null)
     {
@@ -160,7 +174,7 @@ public class StartAndAccountTests
             ("dig ger", "INFO_NICK_CHANGE_ERR_4"), ("dig!ger", "INFO_NICK_CHANGE_ERR_6"), ("GoldDigger", "SYS_ERR_RESITERED_NICKNAME") })
         {
             TypeNickname(name);
-            Assert.Contains(refusal, Program.Show());
+            Assert.Contains(Localization.Get(refusal), Program.Show());
             Assert.Null(PlayFabServer.CurrentAccount.DisplayName);
             Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
             Engine.Wait(1);
@@ -200,10 +214,138 @@ public class StartAndAccountTests
         PlayFabServer.TitleData["_VersionInfo"] = Maintenance(-3, -2, forceUpdateVersion: 99);
 
         Engine.Wait(12);
-        Assert.Contains("SYS_ERR_IS_NOT_LATEST_VERSION", Program.Show());
+        Assert.Contains(Localization.Get("SYS_ERR_IS_NOT_LATEST_VERSION"), Program.Show());
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
         Engine.Wait(2);
 
         Assert.NotNull(Open<SceneSplash>());
+    }
+
+    [Theory]
+    [InlineData("TapGuestLogin", true)]
+    [InlineData("TapFacebookLogin", false)]
+    public void SessionTicketIsRenewedByDeviceLoginOnlyForADeviceAccount(string login, bool renewed)
+    {
+        TestGame.EnterMain(login: login);
+        var scene = Open<SceneGameMain>();
+        var lastLogin = PlayFabServer.CurrentAccount.LastLogin;
+        // Four hours of the session have passed.
+        typeof(SceneGameMain).GetField("m_nextSessionTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(scene, System.DateTime.UtcNow.AddSeconds(-1));
+
+        Engine.Wait(301);
+
+        Assert.Equal(renewed, PlayFabServer.CurrentAccount.LastLogin > lastLogin);
+        Assert.Single(PlayFabServer.Accounts);
+        Assert.Equal("GameMain", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void PauseUploadsTheSaveAHeldBackOneStaysEncryptedLocallyAndTheNextStartLoadsTheNewest()
+    {
+        string folder = TestGame.EnterMain();
+        string temp = Path.Combine(Application.temporaryCachePath, "Temp.dat");
+        GameApp.User.GameMoney = 4321;
+        Engine.Pause(true);
+        Engine.RunFrames(1);
+
+        Assert.False(File.Exists(temp));
+        Assert.Contains("\"GameMoney\":4321", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
+
+        // Within 5 s of an upload the save is only written locally.
+        Engine.Pause(false);
+        GameApp.User.GameMoney = 5555;
+        Engine.Pause(true);
+        Engine.RunFrames(1);
+        Assert.True(File.Exists(temp));
+        Assert.DoesNotContain("GameMoney", File.ReadAllText(temp));
+        Assert.Contains("\"GameMoney\":4321", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
+
+        TestGame.EnterMain(folder);
+        Assert.Equal(5555, GameApp.User.GameMoney);
+        Assert.Equal("Digger", GameApp.User.NickName);
+    }
+
+    [Fact]
+    public void EnteringGameMainShowsTheWebNoticeOnceADay()
+    {
+        string folder = TestGame.EnterMain();
+        Assert.NotNull(Open<UniWebView>());
+        Assert.False(Open<SceneGameMain>().IsEnterComplete);
+
+        Send("WebView(Clone)", "Close");
+        Engine.Wait(1);
+        Assert.Null(Open<UniWebView>());
+        Assert.True(Open<SceneGameMain>().IsEnterComplete);
+
+        TestGame.EnterMain(folder);
+        Assert.Null(Open<UniWebView>());
+    }
+
+    // A player past the tutorial, in GameMain, the day's web notice closed.
+    static string EnterMainPastTheTutorial()
+    {
+        string folder = TestGame.EnterMain();
+        Send("WebView(Clone)", "Close");
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+        return folder;
+    }
+
+    [Fact]
+    public void ResumingAfterAnHourAwayRestartsThroughTheTitleWelcomesBackAndPaysTheOfflineReward()
+    {
+        EnterMainPastTheTutorial();
+        Engine.Pause(true);
+        UtcTimeTable.RecordTime("LastPausedTime", System.DateTime.UtcNow.AddMinutes(-90));
+        Engine.Pause(false);
+        Engine.Wait(1);
+        Assert.NotNull(Open<SceneSplash>());
+
+        PlayFabServer.ClockOffset = System.TimeSpan.FromMinutes(90);
+        TestGame.PlayTitleToMain();
+
+        var dialog = Open<DlgOfflineReward>();
+        Assert.NotNull(dialog);
+        long reward = long.Parse(dialog.gameMoneyLabel.text);
+        Assert.True(reward > 0);
+        long before = GameApp.User.GameMoney;
+        Send("CP_Offline_Reward(Clone)", "OnClickOK");
+        Engine.Wait(4);
+        Assert.NotNull(Open<DlgDailyBonus>());   // the next entry pop-up, its day 1 paying 300
+        Assert.Equal(before + reward + 300, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void TheFirstEntryOfTheDayOpensTheDailyBonusAndGrantsThatDayOnce()
+    {
+        string folder = EnterMainPastTheTutorial();
+
+        TestGame.EnterMain(folder);
+        Assert.NotNull(Open<DlgDailyBonus>());
+        Assert.Equal(300, GameApp.User.GameMoney);   // day 1 of DailyBonusData: 300 gold
+        Assert.Equal(1, PlayFabServer.CurrentAccount.DailyBonusIndex);
+
+        TestGame.EnterMain(folder);
+        Assert.Null(Open<DlgDailyBonus>());
+        Assert.Equal(300, GameApp.User.GameMoney);
+    }
+
+    [Fact]
+    public void EscapeAsksToExitAndOkSavesAndQuits()
+    {
+        TestGame.EnterMain();
+        Send("WebView(Clone)", "Close");
+        Engine.Wait(1);
+        GameApp.User.GameMoney = 777;
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Wait(1);
+        Assert.NotNull(Open<DlgExitGame>());
+        Send("CP_DlgEnd(Clone)", "ClickOK");
+        Engine.RunFrames(2);
+
+        Assert.True(Engine.QuitRequested);
+        Assert.Contains("\"GameMoney\":777", PlayFabServer.CurrentAccount.UserData["PlayerData"]);
     }
 }
