@@ -216,4 +216,23 @@ public class MailRankingEventTests
         Assert.NotNull(Program.FindObject("PageOption/rootUnlinked"));
         Assert.Null(Program.FindObject("PageOption/rootLinked"));
     }
+
+    [Fact]
+    public void ALinkThePartnerNoLongerHoldsIsForgottenWhenTheOptionsPageStartsNextTime()
+    {
+        string folder = TestGame.EnterMain();
+        Send("Rule/Cargo", "OnNotifyTapCargo");
+        Send("TapGroup", "ChangeTapPage", 7);
+        Send("PageOption", "SubmitEmail", "digger@mail.example");
+        Engine.Wait(1);
+        Assert.True(Object.FindObjectOfType<CoinSerfManager>().IsLinked());
+
+        TestGame.EnterMain(folder);   // a new process: the partner stand-in starts with no links
+        Assert.True(Object.FindObjectOfType<CoinSerfManager>().IsLinked());   // read back from PlayerPrefs
+        Send("Rule/Cargo", "OnNotifyTapCargo");
+        Send("TapGroup", "ChangeTapPage", 7);
+        Engine.Wait(1);
+        Assert.False(Object.FindObjectOfType<CoinSerfManager>().IsLinked());
+        Assert.False(PlayerPrefs.HasKey("CoinSerfAccessToken"));
+    }
 }
