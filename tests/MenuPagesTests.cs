@@ -14,9 +14,6 @@ public class MenuPagesTests
     // Into GameMain as a new guest account, through the title as a player goes.
     static void EnterMain()
     {
-        // The data objects keep the services of the first boot in statics; a new boot gets new ones.
-        foreach (var name in new[] { "mDataService", "mEventService" })
-            typeof(IDataSource).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         TestGame.EnterMain();
         Assert.Equal("GameMain", SceneManager.GetActiveScene().name);
     }

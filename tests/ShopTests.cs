@@ -21,12 +21,8 @@ public class ShopTests
         PlayFabServer.ClockOffset = TimeSpan.Zero;
     }
 
-    // The game keeps some services and its panel stack in statics; a new run in this process starts them afresh.
     static void EnterMain(string dataFolder = null)
     {
-        foreach (var name in new[] { "mEventService", "mDataService" })
-            typeof(IDataSource).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        EzPanel.CloseAll();
         TestGame.EnterMain(dataFolder);
     }
 

@@ -13,7 +13,9 @@ public static class TestGame
 {
     public static string Boot(string dataFolder = null)
     {
-        // The last run quits first, so its scripts unhook themselves from the static events.
+        // The last run's dialogs leave the game's static panel stack, and the run quits, so its
+        // scripts unhook themselves from the static events.
+        DorroNo.EzPanel.CloseAll();
         Engine.Quit();
         Engine.Reset();
         PlayFab.Internal.PlayFabServer.Reset();
