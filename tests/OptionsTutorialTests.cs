@@ -7,14 +7,6 @@ using Xunit;
 /// <summary>Options (sound, language, help), the tutorial, the epilogue and the background checks (issue 9).</summary>
 public class OptionsTutorialTests
 {
-    // The data objects and the panel stack keep the first boot's services in statics; a new run starts them afresh.
-    static string EnterMain()
-    {
-        foreach (var name in new[] { "mEventService", "mDataService" })
-            typeof(IDataSource).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        EzPanel.CloseAll();
-        return TestGame.EnterMain();
-    }
     static GameObject Find(string path) { return Program.FindObject(path); }
     static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
     static void Send(string path, string method, object arg = null)
@@ -38,7 +30,7 @@ public class OptionsTutorialTests
     [Fact]
     public void SoundDialogOfTheOptionsPageMutesTheMusicAndKeepsIt()
     {
-        EnterMain();
+        TestGame.EnterMain();
         var music = Object.FindObjectOfType<SceneGameMain>().GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
 
@@ -59,10 +51,10 @@ public class OptionsTutorialTests
     [Fact]
     public void LanguageDialogSwitchesTheLanguageKeepsItForTheNextStartAndRelabels()
     {
-        string folder = EnterMain();
+        string folder = TestGame.EnterMain();
         Assert.Equal("Kr", Localization.language);
         Assert.Equal("확인", Localization.Get("OK"));                                  // LocaleData row
-        Assert.Equal("코인서프 연동이 해제되었습니다.", Localization.Get("TEXT_COINSEF_UNLINKED"));   // RemoteLocaleData (title data)
+        Assert.Equal("별을 모아 도우미를 부르고 임무를 맡겨 보세요.", Localization.Get("HELP_TEXT_05"));   // RemoteLocaleData (title data) over the sheet
         OpenOptions();
         Send("PageOption", "OpenDlgLanguage");
         Assert.True(Find("CP_DlgLanguage(Clone)/Kr").GetComponent<UIToggle>().value);
@@ -72,7 +64,7 @@ public class OptionsTutorialTests
 
         Assert.Equal("Us", Localization.language);
         Assert.Equal("Us", PlayerPrefs.GetString("Language"));
-        Assert.Equal("Your CoinSerf account is unlinked.", Localization.Get("TEXT_COINSEF_UNLINKED"));
+        Assert.Equal("Collect stars to call helpers, then send them on missions.", Localization.Get("HELP_TEXT_05"));
         Send("CP_DlgLanguage(Clone)", "Close");
 
         TestGame.Boot(folder);
@@ -83,7 +75,7 @@ public class OptionsTutorialTests
     [Fact]
     public void HelpDialogShowsHelpDataPagesAndWrapsAround()
     {
-        EnterMain();
+        TestGame.EnterMain();
         OpenOptions();
         Send("PageOption", "OpenDlgGuide");
         Assert.Equal("1/5", Text("CP_DlgHelp(Clone)/indexLabel"));
@@ -102,7 +94,7 @@ public class OptionsTutorialTests
     [Fact]
     public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
     {
-        EnterMain();
+        TestGame.EnterMain();
         Engine.Wait(2);
         Assert.Equal(9100001, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
         Assert.Equal(Localization.Get("91000011_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
@@ -141,7 +133,7 @@ public class OptionsTutorialTests
     [Fact]
     public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
     {
-        EnterMain();
+        TestGame.EnterMain();
         Engine.Wait(2);
         Assert.Null(Find("UCHudCalendar"));
         Assert.Null(Find("UCHudRanking"));
@@ -160,7 +152,7 @@ public class OptionsTutorialTests
     [Fact]
     public void LastStageDugAfterTheTutorialPlaysTheEpilogueOnceThenItsLecture()
     {
-        EnterMain();
+        TestGame.EnterMain();
         SROptions.Current.ClearTutorial();
         GameApp.User.CurrentStageTID = 400013;
         Engine.Wait(1);
@@ -188,7 +180,7 @@ public class OptionsTutorialTests
     [Fact]
     public void BackgroundChecksReportSpeedHackTapMacroAndRefreshVersionInfo()
     {
-        EnterMain();
+        TestGame.EnterMain();
         var account = PlayFabServer.CurrentAccount;
         var info = Newtonsoft.Json.Linq.JObject.Parse(PlayFabServer.TitleData["_VersionInfo"]);
         info["ForceUpdateVersionIOS"] = 7;

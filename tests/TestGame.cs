@@ -13,7 +13,9 @@ public static class TestGame
 {
     public static string Boot(string dataFolder = null)
     {
-        // The last run quits first, so its scripts unhook themselves from the static events.
+        // The last run's dialogs leave the game's static panel stack, and the run quits, so its
+        // scripts unhook themselves from the static events.
+        DorroNo.EzPanel.CloseAll();
         Engine.Quit();
         Engine.Reset();
         PlayFab.Internal.PlayFabServer.Reset();
@@ -26,7 +28,11 @@ public static class TestGame
         if (dataFolder == null)
             File.Delete((string)cookie.GetNestedType("CookieData", statics).GetField("FilePath").GetValue(null));
         typeof(DorroNo.External.GooglePlayLogin).GetField("mInited", statics).SetValue(null, false);
+        // The data models' cached services (found once per process) belong to the last run.
+        typeof(IDataSource).GetField("mDataService", statics).SetValue(null, null);
+        typeof(IDataSource).GetField("mEventService", statics).SetValue(null, null);
         Engine.Boot(typeof(GameApp).Assembly);
+        CoinSerf.PartnerServer.Install();
         Engine.RunFrames(1);
         return Engine.DataFolder;
     }
