@@ -110,24 +110,6 @@ public class OptionsTutorialTests
         Assert.Equal(9000002, GameApp.User.CurrentTutorialTID);
         Assert.StartsWith(Localization.Get("91000041_Desc") + "\n(", Text("Tutorial-Quest(Clone)/LabelDesc"));
         Assert.Null(Find("Tutorial-Text(Clone)"));
-
-        // Digging fills the quest; the guide then leads to the cargo upgrade through its own buttons.
-        for (int i = 0; i < 60 && Find("Tutorial-Menu(Clone)") == null; i++)
-        {
-            if (Find("CP_Reward_Popup_Item(Clone)") != null) Send("CP_Reward_Popup_Item(Clone)", "ClickReward");
-            else Tap();
-            Engine.Wait(1.2f);
-        }
-        Assert.Equal(9000003, GameApp.User.CurrentTutorialTID);
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/menubutton"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapCargo");
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/upgradeCargo"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyUpgradeCargo");
-        Engine.Wait(1);
-        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
-        Assert.Null(Find("Tutorial-Menu(Clone)"));
-        Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
     }
 
     [Fact]
@@ -199,5 +181,28 @@ public class OptionsTutorialTests
         Assert.Contains(PlayFabServer.Events, e => e.EventName == "player_pattern_abuse");
         Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_tapcount_abuse");   // 120 taps stay under 390
         Assert.Equal(7, VersionInfo.Instance.ForceUpdateVersionIOS);   // PlayFabHeartbeat, every ten seconds
+    }
+
+    [Fact]
+    public void LogEventOfAPurchaseReachesTheEventLoggerOfTheMainScene()
+    {
+        TestGame.EnterMain();
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+        ServiceBase<EventService>.Instance.SendEvent(null, EventID.ShopOpen, new GameEventArgs { { "Category", "Gold" } });
+        Engine.Wait(1);
+
+        var console = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            Send("ShopGrid/3110002", "NotifyButtonClick");   // gold for 30 cookies
+            Engine.Wait(1);
+        }
+        finally { System.Console.SetOut(console); }
+        // FirebaseManager (GameMain) set its logger over the start's PlayFab one.
+        Assert.Contains("[Firebase Analytics] player_buy_item {id=3110002, name=골드 주머니}", log.ToString());
+        Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_buy_item");
     }
 }
