@@ -113,6 +113,31 @@ public class OptionsTutorialTests
     }
 
     [Fact]
+    public void CargoPhaseGuideLeadsThroughTheMenuToTheCargoUpgrade()
+    {
+        string folder = TestGame.EnterMain();
+        GameApp.User.CurrentTutorialTID = 9000003;   // an account saved at the cargo phase ...
+        TestGame.EnterMain(folder);                  // ... starts again
+        Engine.Wait(1.5f);
+        Assert.Equal(Localization.Get("91000071_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+        Tap();
+        Engine.Wait(1.5f);
+
+        Assert.Equal(9100008, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/menubutton"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/tapCargo"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapCargo");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/upgradeCargo"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyUpgradeCargo");
+        Engine.Wait(1);
+
+        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);   // free in the tutorial
+        Assert.Null(Find("Tutorial-Menu(Clone)"));
+        Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+    }
+
+    [Fact]
     public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
     {
         TestGame.EnterMain();
