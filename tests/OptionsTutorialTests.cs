@@ -113,7 +113,7 @@ public class OptionsTutorialTests
     }
 
     [Fact]
-    public void CargoPhaseGuideLeadsThroughTheMenuToTheCargoUpgrade()
+    public void MenuGuidesOfTheCargoAndDrillPhasesLeadToTheirUpgrades()
     {
         string folder = TestGame.EnterMain();
         GameApp.User.CurrentTutorialTID = 9000003;   // an account saved at the cargo phase ...
@@ -135,6 +135,20 @@ public class OptionsTutorialTests
         Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);   // free in the tutorial
         Assert.Null(Find("Tutorial-Menu(Clone)"));
         Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+
+        GameApp.User.CurrentTutorialTID = 9000005;   // saved at the drill phase
+        TestGame.EnterMain(folder);
+        Engine.Wait(1.5f);
+        Tap();
+        Engine.Wait(1.5f);
+        Assert.Equal(9100015, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapDrill");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/levelUpDrill"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyDrillLevelUp");
+        Engine.Wait(1);
+        Assert.Equal(2, GameApp.User.Drill.Level);
+        Assert.Equal(9100016, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
     }
 
     [Fact]
