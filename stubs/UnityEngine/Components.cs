@@ -166,7 +166,7 @@ namespace UnityEngine
     {
         float m_end = -1f;
         public float duration { get; set; } = 1f;
-        public bool loop;
+        public bool loop { get; set; }
         public bool isPlaying { get { return m_end >= 0f && (loop || Time.time < m_end); } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_end = Time.time + duration; }
