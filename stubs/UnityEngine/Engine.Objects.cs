@@ -57,6 +57,11 @@ namespace UnityEngine
             foreach (var f in SerializedFields(c.GetType()))
                 if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && !f.FieldType.IsAbstract)
                     f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+            // So is every serialized array, List and [Serializable] class of the game's scripts.
+            foreach (var f in SerializedFields(c.GetType()))
+                if (f.DeclaringType.Assembly != typeof(Engine).Assembly && f.GetValue(c) == null && (f.FieldType.IsArray || IsSerializableClass(f.FieldType)
+                    || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType, true));
             if (c is MonoBehaviour mb) s_behaviours.Add(mb);
         }
 
@@ -341,6 +346,11 @@ namespace UnityEngine
         static bool IsSerialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+        }
+        internal static bool IsSerializableClass(Type t)
+        {
+            return t.IsClass && t.IsSerializable && !t.IsGenericType && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t)
+                && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
         static readonly Dictionary<Type, FieldInfo[]> s_serializedFields = new Dictionary<Type, FieldInfo[]>();
         static FieldInfo[] SerializedFields(Type type)

@@ -7,8 +7,9 @@
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
-// field first — else a new child named after the field carrying that type, itself filled the same
-// way; arrays and lists stay as the code makes them.
+// field first — (a GameObject field: else the prefab of Prefabs.json named like the field) else a new child named after the field carrying that type, itself filled the same
+// way; null arrays and lists become empty, as Unity makes them (no elements are added), and a
+// [Serializable] class's objects are the object named after its field and components on it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -157,6 +158,7 @@ namespace UnityEngine
                                 if (c != comp && ft.IsInstanceOfType(c) && (value == null || SameName(go.name, f.Name))) value = c;
                         if (value != null && SameName(((value as Component)?.m_gameObject ?? (GameObject)value).name, f.Name)) break;
                     }
+                    if (value == null && ft == typeof(GameObject)) value = Prefab(f.Name);
                     if (value == null && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name, (SceneData)null);
@@ -168,6 +170,29 @@ namespace UnityEngine
                         else { value = AddComponent(child, ft); queue.AddRange(child.m_components); }
                     }
                     if (value != null) f.SetValue(comp, value);
+                }
+                // A [Serializable] class's objects: the object named after its field (made if missing) and components on it.
+                foreach (var f in SerializedFields(comp.GetType()))
+                {
+                    object inner = f.GetValue(comp);
+                    if (inner == null || f.DeclaringType.Assembly == typeof(Engine).Assembly || !IsSerializableClass(f.FieldType)) continue;
+                    var holder = objects.Find(go => SameName(go.name, f.Name));
+                    if (holder == null)
+                    {
+                        holder = new GameObject(f.Name, (SceneData)null);
+                        holder.m_transform.m_parent = comp.m_gameObject.m_transform;
+                        comp.m_gameObject.m_transform.m_children.Add(holder.m_transform);
+                        objects.Add(holder);
+                    }
+                    foreach (var g in SerializedFields(inner.GetType()))
+                    {
+                        var gt = g.FieldType;
+                        if (g.GetValue(inner) is Object current && current != null) continue;
+                        if (gt == typeof(GameObject)) g.SetValue(inner, holder);
+                        else if (gt == typeof(Transform)) g.SetValue(inner, holder.m_transform);
+                        else if (typeof(Component).IsAssignableFrom(gt) && !gt.IsAbstract)
+                            g.SetValue(inner, holder.m_components.Find(gt.IsInstanceOfType) ?? AddComponent(holder, gt));
+                    }
                 }
             }
         }
