@@ -2,7 +2,7 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "..." }   (children, active and tag optional)
+//                "active": true, "tag": "...", "fields": { "<field>": <value>, ... } }   (all but name optional)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
@@ -128,6 +128,14 @@ namespace UnityEngine
                     if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogError("Unknown component type '" + c + "' on '" + go.name + "'");
                     else if (type != typeof(Transform) && go.GetComponent(type) == null) AddComponent(go, type);
                 }
+            // "fields": serialized values the editor would have stored, by field name (the first component that has it).
+            if (o["fields"] is JObject fields)
+                foreach (var p in fields.Properties())
+                    foreach (var c in go.m_components)
+                    {
+                        var f = Array.Find(SerializedFields(c.GetType()), x => x.Name == p.Name);
+                        if (f != null) { f.SetValue(c, p.Value.ToObject(f.FieldType)); break; }
+                    }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
             return go;
