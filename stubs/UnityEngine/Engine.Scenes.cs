@@ -2,17 +2,20 @@
 //   <ResourcesFolder>/Scenes.json  { "<SceneName>": [ <object>, ... ], ... }  (the first is the first scene)
 //   <ResourcesFolder>/Prefabs.json { "<prefab name or path>": <object>, ... }
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
-//                "active": true, "tag": "...", "fields": { "<field>": <value>, ... } }   (all but name optional)
+//                "active": true, "tag": "...", "fields": { "Type.field": value } }   (all but name optional;
+//                fields: values the editor would have set on a component of the object; a reference, or an
+//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
 // [HideInInspector]; the stand-ins' own fields are left alone) of a
 // GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
-// field first — (a GameObject field: else the prefab of Prefabs.json named like the field) else a new child named after the field carrying that type, itself filled the same
-// way; null arrays and lists become empty, as Unity makes them (no elements are added), and a
-// [Serializable] class's objects are the object named after its field and components on it.
+// field first, in the script's own subtree first — else a new child named after the field carrying that type,
+// itself filled the same way; a null serialized array, list or [Serializable] class gets an empty one, as
+// Unity's serializer makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
@@ -22,6 +25,16 @@ namespace UnityEngine
     public static partial class Engine
     {
         static JObject s_scenesJson, s_prefabsJson;
+        static readonly List<(GameObject owner, object target, FieldInfo field, JToken value)> s_refs = new List<(GameObject, object, FieldInfo, JToken)>();
+        static FieldInfo FindField(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
+        }
         static Dictionary<string, string> s_files;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
@@ -128,14 +141,28 @@ namespace UnityEngine
                     if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogError("Unknown component type '" + c + "' on '" + go.name + "'");
                     else if (type != typeof(Transform) && go.GetComponent(type) == null) AddComponent(go, type);
                 }
-            // "fields": serialized values the editor would have stored, by field name (the first component that has it).
             if (o["fields"] is JObject fields)
                 foreach (var p in fields.Properties())
-                    foreach (var c in go.m_components)
+                {
+                    // "Type.field" or "Type.field.member" (a member of a serializable class field).
+                    var path = p.Name.Split('.');
+                    object target = go.GetComponent(FindType(path[0]));
+                    FieldInfo f = null;
+                    for (int i = 1; target != null && i < path.Length; i++)
                     {
-                        var f = Array.Find(SerializedFields(c.GetType()), x => x.Name == p.Name);
-                        if (f != null) { f.SetValue(c, p.Value.ToObject(f.FieldType)); break; }
+                        if (f != null)
+                        {
+                            var inner = f.GetValue(target) ?? Activator.CreateInstance(f.FieldType);
+                            f.SetValue(target, inner);
+                            target = inner;
+                        }
+                        f = FindField(target.GetType(), path[i]);
+                        if (f == null) target = null;
                     }
+                    if (target == null) Debug.LogError("No field '" + p.Name + "' on '" + go.name + "'");
+                    else if (typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType)) s_refs.Add((go, target, f, p.Value));
+                    else f.SetValue(target, p.Value.ToObject(f.FieldType));
+                }
             if (o["children"] is JArray children)
                 foreach (var c in children) Build(c, go.m_transform);
             return go;
@@ -146,6 +173,21 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
+            foreach (var r in s_refs.ToArray())
+            {
+                if (!objects.Contains(r.owner)) continue;
+                s_refs.Remove(r);
+                var type = r.field.FieldType.IsArray ? r.field.FieldType.GetElementType() : r.field.FieldType;
+                var names = r.value is JArray a ? a.Values<string>().ToArray() : new[] { (string)r.value };
+                var found = Array.CreateInstance(type, names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var go = objects.Find(x => x.name == names[i]) ?? Prefab(names[i]);
+                    if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
+                    else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
+                }
+                r.field.SetValue(r.target, r.field.FieldType.IsArray ? found : found.GetValue(0));
+            }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
             for (int i = 0; i < queue.Count; i++)
@@ -154,11 +196,18 @@ namespace UnityEngine
                 foreach (var f in SerializedFields(comp.GetType()))
                 {
                     var ft = f.FieldType;
-                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)
-                        || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+                    if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    // As Unity's serializer does: a serialized array, list or [Serializable] class is never null.
+                    if (f.GetValue(comp) == null && (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null)))
+                        f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
-                    foreach (var go in objects)
+                    // The component's own subtree first, so a widget repeated in the tree gets its own children.
+                    var own = new List<GameObject>();
+                    AddTree(comp.m_gameObject, own);
+                    foreach (var go in own.Concat(objects))
                     {
                         if (ft == typeof(GameObject) || ft == typeof(Transform)) { if (SameName(go.name, f.Name)) value = ft == typeof(GameObject) ? (Object)go : go.m_transform; }
                         else
@@ -166,7 +215,6 @@ namespace UnityEngine
                                 if (c != comp && ft.IsInstanceOfType(c) && (value == null || SameName(go.name, f.Name))) value = c;
                         if (value != null && SameName(((value as Component)?.m_gameObject ?? (GameObject)value).name, f.Name)) break;
                     }
-                    if (value == null && ft == typeof(GameObject)) value = Prefab(f.Name);
                     if (value == null && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name, (SceneData)null);
@@ -178,29 +226,6 @@ namespace UnityEngine
                         else { value = AddComponent(child, ft); queue.AddRange(child.m_components); }
                     }
                     if (value != null) f.SetValue(comp, value);
-                }
-                // A [Serializable] class's objects: the object named after its field (made if missing) and components on it.
-                foreach (var f in SerializedFields(comp.GetType()))
-                {
-                    object inner = f.GetValue(comp);
-                    if (inner == null || f.DeclaringType.Assembly == typeof(Engine).Assembly || !IsSerializableClass(f.FieldType)) continue;
-                    var holder = objects.Find(go => SameName(go.name, f.Name));
-                    if (holder == null)
-                    {
-                        holder = new GameObject(f.Name, (SceneData)null);
-                        holder.m_transform.m_parent = comp.m_gameObject.m_transform;
-                        comp.m_gameObject.m_transform.m_children.Add(holder.m_transform);
-                        objects.Add(holder);
-                    }
-                    foreach (var g in SerializedFields(inner.GetType()))
-                    {
-                        var gt = g.FieldType;
-                        if (g.GetValue(inner) is Object current && current != null) continue;
-                        if (gt == typeof(GameObject)) g.SetValue(inner, holder);
-                        else if (gt == typeof(Transform)) g.SetValue(inner, holder.m_transform);
-                        else if (typeof(Component).IsAssignableFrom(gt) && !gt.IsAbstract)
-                            g.SetValue(inner, holder.m_components.Find(gt.IsInstanceOfType) ?? AddComponent(holder, gt));
-                    }
                 }
             }
         }
