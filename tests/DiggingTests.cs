@@ -12,25 +12,22 @@ public class DiggingTests
     readonly ITestOutputHelper m_out;
     public DiggingTests(ITestOutputHelper o) { m_out = o; }
 
-    // Until TestGame.EnterMain lands: log in past the title and change to GameMain.
+    // A player past the tutorial: the first start plays it to the end of its TIDs and saves, the
+    // second start on the same data enters the main scene with it cleared.
     static void Enter()
     {
-        TestGame.Boot();
-        Engine.Wait(6f);
-        PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest
-        {
-            CustomId = "dig-test", CreateAccount = true,
-            InfoRequestParameters = new GetPlayerCombinedInfoRequestParams { GetUserData = true, GetUserVirtualCurrency = true, GetUserAccountInfo = true }
-        }, r => GameApp.LoadUserData(r), e => { });
-        Engine.RunFrames(5);
-        Object.FindObjectOfType<XScene>().ChangeScene("GameMain", "FadeLoading");
-        Engine.Wait(3f);
+        string folder = TestGame.EnterMain();
+        GameApp.User.CurrentTutorialTID = 9000012;
+        GameApp.SaveUserData(true);
+        Engine.Wait(1f);
+        TestGame.EnterMain(folder);
     }
 
     [Fact]
     public void Scratch()
     {
         Enter();
+        System.Console.WriteLine("cleared " + GameApp.User.IsClearTutorial());
         var stage = GameApp.User.GetCurrentPlayerStage();
         for (int i = 0; i < 200 && !stage.IsDiggingComplete; i++)
         {
