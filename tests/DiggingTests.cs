@@ -156,4 +156,95 @@ public class DiggingTests
         Engine.Wait(0.5f);
         Assert.Equal(candies - 1, GameApp.User.UseItem.CandyCount);
     }
+
+    static void ToSecondStage()
+    {
+        DigToEnd();
+        Engine.Wait(1f);
+        Send("CP_DlgPuzzleBook(Clone)", "NotifyCloseButton");
+        Send("Hud", "NotifyClickButtonTryNextStage");
+        Send("Hud", "NotifyClickButtonTryNextStage");
+        Engine.Wait(1f);
+    }
+
+    [Fact]
+    public void TheGasBrickFailsWhenTimeRunsOutAndARetryAdHalvesItsGas()
+    {
+        Enter();
+        ToSecondStage();
+        for (int i = 0; i < 300 && !Stage.IsGasBrick; i++)
+            Tap(1);
+        Assert.True(Stage.IsGasBrick);
+        int gasIndex = Stage.CurrentBrick.Index;
+        Engine.Wait(32f);
+        Assert.Equal(gasIndex - 1, Stage.CurrentBrick.Index);
+        Assert.True(Stage.IsRepeatBrick);
+
+        Send("Hud", "NotifyClickButtonRetryGas");
+        Send("CP_DlgGasRetry(Clone)", "OnNotifyButtonReward");
+        Engine.Wait(2f);
+        var gas = (PlayerGasBrick)Stage.CurrentBrick;
+        Assert.Equal(gasIndex, gas.Index);
+        Assert.True(gas.CurrentHp <= gas.MaxHp / 2);
+    }
+
+    [Fact]
+    public void ThePuzzleBookOpensTheNextStageWithAnAdAndItsReward()
+    {
+        Enter();
+        DigToEnd();
+        Engine.Wait(1f);
+        var book = Object.FindObjectOfType<DlgPuzzleBook>();
+        Assert.Equal(400002, book.TargetStageTID);
+        var items = GameApp.User.UseItem;
+        int before = items.FeverPotionCount + items.DynamiteCount + items.CandyCount;
+        book.NotifyGoToNextStage();
+        Engine.Wait(2f);
+        Assert.True(GameApp.User.FindPlayerStage(400002).IsOpened);
+        Assert.Equal(before + 1, items.FeverPotionCount + items.DynamiteCount + items.CandyCount);
+    }
+
+    [Fact]
+    public void ATappedTreasureBoxGivesItsItem()
+    {
+        Enter();
+        for (int i = 0; i < 300 && Object.FindObjectOfType<TreasureBox>() == null; i++)
+            Tap(1);
+        var box = Object.FindObjectOfType<TreasureBox>();
+        Assert.NotNull(box);
+        int items = GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount;
+        long money = GameApp.User.GameMoney;
+        box.SendMessage("OnClick");
+        Engine.Wait(5f);
+        Assert.Null(Program.FindObject("CP_Reward_Popup(Clone)"));
+        Assert.True(GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount > items || GameApp.User.GameMoney > money);
+    }
+
+    [Fact]
+    public void AMinedRankingCoinIsScoredByTheServer()
+    {
+        Enter();
+        var ranking = Object.FindObjectOfType<RankingManager>();
+        for (int i = 0; i < 12 && ranking.RankingInfo.Me.Score == 0; i++)
+        {
+            DigToEnd();
+            Send("Hud", "NotifyClickButtonRetryStage");
+            Engine.Wait(5f);
+        }
+        Assert.True(ranking.RankingInfo.Me.Score > 0);
+    }
+
+    [Fact]
+    public void TheUfoTappedOpensItsAdOffer()
+    {
+        Enter();
+        for (int i = 0; i < 600 && Program.FindObject("UFO") == null; i++)
+            Engine.Wait(0.5f);
+        var ufo = Program.FindObject("UFO");
+        Assert.NotNull(ufo);
+        HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(Screen.width / 2, Screen.height / 2));
+        Engine.Wait(0.5f);
+        Assert.Null(Program.FindObject("UFO"));
+        Assert.NotNull(Program.FindObject("CP_DlgAdvertisement(Clone)"));
+    }
 }
