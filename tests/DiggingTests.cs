@@ -165,6 +165,7 @@ public class DiggingTests
         Send("Hud", "NotifyClickButtonTryNextStage");
         Send("Hud", "NotifyClickButtonTryNextStage");
         Engine.Wait(1f);
+        Assert.Equal(400002, GameApp.User.CurrentStageTID);
     }
 
     [Fact]
@@ -174,6 +175,7 @@ public class DiggingTests
         ToSecondStage();
         for (int i = 0; i < 300 && !Stage.IsGasBrick; i++)
             Tap(1);
+        Assert.Equal(7, Stage.CurrentBrick.Index);
         Assert.True(Stage.IsGasBrick);
         int gasIndex = Stage.CurrentBrick.Index;
         Engine.Wait(32f);
@@ -246,5 +248,32 @@ public class DiggingTests
         Engine.Wait(0.5f);
         Assert.Null(Program.FindObject("UFO"));
         Assert.NotNull(Program.FindObject("CP_DlgAdvertisement(Clone)"));
+    }
+}
+public class DigScratch
+{
+    readonly Xunit.Abstractions.ITestOutputHelper o;
+    public DigScratch(Xunit.Abstractions.ITestOutputHelper o) { this.o = o; }
+    [Fact]
+    public void Probe()
+    {
+        string folder = TestGame.EnterMain();
+        GameApp.User.CurrentTutorialTID = 9000012;
+        GameApp.SaveUserData(true);
+        Engine.Wait(1f);
+        TestGame.EnterMain(folder);
+        var st = GameApp.User.GetCurrentPlayerStage();
+        for (int i = 0; i < 400 && !st.IsDiggingComplete; i++) { HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100)); Engine.Wait(0.1f); }
+        Engine.Wait(1f);
+        Program.FindObject("CP_DlgPuzzleBook(Clone)").SendMessage("NotifyCloseButton"); Engine.RunFrames(1);
+        Program.FindObject("Hud").SendMessage("NotifyClickButtonTryNextStage"); Engine.RunFrames(1);
+        Program.FindObject("Hud").SendMessage("NotifyClickButtonTryNextStage"); Engine.Wait(1f);
+        st = GameApp.User.GetCurrentPlayerStage();
+        var b = (PlayerOreBrick)st.CurrentBrick;
+        o.WriteLine("stage " + st.TID + " spawned " + b.SpawnedOres.Count + " focused " + b.TryGetFocusedOre(out var f) + " groggy " + GameApp.User.Hero.IsGroggy + " stamina " + GameApp.User.Hero.CurStamina);
+        foreach (var s in b.SpawnedOres) o.WriteLine(s.ToString() + " " + s.Focused);
+        for (int i = 0; i < 20; i++) { HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100)); Engine.Wait(0.1f); }
+        foreach (var s in b.SpawnedOres) o.WriteLine(s.ToString() + " " + s.Focused);
+        o.WriteLine("brick " + st.CurrentBrick.Index);
     }
 }
