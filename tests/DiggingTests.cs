@@ -126,18 +126,19 @@ public class DiggingTests
     public void DynamiteClearsTheVisibleOresAndWithNoneLeftOffersTheShop()
     {
         Enter();
-        int count = GameApp.User.UseItem.DynamiteCount;
-        if (count == 0)
-        {
-            Send("ButtonUseDynamite", "OnClick");
-            Assert.Equal(0, GameApp.User.UseItem.DynamiteCount);
-            GameApp.User.AddItem(1002, 1);
-            count = 1;
-        }
+        Assert.Equal(0, GameApp.User.UseItem.DynamiteCount);
+        Assert.Null(Program.FindObject("PageShop"));
+        Send("ButtonUseDynamite", "OnClick");
+        Engine.Wait(0.5f);
+        Send("CP_DlgMessageBox(Clone)", "ButtonYes_Click");
+        Engine.Wait(0.5f);
+        Assert.NotNull(Program.FindObject("PageShop"));
+        Send("MainMenu", "Close");
+        GameApp.User.AddItem(1002, 1);
         var brick = (PlayerOreBrick)Stage.CurrentBrick;
         Send("ButtonUseDynamite", "OnClick");
         Engine.Wait(0.5f);
-        Assert.Equal(count - 1, GameApp.User.UseItem.DynamiteCount);
+        Assert.Equal(0, GameApp.User.UseItem.DynamiteCount);
         Assert.Empty(brick.GetVisibleOres());
     }
 
@@ -223,17 +224,27 @@ public class DiggingTests
     }
 
     [Fact]
-    public void AMinedRankingCoinIsScoredByTheServer()
+    public void AMinedRankingCoinIsSentAndTheServerScoresIt()
     {
         Enter();
         var ranking = Object.FindObjectOfType<RankingManager>();
-        for (int i = 0; i < 12 && ranking.RankingInfo.Me.Score == 0; i++)
+        for (int i = 0; i < 10 && Object.FindObjectOfType<RankingCoin>() == null; i++)
         {
-            DigToEnd();
-            Send("Hud", "NotifyClickButtonRetryStage");
-            Engine.Wait(5f);
+            for (int j = 0; j < 400 && !Stage.IsDiggingComplete && Object.FindObjectOfType<RankingCoin>() == null; j++)
+                Tap(1);
+            if (Stage.IsDiggingComplete)
+                Send("Hud", "NotifyClickButtonRetryStage");
+            Engine.Wait(1f);
         }
-        Assert.True(ranking.RankingInfo.Me.Score > 0);
+        Assert.NotNull(Object.FindObjectOfType<RankingCoin>());
+        // The game allows a ranking request 3 s of wall-clock time after the last one.
+        System.Threading.Thread.Sleep(3100);
+        for (int i = 0; i < 300 && Object.FindObjectOfType<RankingCoin>() != null; i++)
+            Tap(1);
+        Engine.Wait(1f);
+        var me = ranking.RankingInfo.Me;
+        Assert.True(me.Score > 0);
+        Assert.Equal(1, me.Gold + me.Silver + me.Bronze);
     }
 
     [Fact]
@@ -248,32 +259,5 @@ public class DiggingTests
         Engine.Wait(0.5f);
         Assert.Null(Program.FindObject("UFO"));
         Assert.NotNull(Program.FindObject("CP_DlgAdvertisement(Clone)"));
-    }
-}
-public class DigScratch
-{
-    readonly Xunit.Abstractions.ITestOutputHelper o;
-    public DigScratch(Xunit.Abstractions.ITestOutputHelper o) { this.o = o; }
-    [Fact]
-    public void Probe()
-    {
-        string folder = TestGame.EnterMain();
-        GameApp.User.CurrentTutorialTID = 9000012;
-        GameApp.SaveUserData(true);
-        Engine.Wait(1f);
-        TestGame.EnterMain(folder);
-        var st = GameApp.User.GetCurrentPlayerStage();
-        for (int i = 0; i < 400 && !st.IsDiggingComplete; i++) { HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100)); Engine.Wait(0.1f); }
-        Engine.Wait(1f);
-        Program.FindObject("CP_DlgPuzzleBook(Clone)").SendMessage("NotifyCloseButton"); Engine.RunFrames(1);
-        Program.FindObject("Hud").SendMessage("NotifyClickButtonTryNextStage"); Engine.RunFrames(1);
-        Program.FindObject("Hud").SendMessage("NotifyClickButtonTryNextStage"); Engine.Wait(1f);
-        st = GameApp.User.GetCurrentPlayerStage();
-        var b = (PlayerOreBrick)st.CurrentBrick;
-        o.WriteLine("stage " + st.TID + " spawned " + b.SpawnedOres.Count + " focused " + b.TryGetFocusedOre(out var f) + " groggy " + GameApp.User.Hero.IsGroggy + " stamina " + GameApp.User.Hero.CurStamina);
-        foreach (var s in b.SpawnedOres) o.WriteLine(s.ToString() + " " + s.Focused);
-        for (int i = 0; i < 20; i++) { HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100)); Engine.Wait(0.1f); }
-        foreach (var s in b.SpawnedOres) o.WriteLine(s.ToString() + " " + s.Focused);
-        o.WriteLine("brick " + st.CurrentBrick.Index);
     }
 }
