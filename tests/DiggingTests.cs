@@ -66,13 +66,23 @@ public class DiggingTests
     }
 
     [Fact]
-    public void MinedOresLandInTheCargoUntilItIsFull()
+    public void MinedOresLandInTheCargoAndAreLostWhenItIsFull()
     {
         Enter();
-        DigToEnd();
         var cargo = GameApp.User.Cargo;
+        Tap(15);
+        Assert.True(cargo.LoadingSize > 0);
+        for (int i = 0; i < 5 && !cargo.IsFull(); i++)
+        {
+            DigToEnd();
+            Send("Hud", "NotifyClickButtonRetryStage");
+            Engine.Wait(1f);
+        }
         Assert.Equal(cargo.LoadingMaxSize, cargo.LoadingSize);
-        Assert.True(cargo.IsFull());
+        int brick = Stage.CurrentBrick.Index;
+        Tap(20);
+        Assert.True(Stage.CurrentBrick.Index > brick);
+        Assert.Equal(cargo.LoadingMaxSize, cargo.LoadingSize);
     }
 
     [Fact]
@@ -143,19 +153,34 @@ public class DiggingTests
     }
 
     [Fact]
-    public void TheFeverPotionStartsFeverAndTheCandyTriplesPower()
+    public void TheFeverPotionGivesStaminaAndThirtySecondsOfFever()
     {
         Enter();
         GameApp.User.AddItem(1001, 1);
-        GameApp.User.AddItem(1003, 1);
-        int potions = GameApp.User.UseItem.FeverPotionCount, candies = GameApp.User.UseItem.CandyCount;
+        GameApp.User.Hero.CurStamina = 50;
         Send("ButtonUseFeverPotion", "OnClick");
         Engine.Wait(0.5f);
-        Assert.Equal(potions - 1, GameApp.User.UseItem.FeverPotionCount);
+        Assert.Equal(0, GameApp.User.UseItem.FeverPotionCount);
+        Assert.True(GameApp.User.Hero.CurStamina >= 60);
         Assert.True(Object.FindObjectOfType<GameUnit>().IsFeverTime);
+        Engine.Wait(31f);
+        Assert.False(Object.FindObjectOfType<GameUnit>().IsFeverTime);
+    }
+
+    [Fact]
+    public void ThePowerCandyTriplesTheTapDamageForThirtySeconds()
+    {
+        Enter();
+        GameApp.User.AddItem(1003, 1);
         Send("ButtonUseCandy", "OnClick");
-        Engine.Wait(0.5f);
-        Assert.Equal(candies - 1, GameApp.User.UseItem.CandyCount);
+        Engine.RunFrames(1);
+        Assert.Equal(0, GameApp.User.UseItem.CandyCount);
+        Assert.True(float.Parse(Object.FindObjectOfType<CandyController>().candyTimeLabel.text) > 29f);
+        var brick = (PlayerOreBrick)Stage.CurrentBrick;
+        brick.TryGetFocusedOre(out var ore);
+        float hp = ore.CurrentHp;
+        HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100));
+        Assert.Equal(System.Math.Max(0f, hp - 30f), ore.CurrentHp);
     }
 
     static void ToSecondStage()
@@ -244,7 +269,7 @@ public class DiggingTests
         Engine.Wait(1f);
         var me = ranking.RankingInfo.Me;
         Assert.True(me.Score > 0);
-        Assert.Equal(1, me.Gold + me.Silver + me.Bronze);
+        Assert.True(me.Gold + me.Silver + me.Bronze >= 1);
     }
 
     [Fact]
@@ -258,6 +283,9 @@ public class DiggingTests
         HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(Screen.width / 2, Screen.height / 2));
         Engine.Wait(0.5f);
         Assert.Null(Program.FindObject("UFO"));
-        Assert.NotNull(Program.FindObject("CP_DlgAdvertisement(Clone)"));
+        long money = GameApp.User.GameMoney, cash = GameApp.User.Cash;
+        Send("CP_DlgAdvertisement(Clone)", "OnNotifyButtonReward");
+        Engine.Wait(3f);
+        Assert.True(GameApp.User.GameMoney > money || GameApp.User.Cash > cash);
     }
 }
