@@ -130,6 +130,13 @@ public class DiggingTests
         Engine.Wait(1f);
         Assert.Equal(400002, GameApp.User.CurrentStageTID);
         Assert.Contains("STAGE. 2", Program.Show());
+
+        // The previous-stage swipe: the slider dragged past 80% and let go.
+        var swipe = Object.FindObjectOfType<UCSwipeSlider>();
+        swipe.slider.value = 0.9f;
+        swipe.slider.onDragFinished();
+        Engine.Wait(1f);
+        Assert.Equal(400001, GameApp.User.CurrentStageTID);
     }
 
     [Fact]
