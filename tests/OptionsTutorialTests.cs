@@ -1,0 +1,247 @@
+using System.Linq;
+using DorroNo;
+using PlayFab.Internal;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Options (sound, language, help), the tutorial, the epilogue and the background checks (issue 9).</summary>
+public class OptionsTutorialTests
+{
+    static GameObject Find(string path) { return Program.FindObject(path); }
+    static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+    static void Send(string path, string method, object arg = null)
+    {
+        if (arg == null) Find(path).SendMessage(method); else Find(path).SendMessage(method, arg);
+        Engine.Wait(0.5f);
+    }
+    static void Tap(float x = 300, float y = 300)
+    {
+        HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(x, y));
+        Engine.RunFrames(1);
+    }
+
+    static void OpenOptions()
+    {
+        Send("Rule/Cargo", "OnNotifyTapCargo");   // the cargo on the screen opens the menu
+        Object.FindObjectOfType<DlgMainMenu>().Open(7);
+        Engine.Wait(1);
+    }
+
+    [Fact]
+    public void SoundDialogOfTheOptionsPageMutesTheMusicAndKeepsIt()
+    {
+        TestGame.EnterMain();
+        var music = Object.FindObjectOfType<SceneGameMain>().GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+
+        OpenOptions();
+        Send("PageOption", "OpenDlgSound");
+        Assert.True(Find("CP_DlgSound(Clone)/toggleBGM").GetComponent<UIToggle>().value);
+        Send("CP_DlgSound(Clone)/toggleBGM", "OnClick");
+        Send("CP_DlgSound(Clone)", "OnChangeMusic", "toggleBGM");
+
+        Assert.Equal(1, PlayerPrefs.GetInt("MuteBackgroundMusic"));
+        Assert.False(music.isPlaying);
+        Send("CP_DlgSound(Clone)", "Close");
+        Send("PageOption", "OpenDlgSound");
+        Assert.False(Find("CP_DlgSound(Clone)/toggleBGM").GetComponent<UIToggle>().value);
+        Assert.True(Find("CP_DlgSound(Clone)/toggleSFX").GetComponent<UIToggle>().value);
+    }
+
+    [Fact]
+    public void LanguageDialogSwitchesTheLanguageKeepsItForTheNextStartAndRelabels()
+    {
+        string folder = TestGame.EnterMain();
+        Assert.Equal("Kr", Localization.language);
+        Assert.Equal("확인", Localization.Get("OK"));                                  // LocaleData row
+        Assert.Equal("별을 모아 도우미를 부르고 임무를 맡겨 보세요.", Localization.Get("HELP_TEXT_05"));   // RemoteLocaleData (title data) over the sheet
+        OpenOptions();
+        Send("PageOption", "OpenDlgLanguage");
+        Assert.True(Find("CP_DlgLanguage(Clone)/Kr").GetComponent<UIToggle>().value);
+
+        Send("CP_DlgLanguage(Clone)/Us", "OnClick");
+        Send("CP_DlgLanguage(Clone)", "ToggleValueChanged", "Us");
+
+        Assert.Equal("Us", Localization.language);
+        Assert.Equal("Us", PlayerPrefs.GetString("Language"));
+        Assert.Equal("Collect stars to call helpers, then send them on missions.", Localization.Get("HELP_TEXT_05"));
+        Send("CP_DlgLanguage(Clone)", "Close");
+
+        TestGame.Boot(folder);
+        Assert.Equal("Us", Localization.language);
+        Assert.Equal("OK", Localization.Get("OK"));
+    }
+
+    [Fact]
+    public void HelpDialogShowsHelpDataPagesAndWrapsAround()
+    {
+        TestGame.EnterMain();
+        OpenOptions();
+        Send("PageOption", "OpenDlgGuide");
+        Assert.Equal("1/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        string first = Text("CP_DlgHelp(Clone)/titleLabel");
+        Assert.Equal(Localization.Get("HELP_TITLE_01"), first);
+
+        Send("CP_DlgHelp(Clone)", "OnNotifyLeftButton");
+        Assert.Equal("5/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        Assert.Equal(Localization.Get("HELP_TEXT_05"), Text("CP_DlgHelp(Clone)/contentLabel"));
+        Send("CP_DlgHelp(Clone)", "OnNotifyRightButton");
+        Send("CP_DlgHelp(Clone)", "OnNotifyRightButton");
+        Assert.Equal("2/5", Text("CP_DlgHelp(Clone)/indexLabel"));
+        Assert.Equal(Localization.Get("HELP_TITLE_02"), Text("CP_DlgHelp(Clone)/titleLabel"));
+    }
+
+    [Fact]
+    public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
+    {
+        TestGame.EnterMain();
+        Engine.Wait(2);
+        Assert.Equal(9100001, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Assert.Equal(Localization.Get("91000011_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+
+        var seen = new System.Collections.Generic.List<int>();
+        for (int i = 0; i < 10 && Find("Tutorial-Quest(Clone)") == null; i++)
+        {
+            Tap();
+            Engine.Wait(1.5f);
+            seen.Add(GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        }
+        Assert.Equal(new[] { 9100001, 9100002, 9100003, 9100004 }, seen.Distinct());
+        Assert.Equal(9000002, GameApp.User.CurrentTutorialTID);
+        Assert.StartsWith(Localization.Get("91000041_Desc") + "\n(", Text("Tutorial-Quest(Clone)/LabelDesc"));
+        Assert.Null(Find("Tutorial-Text(Clone)"));
+    }
+
+    [Fact]
+    public void MenuGuidesOfTheCargoAndDrillPhasesLeadToTheirUpgrades()
+    {
+        string folder = TestGame.EnterMain();
+        GameApp.User.CurrentTutorialTID = 9000003;   // an account saved at the cargo phase ...
+        TestGame.EnterMain(folder);                  // ... starts again
+        Engine.Wait(1.5f);
+        Assert.Equal(Localization.Get("91000071_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+        Tap();
+        Engine.Wait(1.5f);
+
+        Assert.Equal(9100008, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/menubutton"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/tapCargo"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapCargo");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/upgradeCargo"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyUpgradeCargo");
+        Engine.Wait(1);
+
+        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);   // free in the tutorial
+        Assert.Null(Find("Tutorial-Menu(Clone)"));
+        Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+
+        GameApp.User.CurrentTutorialTID = 9000005;   // saved at the drill phase
+        TestGame.EnterMain(folder);
+        Engine.Wait(1.5f);
+        Tap();
+        Engine.Wait(1.5f);
+        Assert.Equal(9100015, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
+        Send("Tutorial-Menu(Clone)", "OnNotifyTapDrill");
+        Assert.NotNull(Find("Tutorial-Menu(Clone)/levelUpDrill"));
+        Send("Tutorial-Menu(Clone)", "OnNotifyDrillLevelUp");
+        Engine.Wait(1);
+        Assert.Equal(2, GameApp.User.Drill.Level);
+        Assert.Equal(9100016, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
+    }
+
+    [Fact]
+    public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
+    {
+        TestGame.EnterMain();
+        Engine.Wait(2);
+        Assert.Null(Find("UCHudCalendar"));
+        Assert.Null(Find("UCHudRanking"));
+        Assert.NotNull(Find("Tutorial-Text(Clone)"));
+
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+
+        Assert.True(GameApp.User.IsClearTutorial());
+        Assert.NotNull(Find("UCHudCalendar"));
+        Assert.NotNull(Find("UCHudRanking"));
+        Assert.NotNull(Find("UCPlayTimeGift"));
+        Assert.Null(Find("Tutorial-Text(Clone)"));
+    }
+
+    [Fact]
+    public void LastStageDugAfterTheTutorialPlaysTheEpilogueOnceThenItsLecture()
+    {
+        TestGame.EnterMain();
+        SROptions.Current.ClearTutorial();
+        GameApp.User.CurrentStageTID = 400013;
+        Engine.Wait(1);
+
+        GameApp.User.GetCurrentPlayerStage().SetDiggingComplete();   // the last brick of the last stage broken
+        Assert.True(GameApp.User.IsShowEpilogue);
+        int taps = 0;
+        for (int i = 0; i < 6 && Find("CP_Epilogue(Clone)") != null; i++)
+        {
+            Engine.Wait(2.5f);   // a clip plays (and the one it chains); the next waits for a tap
+            if (Find("CP_Epilogue(Clone)") == null) break;
+            Send("CP_Epilogue(Clone)", "OnClick");
+            taps++;
+        }
+        Assert.Equal(2, taps);
+        Engine.Wait(1);
+        Assert.Null(Find("CP_Epilogue(Clone)"));
+        Assert.Equal(Localization.Get("91000401_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
+
+        GameApp.User.GetCurrentPlayerStage().SetDiggingComplete();
+        Engine.Wait(0.5f);
+        Assert.Null(Find("CP_Epilogue(Clone)"));
+    }
+
+    [Fact]
+    public void BackgroundChecksReportSpeedHackTapMacroAndRefreshVersionInfo()
+    {
+        TestGame.EnterMain();
+        var account = PlayFabServer.CurrentAccount;
+        var info = Newtonsoft.Json.Linq.JObject.Parse(PlayFabServer.TitleData["_VersionInfo"]);
+        info["ForceUpdateVersionIOS"] = 7;
+        PlayFabServer.TitleData["_VersionInfo"] = info.ToString();
+
+        Time.timeScale = 2f;                 // NativeAndroid: a second played faster than real time
+        Engine.Wait(2f);
+        Time.timeScale = 1f;
+        Assert.Equal(1, account.Stat("SpeedHackHour"));
+        Assert.Equal(0, account.Stat("Input_Macro_Abuse"));
+
+        Engine.Wait(60f);                    // TouchAnalystics' first ten-second window opens after a minute
+        for (int i = 0; i < 120; i++) Tap(500, 80);
+        Engine.Wait(10f);
+        Assert.Equal(1, account.Stat("Input_Macro_Abuse"));
+        Assert.Contains(PlayFabServer.Events, e => e.EventName == "player_pattern_abuse");
+        Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_tapcount_abuse");   // 120 taps stay under 390
+        Assert.Equal(7, VersionInfo.Instance.ForceUpdateVersionIOS);   // PlayFabHeartbeat, every ten seconds
+    }
+
+    [Fact]
+    public void LogEventOfAPurchaseReachesTheEventLoggerOfTheMainScene()
+    {
+        TestGame.EnterMain();
+        SROptions.Current.ClearTutorial();
+        Engine.Wait(1);
+        ServiceBase<EventService>.Instance.SendEvent(null, EventID.ShopOpen, new GameEventArgs { { "Category", "Gold" } });
+        Engine.Wait(1);
+
+        var console = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            Send("ShopGrid/3110002", "NotifyButtonClick");   // gold for 30 cookies
+            Engine.Wait(1);
+        }
+        finally { System.Console.SetOut(console); }
+        // FirebaseManager (GameMain) set its logger over the start's PlayFab one.
+        Assert.Contains("[Firebase Analytics] player_buy_item {id=3110002, name=골드 주머니}", log.ToString());
+        Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_buy_item");
+    }
+}
