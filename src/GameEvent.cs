@@ -21,7 +21,7 @@ public static class GameEvent
     public const int GAME_FORWARD_BUTTON = 5006;            // UCHud sends it from the next-stage button
     public const int GAME_GROUND_HIT = GameEventEnum.UnitGroundHit;
     public const int GAME_INACTIVATE_FEVER_MODE = (int)CommonEvents.FeverEnded;
-    public const int GAME_NEW_STAGE_OPENED = 13006;
+    public const int GAME_NEW_STAGE_OPENED = GAME_BUY_PUZZLE_BOOK;   // GameRule.HandleOpenNewStage moves to the opened stage
     public const int GAME_ORE_MINED = (int)EventIDs.SPAWN_ORE_MINED;
     public const int GAME_REMOVE_CANDY_POWER = EventID.StopCandy;
     public const int GAME_STAGE_AFTER_CHANGED = 13007;

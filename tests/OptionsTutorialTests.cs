@@ -91,6 +91,60 @@ public class OptionsTutorialTests
         Assert.Equal(Localization.Get("HELP_TITLE_02"), Text("CP_DlgHelp(Clone)/titleLabel"));
     }
 
+    // The guide on the screen and the input it asks for, as a player gives it: the guides' own buttons,
+    // the reward popup's tap, otherwise a tap on the ground (digs, and turns a text's page).
+    static readonly string[][] Guides =
+    {
+        new[] { "Tutorial-Menu(Clone)/menubutton", "OnNotifyTapMenu" },
+        new[] { "Tutorial-Menu(Clone)/tapCargo", "OnNotifyTapCargo" },
+        new[] { "Tutorial-Menu(Clone)/upgradeCargo", "OnNotifyUpgradeCargo" },
+        new[] { "Tutorial-Menu(Clone)/sellingCargoOres", "OnNotifySellCargoOres" },
+        new[] { "Tutorial-Menu(Clone)/sellingAllOres", "OnNotifySellCargoAllOres" },
+        new[] { "Tutorial-Menu(Clone)/tapDrill", "OnNotifyTapDrill" },
+        new[] { "Tutorial-Menu(Clone)/levelUpDrill", "OnNotifyDrillLevelUp" },
+        new[] { "Tutorial-Menu(Clone)/tapUnit", "OnNotifyTapUnit" },
+        new[] { "Tutorial-Menu(Clone)/exchangeUnit", "OnNotifyExchangeUnit" },
+        new[] { "Tutorial-UseItem(Clone)/dynamite", "OnNotifyUseDynamite" },
+        new[] { "Tutorial-PuzzleNext(Clone)/NextStage", "OnNotifyClickNextStage" },
+        new[] { "Tutorial-Mission(Clone)/bubble", "OnNotifyButtonBubble" },
+        new[] { "Tutorial-Mission(Clone)/accept", "OnNotifyButtonAccept" },
+        new[] { "Tutorial-Mission(Clone)/complete", "OnNotifyButtonComplete" },
+        new[] { "CP_Reward_Popup_Item(Clone)", "ClickReward" },
+        new[] { "CP_DlgGasRetry(Clone)", "OnNotifyButtonReward" },   // the gas pushed the hero back: retry with an ad
+        new[] { "Hud/RetryGas", "NotifyClickButtonRetryGas" },
+    };
+
+    [Fact]
+    public void NewAccountIsLedByInputThroughEveryPhaseAndTheClearedTutorialShowsItsButtons()
+    {
+        TestGame.EnterMain();
+        Assert.Null(Find("UCHudCalendar"));
+        var lectures = new System.Collections.Generic.List<int>();
+        for (int i = 0; i < 1500 && !GameApp.User.IsClearTutorial(); i++)
+        {
+            var guide = Guides.FirstOrDefault(g => Find(g[0]) != null);
+            if (guide != null) Find(guide[0].Split('/')[0]).SendMessage(guide[1]);
+            else HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(300, 300));
+            for (int f = 0; f < (guide != null ? 25 : 15); f++)   // 0.5 s after a guide's button, 0.3 s after a tap
+            {
+                Engine.RunFrames(1);
+                var phase = GameApp.User.GetCurrentPlayerTutorial();
+                if (phase != null && (lectures.Count == 0 || lectures[lectures.Count - 1] != phase.LectureTID))
+                {
+                    lectures.Add(phase.LectureTID);
+                    System.Console.WriteLine("TUT " + phase.TID + " " + phase.LectureTID + " step " + i);
+                }
+            }
+        }
+        System.Console.WriteLine("SHOW\n" + Program.Show());
+        Assert.Equal(9000012, GameApp.User.CurrentTutorialTID);
+        Assert.Equal(Enumerable.Range(9100001, 39), lectures.Where(t => t != 9100012 && t != 9100037).Distinct());
+        Engine.Wait(1);
+        Assert.NotNull(Find("UCHudCalendar"));
+        Assert.NotNull(Find("UCHudRanking"));
+        Assert.NotNull(Find("UCPlayTimeGift"));
+    }
+
     [Fact]
     public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
     {
