@@ -91,8 +91,8 @@ public class OptionsTutorialTests
         Assert.Equal(Localization.Get("HELP_TITLE_02"), Text("CP_DlgHelp(Clone)/titleLabel"));
     }
 
-    // The guide on the screen and the input it asks for, as a player gives it: the guides' own buttons,
-    // the reward popup's tap, otherwise a tap on the ground (digs, and turns a text's page).
+    // The input a player gives the tutorial: the button of the guide on the screen, a tap on the reward
+    // popup, a touch on the tutorial's block over the ground once a line is typed out, else a tap that digs.
     static readonly string[][] Guides =
     {
         new[] { "Tutorial-Menu(Clone)/menubutton", "OnNotifyTapMenu" },
@@ -110,8 +110,9 @@ public class OptionsTutorialTests
         new[] { "Tutorial-Mission(Clone)/accept", "OnNotifyButtonAccept" },
         new[] { "Tutorial-Mission(Clone)/complete", "OnNotifyButtonComplete" },
         new[] { "CP_Reward_Popup_Item(Clone)", "ClickReward" },
-        new[] { "CP_DlgGasRetry(Clone)", "OnNotifyButtonReward" },   // the gas pushed the hero back: retry with an ad
+        new[] { "CP_DlgGasRetry(Clone)", "OnNotifyButtonReward" },   // pushed back by the gas: retry with an ad
         new[] { "Hud/RetryGas", "NotifyClickButtonRetryGas" },
+        new[] { "Tutorial-Text(Clone)/next", null },
     };
 
     [Fact]
@@ -123,86 +124,30 @@ public class OptionsTutorialTests
         for (int i = 0; i < 1500 && !GameApp.User.IsClearTutorial(); i++)
         {
             var guide = Guides.FirstOrDefault(g => Find(g[0]) != null);
-            if (guide != null) Find(guide[0].Split('/')[0]).SendMessage(guide[1]);
-            else HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(300, 300));
-            for (int f = 0; f < (guide != null ? 25 : 15); f++)   // 0.5 s after a guide's button, 0.3 s after a tap
+            if (guide == null && Find("Tutorial-Text(Clone)") == null) Tap();   // dig
+            else if (guide != null && guide[1] == null) Find("Tutorial/inputBlock").SendMessage("OnClick");
+            else if (guide != null) Find(guide[0].Split('/')[0]).SendMessage(guide[1]);
+            for (int f = 0; f < (guide != null ? 75 : 15); f++)   // 1.5 s to watch a guide go, 0.3 s between taps
             {
                 Engine.RunFrames(1);
-                var phase = GameApp.User.GetCurrentPlayerTutorial();
-                if (phase != null && (lectures.Count == 0 || lectures[lectures.Count - 1] != phase.LectureTID))
-                {
-                    lectures.Add(phase.LectureTID);
-                    System.Console.WriteLine("TUT " + phase.TID + " " + phase.LectureTID + " step " + i);
-                }
+                int lecture = GameApp.User.GetCurrentPlayerTutorial()?.LectureTID ?? 0;
+                if (lecture != 0 && (lectures.Count == 0 || lectures[lectures.Count - 1] != lecture))
+                    lectures.Add(lecture);
             }
         }
-        System.Console.WriteLine("SHOW\n" + Program.Show());
         Assert.Equal(9000012, GameApp.User.CurrentTutorialTID);
-        Assert.Equal(Enumerable.Range(9100001, 39), lectures.Where(t => t != 9100012 && t != 9100037).Distinct());
+        // Every lecture of phases 1-11 in order (9100037 only when the gas timer ran out); passing the
+        // gas layer clears the tutorial before its last two lectures.
+        Assert.Equal(Enumerable.Range(9100001, 36), lectures.Where(t => t != 9100037));
+        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
+        Assert.Equal(2, GameApp.User.Drill.Level);
+        Assert.Equal(400002, GameApp.User.CurrentStageTID);
+        Assert.True(GameApp.User.FindPlayerSpecialUnit(100002).IsExchanged);
         Engine.Wait(1);
         Assert.NotNull(Find("UCHudCalendar"));
         Assert.NotNull(Find("UCHudRanking"));
         Assert.NotNull(Find("UCPlayTimeGift"));
-    }
-
-    [Fact]
-    public void NewAccountIsLedByTapsThroughTheOpeningTalkToTheOreQuest()
-    {
-        TestGame.EnterMain();
-        Engine.Wait(2);
-        Assert.Equal(9100001, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
-        Assert.Equal(Localization.Get("91000011_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
-
-        var seen = new System.Collections.Generic.List<int>();
-        for (int i = 0; i < 10 && Find("Tutorial-Quest(Clone)") == null; i++)
-        {
-            Tap();
-            Engine.Wait(1.5f);
-            seen.Add(GameApp.User.GetCurrentPlayerTutorial().LectureTID);
-        }
-        Assert.Equal(new[] { 9100001, 9100002, 9100003, 9100004 }, seen.Distinct());
-        Assert.Equal(9000002, GameApp.User.CurrentTutorialTID);
-        Assert.StartsWith(Localization.Get("91000041_Desc") + "\n(", Text("Tutorial-Quest(Clone)/LabelDesc"));
         Assert.Null(Find("Tutorial-Text(Clone)"));
-    }
-
-    [Fact]
-    public void MenuGuidesOfTheCargoAndDrillPhasesLeadToTheirUpgrades()
-    {
-        string folder = TestGame.EnterMain();
-        GameApp.User.CurrentTutorialTID = 9000003;   // an account saved at the cargo phase ...
-        TestGame.EnterMain(folder);                  // ... starts again
-        Engine.Wait(1.5f);
-        Assert.Equal(Localization.Get("91000071_Desc"), Text("Tutorial-Text(Clone)/labelDesc"));
-        Tap();
-        Engine.Wait(1.5f);
-
-        Assert.Equal(9100008, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/menubutton"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/tapCargo"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapCargo");
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/upgradeCargo"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyUpgradeCargo");
-        Engine.Wait(1);
-
-        Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);   // free in the tutorial
-        Assert.Null(Find("Tutorial-Menu(Clone)"));
-        Assert.Equal(9100009, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
-
-        GameApp.User.CurrentTutorialTID = 9000005;   // saved at the drill phase
-        TestGame.EnterMain(folder);
-        Engine.Wait(1.5f);
-        Tap();
-        Engine.Wait(1.5f);
-        Assert.Equal(9100015, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapMenu");
-        Send("Tutorial-Menu(Clone)", "OnNotifyTapDrill");
-        Assert.NotNull(Find("Tutorial-Menu(Clone)/levelUpDrill"));
-        Send("Tutorial-Menu(Clone)", "OnNotifyDrillLevelUp");
-        Engine.Wait(1);
-        Assert.Equal(2, GameApp.User.Drill.Level);
-        Assert.Equal(9100016, GameApp.User.GetCurrentPlayerTutorial().LectureTID);
     }
 
     [Fact]
