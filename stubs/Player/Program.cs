@@ -3,6 +3,7 @@
 // reads one command a line from a script file or standard input:
 //   wait <seconds>   run frames for that much simulated time
 //   frames <n>       run n frames
+//   sleep <seconds>  let real time pass (the game's wall-clock guards and timers), running frames
 //   tap <x> <y>      an EasyTouch touch start and tap at a screen point
 //   click <path>     a button press: the OnClick message (UIButton runs its onClick)
 //   send <path> <method> [arg]   SendMessage to an object (a component parameter: the name of an
@@ -61,6 +62,14 @@ public static class Program
                 break;
             case "frames":
                 Engine.RunFrames(int.Parse(words[1]));
+                break;
+            case "sleep":
+                var until = DateTime.UtcNow.AddSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                while (DateTime.UtcNow < until && !Engine.QuitRequested)
+                {
+                    Engine.RunFrames(1);
+                    System.Threading.Thread.Sleep(20);
+                }
                 break;
             case "tap":
                 HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
