@@ -14,7 +14,7 @@ namespace DG.Tweening.Core
 namespace DG.Tweening.Plugins.Options
 {
     // The namespace is imported by the game; nothing from it is used.
-    public struct FloatOptions { }
+    internal static class OptionsNamespace { }
 }
 
 namespace DG.Tweening

@@ -17,16 +17,10 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();   // pressed for the next frame
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();      // down this frame
-        static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
         internal static int s_touchCount;   // fingers down, set by a touch stand-in
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
         public static bool GetMouseButton(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
-        public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
         public static int touchCount { get { return s_touchCount; } }
 
@@ -34,12 +28,10 @@ namespace UnityEngine
         // Called at the start of each frame: last frame's keys go up, pressed keys go down.
         internal static void NextFrame()
         {
-            s_up.Clear();
-            s_up.UnionWith(s_down);
             s_down.Clear();
             s_down.UnionWith(s_pressed);
             s_pressed.Clear();
         }
-        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); s_up.Clear(); s_touchCount = 0; mousePosition = Vector3.zero; }
+        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); s_touchCount = 0; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public static float time { get { return s_time; } }
         public static float unscaledTime { get { return s_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return s_unscaledTime; } }
         public static float deltaTime { get { return s_deltaTime; } }
         public static float unscaledDeltaTime { get { return Step; } }
         public static float fixedDeltaTime { get { return Step * s_timeScale; } }

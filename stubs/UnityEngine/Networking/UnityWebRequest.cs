@@ -65,7 +65,6 @@ namespace UnityEngine.Networking
         public bool isDone { get { return m_op != null && m_op.isDone; } }
 
         public void SetRequestHeader(string name, string value) { m_requestHeaders[name] = value; }
-        public string GetRequestHeader(string name) { return m_requestHeaders.TryGetValue(name, out var v) ? v : null; }
         public Dictionary<string, string> GetResponseHeaders() { return new Dictionary<string, string>(m_responseHeaders); }
 
         // The reply arrives on the next frame.

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Rendering namespace (src only imports it).
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    internal static class RenderingNamespace { }
 }

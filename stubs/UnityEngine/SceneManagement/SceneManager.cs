@@ -22,10 +22,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_data = data; }
 
         public string name { get { return m_data?.name; } }
-        public int buildIndex { get { return m_data != null ? m_data.buildIndex : -1; } }
         public bool isLoaded { get { return m_data != null && m_data.isLoaded; } }
-        public bool IsValid() { return m_data != null; }
-        public GameObject[] GetRootGameObjects() { return m_data != null ? m_data.roots.ToArray() : new GameObject[0]; }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
         public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
