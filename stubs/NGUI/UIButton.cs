@@ -111,15 +111,6 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar
 {
-    /// <summary>
-    /// Stand-in driver hook: a finger drags the thumb to newValue (0..1) and lets go, as NGUI's
-    /// press/drag/release messages would: the value changes, then onDragFinished runs.
-    /// </summary>
-    public void SimulateDrag(float newValue)
-    {
-        value = newValue;
-        if (onDragFinished != null) onDragFinished();
-    }
 }
 
 public class UIInput : MonoBehaviour

@@ -67,7 +67,6 @@ namespace Sirenix.OdinInspector
         public ButtonAttribute(string name)
         {
         }
-        public ButtonSizes Size { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.All)]

@@ -85,8 +85,6 @@ namespace UnityEngine
         public Vector3 min { get { return center - m_extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return center + m_extents; } set { SetMinMax(min, value); } }
         public void SetMinMax(Vector3 min, Vector3 max) { m_extents = (max - min) * 0.5f; center = min + m_extents; }
-        public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
         public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
         public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, m_extents); }
     }

@@ -98,15 +98,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.ActiveChain)
-                    foreach (var c in t.m_gameObject.m_components)
-                        if (!c.m_destroyed && c is T tc) list.Add(tc);
-            return list.ToArray();
-        }
 
         T[] Collect<T>(bool children, bool includeInactive, bool firstOnly)
         {

@@ -35,10 +35,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return null;
             return JsonConvert.DeserializeObject(json, type, s_settings);
         }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
-        }
     }
 }

@@ -57,14 +57,6 @@ namespace PlayFab.Internal
             File.WriteAllText(Path.Combine(s_folder, account.PlayFabId + ".json"), JsonConvert.SerializeObject(account, Formatting.Indented));
         }
 
-        /// <summary>A banned account fails its logins and calls with AccountBanned.</summary>
-        public static void SetBanned(string playFabId, bool banned)
-        {
-            var account = GetAccount(playFabId);
-            account.Banned = banned;
-            Save(account);
-        }
-
         /// <summary>Drops everything held in memory (accounts, session, settings, queued callbacks, events); the files stay.</summary>
         public static void Reset()
         {
