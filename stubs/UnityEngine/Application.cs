@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public static string version { get; set; } = "1";
         public static string identifier { get; set; } = "com.game.app";
-        public static string productName { get; set; } = "Game";
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's asset types: Texture/Texture2D, Sprite, Material, Shader, Mesh,
+// Stand-in for the Unity engine's asset types: Texture/Texture2D, Sprite, Material, Mesh,
 // AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (and
 // pixels when set), sounds only their length; Resources hands out blank ones by name.
 using System;
@@ -60,17 +60,9 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
         internal Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
     }
