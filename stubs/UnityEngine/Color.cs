@@ -53,19 +53,6 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
-        public float xMin { get { return x; } set { float m = xMax; x = value; width = m - x; } }
-        public float yMin { get { return y; } set { float m = yMax; y = value; height = m - y; } }
-        public float xMax { get { return x + width; } set { width = value - x; } }
-        public float yMax { get { return y + height; } set { height = value - y; } }
-        public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-        public bool Contains(Vector3 p) { return Contains((Vector2)p); }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
@@ -81,11 +68,8 @@ namespace UnityEngine
         Vector3 m_extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; m_extents = size * 0.5f; }
 
-        public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-        public Vector3 min { get { return center - m_extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return center + m_extents; } set { SetMinMax(min, value); } }
-        public void SetMinMax(Vector3 min, Vector3 max) { m_extents = (max - min) * 0.5f; center = min + m_extents; }
-        public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
+        public Vector3 min { get { return center - m_extents; } }
+        public Vector3 max { get { return center + m_extents; } }
         public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, m_extents); }
     }
 }

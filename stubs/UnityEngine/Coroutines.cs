@@ -62,18 +62,12 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_done;
-        internal float m_progress;
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : m_progress; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             if (m_done) return;
             m_done = true;
-            completed?.Invoke(this);
         }
     }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 if (s_activeScene == null)
                 {
-                    s_activeScene = new SceneData { name = "Untitled", buildIndex = -1, isLoaded = true };
+                    s_activeScene = new SceneData { name = "Untitled", isLoaded = true };
                     s_scenes.Add(s_activeScene);
                 }
                 return s_activeScene;
@@ -216,7 +216,7 @@ namespace UnityEngine
             if (go == null) return;
             go = go.m_transform.root.m_gameObject;
             if (go.m_scene == null) return;
-            if (s_ddolScene == null) s_ddolScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, isLoaded = true };
+            if (s_ddolScene == null) s_ddolScene = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
             if (go.m_scene == s_ddolScene) return;
             go.m_scene.roots.Remove(go);
             go.m_scene = s_ddolScene;

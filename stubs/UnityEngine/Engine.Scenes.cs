@@ -63,7 +63,7 @@ namespace UnityEngine
             return null;
         }
 
-        // SceneManager.LoadScene(Async): done at the end of the frame (async: once allowSceneActivation).
+        // SceneManager.LoadScene(Async): done at the end of the frame.
         internal static void RequestLoad(string name, LoadSceneMode mode, AsyncOperation op)
         {
             if (ScenesJson[name] == null)
@@ -77,7 +77,6 @@ namespace UnityEngine
         {
             foreach (var load in s_pendingLoads.ToArray())
             {
-                if (load.op != null && !load.op.allowSceneActivation) { load.op.m_progress = 0.9f; continue; }
                 s_pendingLoads.Remove(load);
                 LoadSceneNow(load.name, load.mode, null);
                 if (load.op != null) { try { load.op.Finish(); } catch (Exception ex) { Debug.LogException(ex); } }
@@ -94,9 +93,7 @@ namespace UnityEngine
             if (ScenesJson[name] is JArray objects)
                 foreach (var o in objects) roots.Add(Build(o, null));
             Wire(roots);
-            int index = 0, buildIndex = -1;
-            foreach (var p in ScenesJson.Properties()) { if (p.Name == name) buildIndex = index; index++; }
-            var scene = new SceneData { name = name, buildIndex = buildIndex, isLoaded = true };
+            var scene = new SceneData { name = name, isLoaded = true };
             s_scenes.Add(scene);
             if (mode == LoadSceneMode.Single || s_activeScene == null) SetActiveScene(scene);
             foreach (var r in roots) { r.m_scene = scene; scene.roots.Add(r); }

@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         public string name;
-        public int buildIndex;
         public bool isLoaded;
         public readonly List<GameObject> roots = new List<GameObject>();
     }
