@@ -26,10 +26,7 @@ public class UIToggle : MonoBehaviour
 {
     static readonly List<UIToggle> s_list = new List<UIToggle>();
 
-    public static UIToggle current;
-
     public int group;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] bool mIsActive;
 
@@ -47,7 +44,6 @@ public class UIToggle : MonoBehaviour
                 foreach (var other in s_list.ToArray())
                     if (other != this && other.group == group && other.mIsActive) other.Switch(false);
             }
-            Notify();
         }
     }
 
@@ -61,15 +57,6 @@ public class UIToggle : MonoBehaviour
     void Switch(bool on)
     {
         mIsActive = on;
-        Notify();
-    }
-
-    void Notify()
-    {
-        var prev = current;
-        current = this;
-        EventDelegate.Execute(onChange);
-        current = prev;
     }
 
     protected void OnEnable() { s_list.Add(this); }
@@ -85,10 +72,7 @@ public class UIProgressBar : MonoBehaviour
 {
     public delegate void OnDragFinished();
 
-    public static UIProgressBar current;
-
     public Transform thumb;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
     public OnDragFinished onDragFinished;
 
     [SerializeField] float mValue = 1f;
@@ -101,10 +85,6 @@ public class UIProgressBar : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (mValue == v) return;
             mValue = v;
-            var prev = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = prev;
         }
     }
 }
@@ -115,16 +95,13 @@ public class UISlider : UIProgressBar
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
     public UILabel label;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] string mValue = "";
 
     public bool isSelected { get; private set; }
 
-    /// <summary>The text typed in; setting it shows it on the label and runs onChange.</summary>
+    /// <summary>The text typed in; setting it shows it on the label.</summary>
     public string value
     {
         get { return mValue; }
@@ -134,10 +111,6 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             if (label != null) label.text = value;
-            var prev = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = prev;
         }
     }
 
