@@ -247,12 +247,15 @@ public class DiggingTests
             Tap(1);
         var box = Object.FindObjectOfType<TreasureBox>();
         Assert.NotNull(box);
-        int items = GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount;
+        // A box gives gold, an item, a video-skip ticket or a relic piece (TreasureBoxData).
+        System.Func<long> owned = () => GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount
+            + GameApp.User.UseItem.CandyCount + GameApp.User.UseItem.VideoAdSkipTicketCount + System.Linq.Enumerable.Sum(GameApp.User.Relics, r => r.Count);
+        long items = owned();
         long money = GameApp.User.GameMoney;
         box.SendMessage("OnClick");
         Engine.Wait(5f);
         Assert.Null(Program.FindObject("CP_Reward_Popup(Clone)"));
-        Assert.True(GameApp.User.UseItem.FeverPotionCount + GameApp.User.UseItem.DynamiteCount + GameApp.User.UseItem.CandyCount > items || GameApp.User.GameMoney > money);
+        Assert.True(owned() > items || GameApp.User.GameMoney > money);
     }
 
     [Fact]
