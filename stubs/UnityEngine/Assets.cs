@@ -85,8 +85,9 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
-        // A headless font draws every character it is asked about.
-        public bool HasCharacter(char c) { return true; }
+        // A blank font with the glyphs of a Korean/Japanese/Latin game font: no control characters,
+        // no halves of surrogate pairs (emoji) and no replacement character.
+        public bool HasCharacter(char c) { return !char.IsControl(c) && !char.IsSurrogate(c) && c != '\uFFFD'; }
     }
 
     public class TextAsset : Object
