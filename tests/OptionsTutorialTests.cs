@@ -159,7 +159,8 @@ public class OptionsTutorialTests
         Assert.Null(Find("UCHudRanking"));
         Assert.NotNull(Find("Tutorial-Text(Clone)"));
 
-        SROptions.Current.ClearTutorial();
+        Send("SRDebugger", "OnClick");   // the debug panel's trigger
+        Send("SRDebugger/Options/PlayerData/ClearTutorial", "OnClick");
         Engine.Wait(1);
 
         Assert.True(GameApp.User.IsClearTutorial());
@@ -167,6 +168,22 @@ public class OptionsTutorialTests
         Assert.NotNull(Find("UCHudRanking"));
         Assert.NotNull(Find("UCPlayTimeGift"));
         Assert.Null(Find("Tutorial-Text(Clone)"));
+    }
+
+    [Fact]
+    public void AddOresFromTheDebugOptionsAddsTheCountFirstHeldEachTime()
+    {
+        TestGame.EnterMain();
+        GameApp.User.Cargo.AddOre(700002, 5);
+        Send("SRDebugger", "OnClick");
+        Send("SRDebugger/Options/PlayerCargo/OreTID/+", "OnClick");   // 700001 -> 700002
+        Send("SRDebugger/Options/PlayerCargo/AddOres", "OnClick");
+        Send("SRDebugger/Options/PlayerCargo/AddOres", "OnClick");
+        Assert.Equal(15, GameApp.User.Cargo.GetOresCountByTID(700002));
+
+        Send("SRDebugger/Options/Action/GameReset", "OnClick");
+        Engine.Wait(0.1f);
+        Assert.Null(Find("SRDebugger/Options"));
     }
 
     [Fact]

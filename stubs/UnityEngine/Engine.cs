@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -32,9 +33,9 @@ namespace UnityEngine
         }
         public static bool QuitRequested { get { return s_quitRequested; } }
 
-        // Loads PlayerPrefs and the first scene of Scenes.json, running the game's
-        // RuntimeInitializeOnLoadMethods around it like Unity: BeforeSceneLoad ones once the scene's
-        // objects exist but before their Awake, AfterSceneLoad (and untyped) ones after Awake/OnEnable.
+        // Loads PlayerPrefs and the first scene of Scenes.json, running the RuntimeInitializeOnLoadMethods
+        // of the game and of the stand-in plug-ins around it like Unity: BeforeSceneLoad ones once the
+        // scene's objects exist but before their Awake, AfterSceneLoad (and untyped) ones after Awake/OnEnable.
         public static void Boot(params Assembly[] gameAssemblies)
         {
             s_gameAssemblies = gameAssemblies ?? new Assembly[0];
@@ -45,7 +46,7 @@ namespace UnityEngine
             PlayerPrefs.Load();
             var before = new List<MethodInfo>();
             var after = new List<MethodInfo>();
-            foreach (var asm in s_gameAssemblies)
+            foreach (var asm in s_gameAssemblies.Append(typeof(Engine).Assembly).Distinct())
                 foreach (var t in TypesOf(asm))
                     foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
