@@ -241,6 +241,23 @@ public class StartAndAccountTests
     }
 
     [Fact]
+    public void AnExpiredSessionStopsTheGameUntilItsMessageReturnsToTheTitle()
+    {
+        TestGame.EnterMain();
+        // 21 hours of the session have passed.
+        typeof(SceneGameMain).GetField("m_maxSessionTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(Open<SceneGameMain>(), System.DateTime.UtcNow.AddSeconds(-1));
+
+        Engine.Wait(301);
+        Assert.Equal(0f, Time.timeScale);
+        Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
+        Engine.Wait(5);
+
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("GameTitle", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void PauseUploadsTheSaveAHeldBackOneStaysEncryptedLocallyAndTheNextStartLoadsTheNewest()
     {
         string folder = TestGame.EnterMain();
