@@ -41,11 +41,6 @@ public class SRDebugService
     {
     }
 
-    internal bool IsDebugPanelVisible
-    {
-        get { return m_panel != null; }
-    }
-
     internal void ShowDebugPanel()
     {
         if (m_panel != null)
