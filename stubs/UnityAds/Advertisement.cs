@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
         Finished,
     }
 
@@ -20,26 +19,16 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
+        private static bool s_initialized;
 
         public static void Initialize(string gameId, bool testMode)
         {
-            if (!string.IsNullOrEmpty(gameId)) isInitialized = true;
-        }
-
-        public static bool IsReady(string placementId = null)
-        {
-            return isInitialized;
-        }
-
-        public static void Show(ShowOptions options)
-        {
-            Show(null, options);
+            if (!string.IsNullOrEmpty(gameId)) s_initialized = true;
         }
 
         public static void Show(string placementId, ShowOptions options)
         {
-            if (!IsReady(placementId))
+            if (!s_initialized)
             {
                 SdkUpdater.NextFrame(() => Report(options, ShowResult.Failed));
                 return;
