@@ -15,15 +15,11 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    /// <summary>Nothing is drawn, so the size is not kept.</summary>
     public class AdSize
     {
-        private readonly int m_width;
-        private readonly int m_height;
-
         public AdSize(int width, int height)
         {
-            m_width = width;
-            m_height = height;
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads plugin's BannerView: loads on a later frame (OnAdLoaded) and keeps
-// its shown/hidden state; nothing is drawn.
+// Stand-in for the Google Mobile Ads plugin's BannerView: loads on a later frame (OnAdLoaded); nothing
+// is drawn, so Show and Hide have nothing to do.
 using System;
 using StandIn.Sdk;
 
@@ -9,7 +9,6 @@ namespace GoogleMobileAds.Api
     {
         private readonly string m_adUnitId;
         private bool m_destroyed;
-        private bool m_shown;
 
         public BannerView(string adUnitId, AdSize adSize, int x, int y)
         {
@@ -31,26 +30,21 @@ namespace GoogleMobileAds.Api
                     if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
                     return;
                 }
-                // A banner is visible as soon as it has loaded.
-                m_shown = true;
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
             });
         }
 
         public void Show()
         {
-            if (!m_destroyed) m_shown = true;
         }
 
         public void Hide()
         {
-            m_shown = false;
         }
 
         public void Destroy()
         {
             m_destroyed = true;
-            m_shown = false;
         }
     }
 }
