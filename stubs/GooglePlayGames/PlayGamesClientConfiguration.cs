@@ -4,12 +4,10 @@ namespace GooglePlayGames.BasicApi
     public class PlayGamesClientConfiguration
     {
         internal bool IsRequestingEmail { get; private set; }
-        internal bool IsRequestingIdToken { get; private set; }
 
         public class Builder
         {
             private bool m_email;
-            private bool m_idToken;
 
             public Builder RequestEmail()
             {
@@ -17,15 +15,15 @@ namespace GooglePlayGames.BasicApi
                 return this;
             }
 
+            /// <summary>No id token is made here (nothing reads one).</summary>
             public Builder RequestIdToken()
             {
-                m_idToken = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration { IsRequestingEmail = m_email, IsRequestingIdToken = m_idToken };
+                return new PlayGamesClientConfiguration { IsRequestingEmail = m_email };
             }
         }
     }
