@@ -1,5 +1,6 @@
 // Stand-in for the Firebase Unity SDK core (Firebase.FirebaseApp) and its editor extension
-// (Firebase.Unity.Editor.FirebaseEditorExtensions): the default app and its database url.
+// (Firebase.Unity.Editor.FirebaseEditorExtensions): the default app; the database is local, so its
+// url is not kept.
 namespace Firebase
 {
     public sealed class FirebaseApp
@@ -14,8 +15,6 @@ namespace Firebase
         {
             get { return s_default; }
         }
-
-        internal string DatabaseUrl { get; set; }
     }
 }
 
@@ -25,7 +24,6 @@ namespace Firebase.Unity.Editor
     {
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
         {
-            app.DatabaseUrl = databaseUrl;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Firebase Remote Config (Firebase.RemoteConfig, static API): there is no remote server,
-// so a fetch completes with no values and activating it leaves the defaults in force.
+// so a fetch completes with no values and there is nothing to activate.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -8,13 +8,9 @@ namespace Firebase.RemoteConfig
 {
     public static class FirebaseRemoteConfig
     {
-        private static readonly Dictionary<string, object> s_defaults = new Dictionary<string, object>();
-
+        /// <summary>Nothing reads a value here, so the defaults are not kept.</summary>
         public static void SetDefaults(IDictionary<string, object> defaults)
         {
-            s_defaults.Clear();
-            foreach (var pair in defaults)
-                s_defaults[pair.Key] = pair.Value;
         }
 
         public static Task FetchAsync(TimeSpan cacheExpiration)
