@@ -17,8 +17,6 @@ public class UniWebView : MonoBehaviour
     private readonly List<string> m_history = new List<string>();
     private int m_current = -1;
     private bool m_shown;
-    private bool m_horizontalScrollBar = true;
-    private bool m_verticalScrollBar = true;
 
     public bool CanGoBack
     {
@@ -44,14 +42,13 @@ public class UniWebView : MonoBehaviour
         m_shown = true;
     }
 
+    // Nothing is drawn, so there are no scroll bars to show or hide.
     public void SetHorizontalScrollBarEnabled(bool enabled)
     {
-        m_horizontalScrollBar = enabled;
     }
 
     public void SetVerticalScrollBarEnabled(bool enabled)
     {
-        m_verticalScrollBar = enabled;
     }
 
     private IEnumerator FinishPage(string url)
