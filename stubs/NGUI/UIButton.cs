@@ -1,5 +1,6 @@
 // Stand-in for NGUI's input controls: UIButton (runs onClick when clicked while enabled), UIToggle
-// (a checkbox/radio with groups), UIProgressBar/UISlider (a 0..1 value) and UIInput (a text field).
+// (a checkbox; nothing here puts toggles in a group), UIProgressBar/UISlider (a 0..1 value) and
+// UIInput (a text field).
 // The start's `click` sends the "OnClick" message to an object, as NGUI's UICamera does.
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,43 +25,13 @@ public class UIButton : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
-    static readonly List<UIToggle> s_list = new List<UIToggle>();
-
-    public int group;
-
     [SerializeField] bool mIsActive;
 
     public bool value
     {
         get { return mIsActive; }
-        set
-        {
-            if (mIsActive == value) return;
-            // In a group the one toggle that is on stays on until another one is switched on.
-            if (!value && group != 0 && IsOnlyOneOn()) return;
-            mIsActive = value;
-            if (value && group != 0)
-            {
-                foreach (var other in s_list.ToArray())
-                    if (other != this && other.group == group && other.mIsActive) other.Switch(false);
-            }
-        }
+        set { mIsActive = value; }
     }
-
-    bool IsOnlyOneOn()
-    {
-        foreach (var other in s_list)
-            if (other != this && other.group == group && other.mIsActive) return false;
-        return true;
-    }
-
-    void Switch(bool on)
-    {
-        mIsActive = on;
-    }
-
-    protected void OnEnable() { s_list.Add(this); }
-    protected void OnDisable() { s_list.Remove(this); }
 
     protected void OnClick()
     {
