@@ -51,12 +51,7 @@ public class UIProgressBar : MonoBehaviour
     public float value
     {
         get { return mValue; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (mValue == v) return;
-            mValue = v;
-        }
+        set { mValue = Mathf.Clamp01(value); }
     }
 }
 
@@ -69,8 +64,6 @@ public class UIInput : MonoBehaviour
     public UILabel label;
 
     [SerializeField] string mValue = "";
-
-    public bool isSelected { get; private set; }
 
     /// <summary>The text typed in; setting it shows it on the label.</summary>
     public string value
@@ -85,9 +78,8 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    /// <summary>NGUI's selection message: the field takes or loses the keyboard focus.</summary>
+    /// <summary>NGUI's selection message (the field takes or loses the keyboard focus); there is no keyboard here.</summary>
     protected void OnSelect(bool selected)
     {
-        isSelected = selected;
     }
 }
