@@ -1,16 +1,12 @@
-// Stand-in for NGUI's layout and scrolling helpers: UIGrid and UITable (lay out the active
-// children in rows/columns), UIScrollView, UIWrapContent (fills its children as a recycled list),
+// Stand-in for NGUI's layout and scrolling helpers: UIGrid (lays out the active children in a row)
+// and UITable (in a column), UIScrollView, UIWrapContent (fills its children as a recycled list),
 // UICenterOnChild and UIDragScrollView.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool repositionNow;
 
     /// <summary>The active children in hierarchy order.</summary>
@@ -19,7 +15,7 @@ public class UIGrid : MonoBehaviour
         return NGUITools.ActiveChildren(transform);
     }
 
-    /// <summary>Places the active children one cell apart in a row (or a column).</summary>
+    /// <summary>Places the active children one cell apart in a row.</summary>
     public void Reposition()
     {
         repositionNow = false;
@@ -40,7 +36,7 @@ public class UIGrid : MonoBehaviour
         {
             var t = list[i];
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * i, 0f, z) : new Vector3(0f, -cellHeight * i, z);
+            t.localPosition = new Vector3(cellWidth * i, 0f, z);
         }
     }
 
@@ -76,7 +72,7 @@ public class UITable : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+    public enum Movement { Horizontal, Vertical }
 
     public Movement movement = Movement.Horizontal;
 
@@ -142,8 +138,6 @@ public class UICenterOnChild : MonoBehaviour
 
     public OnCenterCallback onCenter;
 
-    public GameObject centeredObject { get; private set; }
-
     /// <summary>Scrolls the panel so that target is in its centre and reports it through onCenter.</summary>
     public void CenterOn(Transform target)
     {
@@ -154,7 +148,6 @@ public class UICenterOnChild : MonoBehaviour
             Vector3 offset = panel.transform.InverseTransformPoint(target.position);
             panel.transform.localPosition -= new Vector3(offset.x, offset.y, 0f);
         }
-        centeredObject = target.gameObject;
-        if (onCenter != null) onCenter(centeredObject);
+        if (onCenter != null) onCenter(target.gameObject);
     }
 }
