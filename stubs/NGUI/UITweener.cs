@@ -9,7 +9,6 @@ public abstract class UITweener : MonoBehaviour
     public static UITweener current;
 
     public float duration = 1f;
-    public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool m_started;
@@ -20,7 +19,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        // NGUI's tweens ignore the time scale by default, and nothing here changes that.
+        float delta = Time.unscaledDeltaTime;
         if (!m_started)
         {
             // The first update after a (re)start only applies the current factor.
