@@ -11,7 +11,7 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    bool m_started;
+    bool m_begun;
     float m_factor;
     float m_direction = 1f;
 
@@ -21,11 +21,11 @@ public abstract class UITweener : MonoBehaviour
     {
         // NGUI's tweens ignore the time scale by default, and nothing here changes that.
         float delta = Time.unscaledDeltaTime;
-        if (!m_started)
+        if (!m_begun)
         {
             // The first update after a (re)start only applies the current factor.
             delta = 0f;
-            m_started = true;
+            m_begun = true;
         }
 
         m_factor += duration == 0f ? m_direction : m_direction * delta / duration;
@@ -54,7 +54,7 @@ public abstract class UITweener : MonoBehaviour
         if (!enabled)
         {
             enabled = true;
-            m_started = false;
+            m_begun = false;
         }
         Update();
     }
@@ -62,7 +62,7 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Puts the tween back at its start (the end when playing in reverse) and applies it.</summary>
     public void ResetToBeginning()
     {
-        m_started = false;
+        m_begun = false;
         m_factor = m_direction < 0f ? 1f : 0f;
         OnUpdate(m_factor);
     }
