@@ -42,5 +42,5 @@ public class UIFont : MonoBehaviour
 
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    public enum Alignment { Automatic, Left, Center }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally, Vertically }
 
     [SerializeField] protected Flip mFlip = Flip.Nothing;
 
