@@ -1,6 +1,6 @@
 // Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions: the chained setters
 // (SetEase, SetDelay, SetLoops, SetId, SetUpdate, SetRelative, From, OnComplete, Append, Join)
-// and the controls (Play, Kill, Complete, IsPlaying, WaitForCompletion).
+// and the controls (Play, Kill, IsPlaying, WaitForCompletion).
 using UnityEngine;
 
 namespace DG.Tweening
@@ -43,7 +43,6 @@ namespace DG.Tweening
     {
         public static T Play<T>(this T t) where T : Tween { t.isPlaying = true; return t; }
         public static void Kill(this Tween t, bool complete = false) { t.DoKill(complete); }
-        public static void Complete(this Tween t) { if (t.loops >= 0) t.DoComplete(); }
         public static bool IsPlaying(this Tween t) { return t.active && t.isPlaying; }
 
         /// <summary>For a coroutine: waits until the tween completes or is killed.</summary>
