@@ -29,7 +29,7 @@ namespace DG.Tweening
         InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash
     }
 
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum UpdateType { Normal, Fixed }
 
     public static class DOTween
     {
@@ -88,11 +88,8 @@ namespace DG.Tweening
 
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
         {
-            foreach (var t in TweenManager.Find(targetOrId))
-            {
-                if (!alsoCheckIfIsPlaying || t.isPlaying) return true;
-            }
-            return false;
+            // Every running tween is playing (nothing pauses one).
+            return TweenManager.Find(targetOrId).Count > 0;
         }
     }
 }

@@ -21,8 +21,6 @@ namespace DG.Tweening
         internal bool isRelative;
         internal TweenCallback onComplete;
         internal bool active = true;
-        internal bool isPlaying = true;
-        internal bool isComplete;
         internal bool startedUp;
         internal Sequence owner;
         internal float position;
@@ -81,7 +79,6 @@ namespace DG.Tweening
 
         internal void Finish()
         {
-            isComplete = true;
             active = false;
             if (onComplete != null) onComplete();
         }
@@ -304,7 +301,7 @@ namespace DG.Tweening
             var snapshot = s_tweens.ToArray();
             foreach (var t in snapshot)
             {
-                if (t.active && t.isPlaying && t.owner == null && t.updateType == type)
+                if (t.active && t.owner == null && t.updateType == type)
                     t.Advance(t.isIndependentUpdate ? unscaledDt : scaledDt);
             }
             s_tweens.RemoveAll(t => !t.active);
@@ -314,7 +311,6 @@ namespace DG.Tweening
     internal sealed class TweenUpdater : MonoBehaviour
     {
         void Update() { TweenManager.Update(UpdateType.Normal, Time.deltaTime, Time.unscaledDeltaTime); }
-        void LateUpdate() { TweenManager.Update(UpdateType.Late, Time.deltaTime, Time.unscaledDeltaTime); }
         void FixedUpdate() { TweenManager.Update(UpdateType.Fixed, Time.fixedDeltaTime, Time.fixedDeltaTime); }
     }
 }

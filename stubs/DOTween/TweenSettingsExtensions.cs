@@ -41,9 +41,10 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { t.isPlaying = true; return t; }
+        // A tween plays once made (DOTween's autoplay) and nothing pauses one: Play has nothing to start.
+        public static T Play<T>(this T t) where T : Tween { return t; }
         public static void Kill(this Tween t, bool complete = false) { t.DoKill(complete); }
-        public static bool IsPlaying(this Tween t) { return t.active && t.isPlaying; }
+        public static bool IsPlaying(this Tween t) { return t.active; }
 
         /// <summary>For a coroutine: waits until the tween completes or is killed.</summary>
         public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new WaitForTweenCompletion(t); }
