@@ -263,7 +263,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>Keeps the running tweens and advances them from a hidden updater object.</summary>
+    /// <summary>Keeps the running tweens and advances them from the updater object "[DOTween]".</summary>
     internal static class TweenManager
     {
         static readonly List<Tween> s_tweens = new List<Tween>();
