@@ -1,7 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the static DOTween entry points, the Ease/UpdateType enums and the
 // getter/setter delegates. Tweens run over the engine's simulated clock, driven by the
 // DontDestroyOnLoad object "[DOTween]" created on first use, as DOTween makes (see TweenManager).
-using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening.Core;
 
