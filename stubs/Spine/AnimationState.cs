@@ -89,14 +89,12 @@ namespace Spine
         internal bool applied;
         internal bool completed;
 
-        public TrackEntry(int trackIndex, Animation animation, bool loop)
+        public TrackEntry(Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             Animation = animation;
             this.loop = loop;
         }
 
-        public int TrackIndex { get; private set; }
         public Animation Animation { get; private set; }
         public bool loop;
         public TrackEntry Next { get { return next; } }
@@ -115,7 +113,7 @@ namespace Spine
         /// <summary>Plays the animation now on the track, replacing what it played and dropping what was queued.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, Animation.Find(animationName), loop);
+            var entry = new TrackEntry(Animation.Find(animationName), loop);
             var current = Current(trackIndex);
             if (current != null)
             {
@@ -137,7 +135,7 @@ namespace Spine
             if (last == null) return SetAnimation(trackIndex, animationName, loop);
             while (last.next != null) last = last.next;
 
-            var entry = new TrackEntry(trackIndex, Animation.Find(animationName), loop);
+            var entry = new TrackEntry(Animation.Find(animationName), loop);
             last.next = entry;
             if (delay <= 0f)
             {
