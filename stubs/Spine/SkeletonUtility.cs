@@ -69,13 +69,10 @@ namespace Spine.Unity.Modules.AttachmentTools
 {
     public static class SpriteAttachmentExtensions
     {
-        /// <summary>Puts a quad showing sprite into the named slot of the skeleton and returns it.</summary>
+        /// <summary>The quad that shows sprite in the named slot; nothing is drawn, so the slot does not keep it.</summary>
         public static RegionAttachment AttachUnitySprite(this Skeleton skeleton, string slotName, Sprite sprite, string shaderName = "Spine/Skeleton", bool applyPMA = true)
         {
-            var attachment = new RegionAttachment(sprite.name);
-            attachment.UpdateOffset();
-            skeleton.slotAttachments[slotName] = attachment;
-            return attachment;
+            return new RegionAttachment();
         }
     }
 }
