@@ -2,7 +2,8 @@
 // after the animation each frame), SkeletonUtilityBone and the Spine inspector attributes
 // SpineSlot and SpineSkin. SkeletonUtilityConstraint and SpineAttributeBase are in the game's own
 // assembly, which this one cannot see: constraints are taken as MonoBehaviours (their DoUpdate is
-// called by name) and the attributes carry SpineAttributeBase's fields themselves.
+// called by name) and the attributes derive from PropertyAttribute; only the editor reads their
+// arguments, so they keep none.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -37,30 +38,16 @@ namespace Spine.Unity
     [System.AttributeUsage(System.AttributeTargets.Field, Inherited = true)]
     public class SpineSlot : PropertyAttribute
     {
-        public string dataField = string.Empty;
-        public string startsWith = string.Empty;
-        public bool includeNone = true;
-
         public SpineSlot(string startsWith = "", string dataField = "", bool includeNone = true)
         {
-            this.startsWith = startsWith;
-            this.dataField = dataField;
-            this.includeNone = includeNone;
         }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field, Inherited = true)]
     public class SpineSkin : PropertyAttribute
     {
-        public string dataField = string.Empty;
-        public string startsWith = string.Empty;
-        public bool includeNone = true;
-
         public SpineSkin(string startsWith = "", string dataField = "", bool includeNone = true)
         {
-            this.startsWith = startsWith;
-            this.dataField = dataField;
-            this.includeNone = includeNone;
         }
     }
 }
