@@ -82,10 +82,8 @@ namespace Nas
         {
             SdkUpdater.NextFrame(() =>
             {
-                EventHandler handler = null;
                 var target = string.IsNullOrEmpty(m_handlerObjectName) ? null : GameObject.Find(m_handlerObjectName);
-                if (target != null) handler = target.GetComponent<EventHandler>();
-                if (handler == null) handler = Object.FindObjectOfType<EventHandler>();
+                var handler = target != null ? target.GetComponent<EventHandler>() : null;
                 if (handler != null) call(handler);
             });
         }
