@@ -2,7 +2,6 @@
 // NGUITools (AddChild, FindInParents) and UICamera (the NGUI event camera's statics: the current
 // touch, the last event position, the touch-count hook).
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class EventDelegate
@@ -24,7 +23,7 @@ public class EventDelegate
         m_methodName = methodName;
     }
 
-    /// <summary>Runs the callback, or the named method of the target (found by reflection, public or not).</summary>
+    /// <summary>Runs the callback, or the named method of the target (as the engine calls a method by name).</summary>
     public bool Execute()
     {
         if (m_callback != null)
@@ -33,17 +32,8 @@ public class EventDelegate
             return true;
         }
         if (m_target == null || string.IsNullOrEmpty(m_methodName)) return false;
-        for (var type = m_target.GetType(); type != null; type = type.BaseType)
-        {
-            var method = type.GetMethod(m_methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-            if (method != null)
-            {
-                method.Invoke(m_target, null);
-                return true;
-            }
-        }
-        Debug.LogWarning("EventDelegate: " + m_target.GetType() + " has no method " + m_methodName);
-        return false;
+        Engine.CallByName(m_target, m_methodName, null, false);
+        return true;
     }
 
     public static void Execute(List<EventDelegate> list)
