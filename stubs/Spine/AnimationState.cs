@@ -5,7 +5,6 @@
 // moves to the queued entry when its delay is reached.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Newtonsoft.Json.Linq;
 
 namespace Spine
@@ -64,9 +63,9 @@ namespace Spine
         static Dictionary<string, Animation> Load()
         {
             var table = new Dictionary<string, Animation>();
-            string path = Path.Combine(UnityEngine.Engine.ResourcesFolder, "SpineAnimations.json");
-            if (!File.Exists(path)) return table;
-            foreach (var prop in JObject.Parse(File.ReadAllText(path)).Properties())
+            var asset = UnityEngine.Resources.Load<UnityEngine.TextAsset>("SpineAnimations");
+            if (asset == null) return table;
+            foreach (var prop in JObject.Parse(asset.text).Properties())
             {
                 var anim = new Animation(prop.Name, (float?)prop.Value["duration"] ?? DefaultDuration);
                 if (prop.Value["events"] is JObject evs)
