@@ -5,7 +5,6 @@
 // called by name) and the attributes derive from PropertyAttribute; only the editor reads their
 // arguments, so they keep none.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -27,7 +26,7 @@ namespace Spine.Unity
         protected void LateUpdate()
         {
             foreach (var c in m_constraints.ToArray())
-                c.GetType().GetMethod("DoUpdate", BindingFlags.Instance | BindingFlags.Public).Invoke(c, null);
+                Engine.CallByName(c, "DoUpdate", null, false);
         }
     }
 
