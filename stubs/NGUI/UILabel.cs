@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UILabel (text widget), UIFont and NGUIText.Alignment: the label keeps its
-// text, font, size and alignment so the start can print it.
+// text (which the start's `show` prints), font, size and alignment.
 using UnityEngine;
 
 public class UILabel : UIWidget

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIRect and UIWidget: the base of every NGUI element. Widgets keep their
-// color, alpha, depth and size so the start can print the screen; nothing is drawn headless.
+// color, alpha, depth and size for the game to read back; nothing is drawn headless.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
