@@ -237,9 +237,9 @@ public class DlgAdvertisement : EzDialog
         int goldMax = (int)(baseGold + (baseGold * 0.1f));
         
         DropBoxItems dropBox = new DropBoxItems();
-        dropBox.AddItem(new DropBoxItem(80, TypeID.GameMoney, goldMin, goldMax));
-        dropBox.AddItem(new DropBoxItem(5, TypeID.Cookie, 4, 5));
-        dropBox.AddItem(new DropBoxItem(15, TypeID.Cookie, 2, 3));
+        dropBox.AddItem(new DropBoxItem(80, TypeID.TID_GOLD, goldMin, goldMax));
+        dropBox.AddItem(new DropBoxItem(5, TypeID.TID_COOKIE, 4, 5));
+        dropBox.AddItem(new DropBoxItem(15, TypeID.TID_COOKIE, 2, 3));
         DropBoxItem item = dropBox.RandomPick();
         
         // 아라이템을 지급할 TID
@@ -259,7 +259,7 @@ public class DlgAdvertisement : EzDialog
 
         switch (itemTID)
         {
-        case TypeID.Score:
+        case TypeID.TID_CURRENT_STAGE_STAR:
             m_rewardCount = ApplyFomulaStarReward();
             break;
             
@@ -322,7 +322,7 @@ public class DlgAdvertisement : EzDialog
     private void UseTicket()
     {
         // 티켓 사용.
-        GameApp.User.UseItem.Use(TypeID.VideoSkipTicket);
+        GameApp.User.UseItem.Use(TypeID.TID_VIDEO_AD_SKIP_TICKET);
 
         // 보상 지급
         HandleWatchFinished(true);
@@ -345,11 +345,11 @@ public class DlgAdvertisement : EzDialog
         items.Add(new ShopRewardItem(m_rewardTID, m_rewardCount));
         if (reward.AddBronze > 0)
         {
-            items.Add(new ShopRewardItem(TypeID.Bronze, reward.AddBronze));
+            items.Add(new ShopRewardItem(TypeID.TID_RANKING_BRONZECOIN, reward.AddBronze));
         }
         if (reward.AddSilver > 0)
         {
-            items.Add(new ShopRewardItem(TypeID.Sliver, reward.AddSilver));
+            items.Add(new ShopRewardItem(TypeID.TID_RANKING_SILVERCOIN, reward.AddSilver));
         }
         if (reward.AddGold > 0)
         {
@@ -373,7 +373,7 @@ public class DlgAdvertisement : EzDialog
             PlayFabService.WriteEvent("player_rewarded_video", new { Source = "UFO", ItemTID = m_rewardTID, Count = m_rewardCount });
 
             // 단순히 쿠키 지급 받을 때
-            if (m_rewardTID == TypeID.Cookie)
+            if (m_rewardTID == TypeID.TID_COOKIE)
             {
                 // 네트워킹 대기
                 NetWait.Enter(this);
@@ -453,7 +453,7 @@ public class DlgAdvertisement : EzDialog
     {
         int itemTID = e.GetValue<int>("ItemTID");
 
-        if (itemTID == TypeID.VideoSkipTicket)
+        if (itemTID == TypeID.TID_VIDEO_AD_SKIP_TICKET)
         {
             UpdateButtonIcon();
         }

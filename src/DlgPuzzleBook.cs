@@ -121,7 +121,7 @@ public class DlgPuzzleBook : EzDialog
         {
             int owningCount = playerStage.OwningPuzzlePieces.Length;
             // Nine pieces complete a puzzle; the first stage counts as complete without any.
-            if (owningCount >= 9 || stageTID == TypeID.Stage400001)
+            if (owningCount >= 9 || stageTID == TypeID.FirstStageTID)
             {
                 Selector.SelectedIndex  = 1;
                 OwningCountLabel.text   = string.Empty;
@@ -154,7 +154,7 @@ public class DlgPuzzleBook : EzDialog
         if (stageData != null)
         {
             // The first stage shows only its name; others show "name - description".
-            if (TargetStageTID == TypeID.Stage400001)
+            if (TargetStageTID == TypeID.FirstStageTID)
             {
                 StageName.text = Localization.Get(stageData.NameKey);
             }

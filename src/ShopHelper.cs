@@ -171,7 +171,7 @@ public class ShopHelper
                             PlayerPrefs.SetString("LastShopVideoRewardTime", 
                                 serverTime != null ? serverTime.Value.ToString() : DateTime.UtcNow.ToString());
 
-                            GameApp.User.AddItem(TypeID.Gold, bundleGold);
+                            GameApp.User.AddItem(TypeID.TID_GOLD, bundleGold);
                             PlayFabService.WriteEvent("player_rewarded_video", new { location = "Shop", reward_value = bundleGold });
                             
                             buttonAd.isEnabled = false;
@@ -183,7 +183,7 @@ public class ShopHelper
                             timeTracker.SetTargetTimeUtc(selectedDateTime);
 
                             var adCompleteReward = new AdCompleteReward(result);
-                            ShowRewardPopup(TypeID.Gold, bundleGold, adCompleteReward, () =>
+                            ShowRewardPopup(TypeID.TID_GOLD, bundleGold, adCompleteReward, () =>
                             {
                                 callback(true);
                             });
@@ -222,7 +222,7 @@ public class ShopHelper
             switch(itemTid)
             {
                 // 골드는 초기보상량에 좌우되지 않도록 한다
-                case TypeID.Gold:
+                case TypeID.TID_GOLD:
                     // Bundle gold must come from the caller; if it is missing or not positive,
                     // gold is skipped and not counted.
                     if(bundleGold == null)
@@ -333,7 +333,7 @@ public class ShopHelper
                     var bundle = shopData.Bundle.Items;
                     if (bundle != null && bundle.Length > 0)
                     {
-                        if (bundle[0].itemTid == TypeID.Cookie)
+                        if (bundle[0].itemTid == TypeID.TID_COOKIE)
                         {
                             ShopRewardPopup.Show(bundle[0].itemTid, bundle[0].itemCount, popup =>
                             {

@@ -122,7 +122,7 @@ public class ShopPanelData
         float reward = GameApp.User.FomulaBuyGold(factor);
 
         return string.Format("[c][F0A855FF]{0}[-][/c]\nx {1:0}",
-            TypeID.GetItemName(TypeID.Gold),
+            TypeID.GetItemName(TypeID.TID_GOLD),
             reward.ToPriceString());
     }
 

@@ -47,15 +47,6 @@ public static class TypeID
     public const int ShopVideoAdSkipTID = 3130010;
     public const int DefaultPackageTID = 3140000;
 
-    public const int Gold = TID_GOLD;
-    public const int GameMoney = TID_GOLD;
-    public const int Cookie = TID_COOKIE;
-    public const int Score = TID_CURRENT_STAGE_STAR;
-    public const int VideoSkipTicket = TID_VIDEO_AD_SKIP_TICKET;
-    public const int Sliver = TID_RANKING_SILVERCOIN;
-    public const int Bronze = TID_RANKING_BRONZECOIN;
-    public const int Stage400001 = FirstStageTID;
-
     /// <summary>
     /// Only stages 400001 to 400013 count, so the test stage 400027 is rejected even though it
     /// shares prefix 40.
