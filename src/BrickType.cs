@@ -7,7 +7,4 @@ public enum BrickType
 	OBSTACLE,
 	GAS_PREV,
 	GAS,
-
-	NORMAL = ORE,
-	PREV_GAS = GAS_PREV,
 }

@@ -110,19 +110,19 @@ public class EventLandController : XBehaviour
     {
         switch (data.BrickType)
         {
-            case BRICK_TYPE.NORMAL:
+            case (int)BrickType.ORE:
                 brick.SetActiveObstacle(false);
                 brick.SetActiveGasDeco(false);
                 break;
-            case BRICK_TYPE.OBSTACLE:
+            case (int)BrickType.OBSTACLE:
                 brick.SetActiveObstacle(true);
                 brick.SetObstacleSprite(data.ImageIndex);
                 break;
-            case BRICK_TYPE.GAS:
+            case (int)BrickType.GAS:
                 brick.SetActiveGasDeco(true);
                 brick.SetGasDecoSprite();
                 break;
-            case BRICK_TYPE.GASDATA:
+            case (int)BrickType.GAS_PREV:
                 brick.SetGasSprite(data.ImageIndex);
                 brick.SetActiveGasDeco(false);
                 break;
@@ -130,7 +130,7 @@ public class EventLandController : XBehaviour
 
         // GASDATA sets its own sprite with SetGasSprite, so only the other types set the brick
         // sprite.
-        if (data.BrickType != BRICK_TYPE.GASDATA)
+        if (data.BrickType != (int)BrickType.GAS_PREV)
             brick.SetBrickSprite(data.ImageIndex);
     }
 

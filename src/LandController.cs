@@ -136,7 +136,7 @@ public class LandController : XBehaviour
 	{
 		switch (data.BrickType)
 		{
-		case (int)BrickType.NORMAL:
+		case (int)BrickType.ORE:
 			brick.SetActiveObstacle (false);
 			brick.SetActiveGasDeco (false);
 			break;
@@ -148,7 +148,7 @@ public class LandController : XBehaviour
 			brick.SetActiveGasDeco (true); // Active gas's decoration object
 			brick.SetGasDecoSprite ();
 			break;
-		case (int)BrickType.PREV_GAS:
+		case (int)BrickType.GAS_PREV:
 			brick.SetGasSprite (data.ImageIndex); // Set gas's real image
 			brick.SetActiveGasDeco (false);
 			break;
@@ -156,7 +156,7 @@ public class LandController : XBehaviour
 
 		// PREV_GAS already set the brick image through SetGasSprite; other types would overwrite
 		// it.
-		if (data.BrickType != (int)BrickType.PREV_GAS)
+		if (data.BrickType != (int)BrickType.GAS_PREV)
 		{
 			brick.SetBrickSprite (data.ImageIndex);
 		}
@@ -196,7 +196,7 @@ public class LandController : XBehaviour
 			if (!this.IsPlayFx("prev_gas"))
 				this.PlayFx ("fx_gas_eff_s", "prev_gas");
 		}
-		else if (brickData.BrickType == (int)BrickType.PREV_GAS)
+		else if (brickData.BrickType == (int)BrickType.GAS_PREV)
 		{
 			if (!this.IsPlayFx("gas"))
 				this.PlayFx ("fx_gas_eff", "gas");
