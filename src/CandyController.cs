@@ -60,7 +60,7 @@ public class CandyController : XBehaviour {
 			}
 			else
 			{
-				GameApp.User.UseItem.Use((int)ItemType.Candy);
+				GameApp.User.UseItem.Use(TypeID.TID_CANDY);
 
 				// Each candy restores 10% of maximum stamina, even when it only extends a drain
 				// already running.

@@ -233,7 +233,7 @@ public partial class DlgMailBox : EzDialog
     /// </summary>
     void OpenMail(UCMailPanel panel)
     {
-        if (panel.Mail.ItemId != ItemID.Cash)
+        if (panel.Mail.ItemId != TypeID.TID_COOKIE)
         {
             GameApp.User.AddItem(panel.Mail.ItemId, panel.Mail.ItemCount);
         }

@@ -104,7 +104,7 @@ public partial class DlgOfflineReward : EzDialog
         int ticketCount = GameApp.User.UseItem.VideoAdSkipTicketCount;
         if (ticketCount > 0)
         {
-            GameApp.User.UseItem.Use(ItemID.VideoAdSkipTicket);
+            GameApp.User.UseItem.Use(TypeID.TID_VIDEO_AD_SKIP_TICKET);
             // A skip ticket is spent in place of the video and gives the same doubled reward.
             AcceptReward(m_rewardGameMoney.Value * 2);
         }
@@ -143,7 +143,7 @@ public partial class DlgOfflineReward : EzDialog
         if (rewardGameMoney > rewardLimit)
             rewardGameMoney = rewardLimit;
 
-        ShopRewardPopup.Show(ItemID.GameMoney, (int)rewardGameMoney, (dlg) =>
+        ShopRewardPopup.Show(TypeID.TID_GOLD, (int)rewardGameMoney, (dlg) =>
         {
             // Money is added only when the popup closes, and the dialog closes together with it.
             GameApp.User.GameMoney += rewardGameMoney;

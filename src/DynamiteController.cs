@@ -87,7 +87,7 @@ public class DynamiteController : XBehaviour
         }
 
         // Event stages skip all checks above and use the item directly.
-        GameApp.User.UseItem.Use(GameItemId.Dynamite);
+        GameApp.User.UseItem.Use(TypeID.TID_DYNAMITE);
 
         if(m_button == null)
             return;

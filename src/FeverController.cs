@@ -172,7 +172,7 @@ public class FeverController : XBehaviour
             return;
         }
 
-        GameApp.User.UseItem.Use((int)GameItemTID.FeverPotion);
+        GameApp.User.UseItem.Use(TypeID.TID_FEVER_POTION);
         // A potion also restores 10% of max stamina, for example 10 when max stamina is 100.
         GameApp.User.Hero.CurStamina += GameApp.User.Hero.MaxStamina * 0.1f;
 
@@ -212,7 +212,7 @@ public class FeverController : XBehaviour
     {
         int itemTID = e.GetValue<int>("ItemTID");
 
-        if (itemTID != ((int)GameItemTID.FeverPotion)) return;
+        if (itemTID != TypeID.TID_FEVER_POTION) return;
 
         int count = e.GetValue<int>("Count");
 
