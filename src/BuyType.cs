@@ -11,6 +11,4 @@ public enum BuyType
 	PlatformStorePackage= 0X5,
 	EventPackage		= 0X6,
 	PlatformStorePackageLimited = 0X7,
-
-	Event			= EventPackage,
 }

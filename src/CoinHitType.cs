@@ -3,6 +3,5 @@
 /// </summary>
 public enum CoinHitType {
   TouchHit=0, // 터치 레벨로 주는 코인
-  HeroHit=1,  // 히어로 레벨로 주는 코인 
-  Normal=TouchHit
+  HeroHit=1   // 히어로 레벨로 주는 코인 
 }

@@ -49,7 +49,7 @@ public class DlgPackageProduct : EzDialog
             return;
 
         // 구매 경고 문구
-        if (shopData.BuyType == (int)(BuyType.Event))
+        if (shopData.BuyType == (int)(BuyType.EventPackage))
         {
             labelWarning.SetActive(false);
             labelWarningEvent.SetActive(true);

@@ -100,7 +100,7 @@ public struct CoinHitParam
     /// </summary>
     public float GetDamage()
     {
-        if (hitType == CoinHitType.Normal)
+        if (hitType == CoinHitType.TouchHit)
         {
             return usingPowerCandy ? 18 : 6;
         }

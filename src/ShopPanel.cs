@@ -134,7 +134,7 @@ public class UCShopPanel : XBehaviour
         // Hidden by default; only the free-gold video setup below may bring the countdown back.
         timeTracker.SetActive(false);
 
-        if (dataSource.shopData.Tap == ShopTap.Yellow)
+        if (dataSource.shopData.Tap == ShopPanelCategories.TAP_GOLD_INDEX)
         {
             var b = dataSource.shopData.Bundle;
             // Assumes a Yellow-tab item always has a bundle with at least one item; an empty

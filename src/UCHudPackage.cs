@@ -108,7 +108,7 @@ public class UCHudPackage : XBehaviour {
         m_selected = null;
         var ieoStore = DorroNo.ServiceBase<DataService>.Instance
                                                            .GetValues<ShopData>()
-                                                           .Where(sd => sd.BuyType == ShopBuyType.RealMoney30Days && sd.BuyLimit > 0);
+                                                           .Where(sd => sd.BuyType == (int)BuyType.PlatformStorePackage && sd.BuyLimit > 0);
 
         var products = ieoStore.ToList();
         // Keeps the first package that is not owned, not already bought within its limit, and not
