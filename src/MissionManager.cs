@@ -88,7 +88,7 @@ public class MissionManager : XBehaviour
 				continue;
 			}
 			
-			if (unit.State != GameDefine.UNIT_STATE_HELPER_MISSION_PROCCESS) {
+			if (unit.State != (int)SpecialUnitState.SEARCHING) {
 				continue;
 			}
 			
@@ -97,7 +97,7 @@ public class MissionManager : XBehaviour
 			// Missions without a recorded UTC start time are reset to ready instead of being
 			// timed.
 			if(UtcTimeTable.FindRecordedTime(timeKey) == null) { // 임무시작타임이 없으면 그냥 초기화시킴.
-				unit.State = GameDefine.UNIT_STATE_HELPER_MISSION_READY;
+				unit.State = (int)SpecialUnitState.WAIT_FOR_SEARCHING;
 				Lw.Warning("로컬 시간으로 임무진행중이던 유저는 최초 진입시 초기화된다.");
 				continue;
 			}
@@ -112,7 +112,7 @@ public class MissionManager : XBehaviour
 			// 설정한 시간보다 더했으면 임무완료!!
 			if(UtcTimeTable.IsTimeOverSeconds(timeKey, duration))
 			{
-				unit.State = GameDefine.UNIT_STATE_HELPER_MISSION_COMPLETE;
+				unit.State = (int)SpecialUnitState.FINISH_SEARCHING;
 				NoticeMissionCompleted(unit.TID);
 			}
 			else {
@@ -202,13 +202,13 @@ public class MissionManager : XBehaviour
 		{
 			switch (missionType)
 			{
-				case (int)MissionType.ORE:
+				case (int)MissionType.Ore:
 					return m_durations[unitTID].oreDuration;
 
-				case (int)MissionType.STAR:
+				case (int)MissionType.Star:
 					return m_durations[unitTID].starDuration;
 
-				case (int)MissionType.RELIC:
+				case (int)MissionType.Relic:
 					return m_durations[unitTID].relicDuration;
 			}
 		}

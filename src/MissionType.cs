@@ -1,9 +1,8 @@
 /// <summary>
 /// Helper mission kind, stored as an int in PlayerSpecialUnit.MissionType and sent to the server.
 /// A new unit starts with 1 (PlayerData.CreateNew), the first slot of UCMissionSelect (ore).
-/// MissionManager spells the same kinds in capitals. DailyMission is what the tutorial's accept
-/// button asks for; it is the first (ore) mission, so that UCMissionProgressing/UCMissionComplete
-/// can show it.
+/// DailyMission is what the tutorial's accept button asks for; it is the first (ore) mission, so
+/// that UCMissionProgressing/UCMissionComplete can show it.
 /// </summary>
 public enum MissionType
 {
@@ -11,8 +10,5 @@ public enum MissionType
     Star = 2,
     Relic = 3,
 
-    ORE = Ore,
-    STAR = Star,
-    RELIC = Relic,
     DailyMission = Ore,
 }

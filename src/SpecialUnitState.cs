@@ -1,9 +1,9 @@
 /// <summary>
 /// Helper mission state, stored as an int in PlayerSpecialUnit.State. A new unit starts at 1
 /// (PlayerData.CreateNew: State = 1), which is the waiting state. The tutorial's ACCEPT/PROGRESS/END
-/// and GameDefine.UNIT_STATE_HELPER_MISSION_* name the same three states; FINISH_HELPER_MISSION is
-/// the finished mission that UnitStageSpecial completes on the server before showing DlgMission's
-/// reward panel (MissionManager sets it when the time is up).
+/// name the same three states; FINISH_HELPER_MISSION is the finished mission that UnitStageSpecial
+/// completes on the server before showing DlgMission's reward panel (MissionManager sets it when the
+/// time is up).
 /// </summary>
 public enum SpecialUnitState
 {

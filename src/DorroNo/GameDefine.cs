@@ -14,12 +14,6 @@ public static class GameDefine
 	public const int kMaxCandyContinuosUse = 20;
 	public const int kMaxFeverPotionContinuosUse = 20;
 	/// <summary>
-	/// Helper mission states of PlayerSpecialUnit.State, as MissionManager names them.
-	/// </summary>
-	public const int UNIT_STATE_HELPER_MISSION_READY = (int)SpecialUnitState.WAIT_FOR_SEARCHING;
-	public const int UNIT_STATE_HELPER_MISSION_PROCCESS = (int)SpecialUnitState.SEARCHING;
-	public const int UNIT_STATE_HELPER_MISSION_COMPLETE = (int)SpecialUnitState.FINISH_SEARCHING;
-	/// <summary>
 	/// Relative output folder for asset bundle builds. It only names the Android target.
 	/// </summary>
 	public const string kAssetBundleBuildOutput = "Patch/Android";
