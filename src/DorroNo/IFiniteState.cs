@@ -7,10 +7,6 @@ namespace DorroNo
     /// </summary>
     public interface IFiniteState
     {
-        string Name { get; }
-        GameObject Target { get; }
-        FiniteStateDescriptor Descriptor { get; }
-
         void Initialize(GameObject target, FiniteStateDescriptor descriptor);
         void Release();
         void Enter();
