@@ -58,7 +58,8 @@ public class ConnectionInfo
     }
 
     /// <summary>
-    /// Reads what ToFill stored; a missing key leaves its field empty (and the platform Legacy).
+    /// Reads back the platform that ToFill stored (the one key the heartbeat compares); a missing
+    /// key leaves it Legacy.
     /// </summary>
     public static ConnectionInfo CreateFrom(Dictionary<string, UserDataRecord> data)
     {
@@ -67,12 +68,6 @@ public class ConnectionInfo
         LoginPlatform platform;
         if (data.TryGetValue(kLoginPlatform, out record) && Enum.TryParse(record.Value, out platform))
             info.LoginPlatform = platform;
-        if (data.TryGetValue(kLoginPlatformId, out record))
-            info.LoginPlatformId = record.Value;
-        if (data.TryGetValue(kLoginDeviceId, out record))
-            info.LoginDeviceId = record.Value;
-        if (data.TryGetValue(kLoginDeviceOS, out record))
-            info.LoginDeviceOS = record.Value;
         return info;
     }
 }
