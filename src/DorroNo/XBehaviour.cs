@@ -25,7 +25,9 @@ namespace DorroNo
             get
             {
                 if (m_cachedTransform == null)
+                {
                     m_cachedTransform = transform;
+                }
                 return m_cachedTransform;
             }
         }
