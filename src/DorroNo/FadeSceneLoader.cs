@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 namespace DorroNo
 {
     /// <summary>
-    /// The ISceneLoader of the "FadeLoading" scene: fades out, swaps the previous scene for the
-    /// target, fades in, lifts the input block and unloads its own scene, so the loader is gone
-    /// once the change is over.
+    /// The ISceneLoader of the "FadeLoading" scene: waits FadeTime (the fade out; nothing is drawn
+    /// here), swaps the previous scene for the target, waits FadeTime again (the fade in), lifts the
+    /// input block and unloads its own scene, so the loader is gone once the change is over.
     /// </summary>
     public class FadeSceneLoader : ISceneLoader
     {
