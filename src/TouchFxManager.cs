@@ -202,7 +202,7 @@ public class TouchFxManager : XBehaviour {
 		// The trail sprite is centred between the ends and stretched to their distance, so its
 		// midpoint is the placement.
 		var centreEndStart = (end + start) * 0.5f;
-		var rotation = start.GetAngle(end) + trailRotation;
+		var rotation = MathEx.GetAngle(start, end) + trailRotation;
 		float distance;
 		distance = (end - start).magnitude;
 		GameObject trail;
