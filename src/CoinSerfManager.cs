@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Serialization;
 using PlayFab;
 using PlayFab.ClientModels;
+using Security;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +10,7 @@ using UnityEngine;
 using DorroNo;
 using DorroNo.External;
 using Protocol;
+using DorroNo.Strings;
 
 public class CoinSerfManager : MonoBehaviour {
     public const string AndroidPackageId = "com.obnebex.bico";

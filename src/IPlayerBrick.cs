@@ -2,6 +2,7 @@ using DorroNo;
 using Newtonsoft.Json;
 using System;
 using Newtonsoft.Json.Linq;
+using ServerModel;
 // ------------------------------------
 // 게임 플레이 중 생성되는 체력 또는 광물 브릭에 대해 정의하는 스크립트입니다.
 // 파일 관리의 편의를 위해 아래 클래스들을 하나의 스크립트로 정의하였습니다.

@@ -1,6 +1,7 @@
 using System;
 using DorroNo;
 using DorroNo.External;
+using DorroNo.Network;
 using UnityEngine;
 using DataModel;
 using UnityEngine.Purchasing;

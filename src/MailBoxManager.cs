@@ -1,3 +1,4 @@
+using FL;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 using PlayFab.ClientModels;

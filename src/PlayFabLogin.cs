@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
+using Security;
 using UnityEngine;
 using DorroNo;
 using DorroNo.External;

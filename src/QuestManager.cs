@@ -1,8 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using DataModel;
+using Localize;
 using UnityEngine;
 using DorroNo;
+using DorroNo.SimpleIO;
 
 /// <summary>
 /// Keeps the statistics used by quests up to date and marks a quest cleared once its current value

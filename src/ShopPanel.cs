@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DataModel;
 using DG.Tweening;
+using XGame.Zalmezo;
 using DorroNo;
 
 /// <summary>

@@ -6,6 +6,7 @@ using HedgehogTeam.EasyTouch;
 using DorroNo;
 using DorroNo.External;
 using Protocol;
+using Util;
 using DataModel;
 
 /// <summary>

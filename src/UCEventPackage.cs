@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Sirenix.OdinInspector;
 using DorroNo;
+using DorroNo.Network;
 using UnityEngine.Purchasing;
 
 /// <summary> 해당 클래스는 이벤트 패키지의 제어를 담당. </summary>

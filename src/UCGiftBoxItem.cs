@@ -1,5 +1,6 @@
 using UnityEngine;
 using DorroNo;
+using DorroNo.Ads;
 using DataModel;
 using System;
 

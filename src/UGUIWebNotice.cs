@@ -1,4 +1,5 @@
 using System;
+using Network;
 using DorroNo;
 
 /// <summary>
