@@ -7,13 +7,13 @@ namespace DorroNo
     /// </summary>
     public struct SID
     {
-        private static long s_last;
+        private static long m_last;
 
         public long Value;
 
         public static SID Generate()
         {
-            return new SID { Value = Interlocked.Increment(ref s_last) };
+            return new SID { Value = Interlocked.Increment(ref m_last) };
         }
 
         public static bool operator ==(SID a, SID b)

@@ -5,7 +5,7 @@ namespace DorroNo.Cipher
     /// </summary>
     public struct Int32x
     {
-        private static int s_seed = System.Environment.TickCount;
+        private static int m_seed = System.Environment.TickCount;
 
         private int m_mask;
         private int m_masked;
@@ -15,7 +15,7 @@ namespace DorroNo.Cipher
             get { return m_masked ^ m_mask; }
             set
             {
-                m_mask = s_seed = s_seed * 1103515245 + 12345;
+                m_mask = m_seed = m_seed * 1103515245 + 12345;
                 m_masked = value ^ m_mask;
             }
         }

@@ -5,7 +5,7 @@ namespace DorroNo.Cipher
     /// </summary>
     public struct Int64x
     {
-        private static long s_seed = System.Environment.TickCount64;
+        private static long m_seed = System.Environment.TickCount64;
 
         private long m_mask;
         private long m_masked;
@@ -15,7 +15,7 @@ namespace DorroNo.Cipher
             get { return m_masked ^ m_mask; }
             set
             {
-                m_mask = s_seed = s_seed * 6364136223846793005L + 1442695040888963407L;
+                m_mask = m_seed = m_seed * 6364136223846793005L + 1442695040888963407L;
                 m_masked = value ^ m_mask;
             }
         }
