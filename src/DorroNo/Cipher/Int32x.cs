@@ -24,10 +24,5 @@ namespace DorroNo.Cipher
         {
             return new Int32x { Value = value };
         }
-
-        public override string ToString()
-        {
-            return Value.ToString();
-        }
     }
 }

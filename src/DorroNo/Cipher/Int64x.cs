@@ -24,10 +24,5 @@ namespace DorroNo.Cipher
         {
             return new Int64x { Value = value };
         }
-
-        public override string ToString()
-        {
-            return Value.ToString();
-        }
     }
 }
