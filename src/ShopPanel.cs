@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DataModel;
 using DG.Tweening;
+using XGame.Zalmezo;
 using DorroNo;
 
 /// <summary>
@@ -134,7 +135,7 @@ public class UCShopPanel : XBehaviour
         // Hidden by default; only the free-gold video setup below may bring the countdown back.
         timeTracker.SetActive(false);
 
-        if (dataSource.shopData.Tap == ShopTap.Yellow)
+        if (dataSource.shopData.Tap == ShopPanelCategories.TAP_GOLD_INDEX)
         {
             var b = dataSource.shopData.Bundle;
             // Assumes a Yellow-tab item always has a bundle with at least one item; an empty
