@@ -43,9 +43,5 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
         public static float value { get { return (float)s_rng.NextDouble(); } }
-        public static Vector2 insideUnitCircle
-        {
-            get { double a = s_rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(s_rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); }
-        }
     }
 }
