@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's coroutine and yield types: Coroutine, YieldInstruction, WaitFor*,
 // WaitUntil/WaitWhile, CustomYieldInstruction and AsyncOperation/ResourceRequest. The Engine loop
-// resumes the coroutines; see Engine.Coroutines.cs.
+// resumes the coroutines; see Engine.Scripts.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
