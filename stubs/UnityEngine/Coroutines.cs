@@ -64,11 +64,7 @@ namespace UnityEngine
         internal bool m_done;
         public bool isDone { get { return m_done; } }
 
-        internal void Finish()
-        {
-            if (m_done) return;
-            m_done = true;
-        }
+        internal void Finish() { m_done = true; }
     }
 
     public class ResourceRequest : AsyncOperation
