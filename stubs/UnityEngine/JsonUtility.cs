@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's JsonUtility (on Newtonsoft.Json): like Unity, it reads and writes
-// public fields and [SerializeField] private fields only, not properties.
+// Stand-in for the Unity engine's JsonUtility (on Newtonsoft.Json): like Unity, it reads public
+// fields and [SerializeField] private fields only, not properties.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
