@@ -6,21 +6,16 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        static void Write(LogType type, string prefix, string text, string stack = "")
-        {
-            Console.WriteLine(prefix + text);
-            Application.RaiseLog(text, stack, type);
-        }
-        public static void Log(object message) { Write(LogType.Log, "", Convert.ToString(message)); }
+        public static void Log(object message) { Console.WriteLine(Convert.ToString(message)); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", Convert.ToString(message)); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Convert.ToString(message)); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogError(object message) { Write(LogType.Error, "Error: ", Convert.ToString(message)); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + Convert.ToString(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, "Exception: ", exception?.ToString(), exception?.StackTrace ?? ""); }
+        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 

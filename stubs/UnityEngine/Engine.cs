@@ -154,7 +154,6 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.Clear();
             SceneManager.ClearEvents();
-            Application.ClearLogListeners();
             Social.Reset();
             Networking.UnityWebRequest.LocalHost = null;
         }
