@@ -21,12 +21,12 @@ namespace UnityEngine
             return p;
         }
 
-        public static string version { get; set; } = "1";
-        public static string identifier { get; set; } = "com.game.app";
+        public static string version { get; } = "1";
+        public static string identifier { get; } = "com.game.app";
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
+        public static SystemLanguage systemLanguage { get; } = SystemLanguage.Korean;
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
@@ -37,14 +37,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 720;
-        public static int height { get; set; } = 1280;
+        public static int width { get; } = 720;
+        public static int height { get; } = 1280;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; set; } = "headless-device-0001";
+        public static string deviceUniqueIdentifier { get; } = "headless-device-0001";
         public static string deviceModel { get { return "Headless Android"; } }
         public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
     }

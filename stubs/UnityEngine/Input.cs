@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetMouseButton(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-        public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
+        public static Vector3 acceleration { get; } = new Vector3(0f, 0f, -1f);
         public static int touchCount { get { return s_touchCount; } }
 
         internal static void Press(KeyCode key) { s_pressed.Add(key); }
