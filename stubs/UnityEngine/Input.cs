@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Input: keys pressed by the driver (Engine.PressKey) read as down
-// during the next frame (mouse buttons are KeyCode.Mouse0..2); no touches unless a stand-in sets them.
+// during the next frame (mouse buttons are KeyCode.Mouse0..2). No finger is ever down: taps reach the
+// game through the EasyTouch stand-in.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,12 +18,11 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();   // pressed for the next frame
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();      // down this frame
-        internal static int s_touchCount;   // fingers down, set by a touch stand-in
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetMouseButton(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
         public static Vector3 acceleration { get; } = new Vector3(0f, 0f, -1f);
-        public static int touchCount { get { return s_touchCount; } }
+        public static int touchCount { get { return 0; } }
 
         internal static void Press(KeyCode key) { s_pressed.Add(key); }
         // Called at the start of each frame: last frame's keys go up, pressed keys go down.
@@ -32,6 +32,6 @@ namespace UnityEngine
             s_down.UnionWith(s_pressed);
             s_pressed.Clear();
         }
-        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); s_touchCount = 0; }
+        internal static void Reset() { s_pressed.Clear(); s_down.Clear(); }
     }
 }
