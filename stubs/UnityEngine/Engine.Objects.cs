@@ -42,7 +42,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && go.GetComponent(req) == null && !req.IsAbstract) AddComponent(go, req);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(go, c);
