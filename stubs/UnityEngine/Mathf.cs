@@ -34,7 +34,7 @@ namespace UnityEngine
     {
         static System.Random s_rng = new System.Random();
 
-        // [min, max) for ints (min when max <= min), [min, max] for floats, like Unity.
+        // [min, max) (for ints, min when max <= min).
         public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
         public static float value { get { return (float)s_rng.NextDouble(); } }
