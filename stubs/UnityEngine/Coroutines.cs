@@ -43,7 +43,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
         internal readonly string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
@@ -54,7 +53,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            m_owner = owner; m_root = routine; m_methodName = methodName;
+            m_owner = owner; m_methodName = methodName;
             m_stack.Push(routine);
         }
     }
