@@ -17,7 +17,7 @@ namespace UnityEngine
             get
             {
                 Camera first = null;
-                foreach (Camera c in Engine.FindAll(typeof(Camera), false))
+                foreach (Camera c in Engine.FindAll(typeof(Camera)))
                 {
                     if (!c.enabled) continue;
                     if (c.tag == "MainCamera") return c;
@@ -88,7 +88,7 @@ namespace UnityEngine
         // The last-made enabled 2D collider of an active object that holds the point.
         public static Collider2D OverlapPoint(Vector2 point)
         {
-            var all = Engine.FindAll(typeof(Collider2D), false);
+            var all = Engine.FindAll(typeof(Collider2D));
             for (int i = all.Count - 1; i >= 0; i--)
             {
                 var c = (Collider2D)all[i];

@@ -224,25 +224,25 @@ namespace UnityEngine
         }
 
         // Active objects (and their components) of every loaded scene, in hierarchy order.
-        internal static List<Object> FindAll(Type type, bool includeInactive)
+        internal static List<Object> FindAll(Type type)
         {
             var list = new List<Object>();
-            foreach (var root in AllRoots()) Collect(root, type, includeInactive, list);
+            foreach (var root in AllRoots()) Collect(root, type, list);
             return list;
         }
-        static void Collect(GameObject go, Type type, bool includeInactive, List<Object> list)
+        static void Collect(GameObject go, Type type, List<Object> list)
         {
-            if (go.m_destroyed || (!includeInactive && !go.activeInHierarchy)) return;
+            if (go.m_destroyed || !go.activeInHierarchy) return;
             if (type.IsInstanceOfType(go)) list.Add(go);
             foreach (var c in go.m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            foreach (var child in go.m_transform.m_children) Collect(child.m_gameObject, type, includeInactive, list);
+            foreach (var child in go.m_transform.m_children) Collect(child.m_gameObject, type, list);
         }
 
         // Instantiate: a GameObject (or a component's GameObject) is cloned with its whole tree;
         // fields are copied and references into the tree re-pointed to the clones. Other objects
         // (materials, scriptable objects, ...) are copied member by member.
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (original is null || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.m_gameObject;
@@ -263,7 +263,6 @@ namespace UnityEngine
             {
                 t.m_parent = parent;
                 parent.m_children.Add(t);
-                if (worldStays) { t.position = srcGo.m_transform.position; t.rotation = srcGo.m_transform.rotation; }
             }
             else
             {

@@ -161,7 +161,7 @@ namespace UnityEngine
         static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();
-            foreach (var o in Engine.FindAll(typeof(GameObject), false))
+            foreach (var o in Engine.FindAll(typeof(GameObject)))
                 if (((GameObject)o).tag == tag) list.Add((GameObject)o);
             return list.ToArray();
         }

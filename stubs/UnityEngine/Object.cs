@@ -37,9 +37,9 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroy(target); }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, false, position, rotation); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
@@ -47,13 +47,13 @@ namespace UnityEngine
         // Active objects of loaded scenes only, like Unity.
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var o in Engine.FindAll(type, false)) return o;
+            foreach (var o in Engine.FindAll(type)) return o;
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var list = Engine.FindAll(typeof(T), false);
+            var list = Engine.FindAll(typeof(T));
             var result = new T[list.Count];
             for (int i = 0; i < result.Length; i++) result[i] = (T)list[i];
             return result;
