@@ -7,10 +7,8 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) { return Engine.LoadResource(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
