@@ -19,7 +19,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
     }
 }
