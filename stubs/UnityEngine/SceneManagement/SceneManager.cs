@@ -22,11 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_data?.name; } }
         public bool isLoaded { get { return m_data != null && m_data.isLoaded; } }
-
-        public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
-        public override bool Equals(object o) { return o is Scene s && s.m_data == m_data; }
-        public override int GetHashCode() { return m_data != null ? m_data.GetHashCode() : 0; }
     }
 
     public static class SceneManager
@@ -51,8 +46,6 @@ namespace UnityEngine.SceneManagement
         // Loads at the end of the current frame, like Unity.
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestLoad(sceneName, mode, null); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.SceneName(sceneBuildIndex)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
