@@ -9,9 +9,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
-        string id { get; }
-        string userName { get; }
     }
 
     public interface ISocialPlatform
@@ -28,9 +25,6 @@ namespace UnityEngine
         {
             public ILocalUser localUser { get { return this; } }
             public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
-            public bool authenticated { get { return false; } }
-            public string id { get { return "0"; } }
-            public string userName { get { return ""; } }
         }
         static ISocialPlatform s_active;
 
