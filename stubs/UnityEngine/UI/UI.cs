@@ -1,7 +1,5 @@
-// Stand-in for the Unity engine's UnityEngine.UI (uGUI) Selectable, Button and Image: they keep
-// their values; Button.onClick is raised by whoever clicks it.
-using UnityEngine.Events;
-
+// Stand-in for the Unity engine's UnityEngine.UI (uGUI) Selectable, Button and Image: a Selectable
+// keeps its interactable flag; src uses nothing else of them.
 namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
@@ -9,15 +7,7 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
-    public class Image : MonoBehaviour
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
+    public class Image : MonoBehaviour { }
 }
