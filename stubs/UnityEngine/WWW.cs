@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine's WWW, AssetBundle and Caching. Requests never leave the machine:
 // file:// urls read the local file, other urls go to UnityWebRequest.LocalHost (see Networking).
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine
@@ -26,18 +24,16 @@ namespace UnityEngine
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 
         public override bool keepWaiting { get { return !m_op.isDone; } }
-        public bool isDone { get { return m_op.isDone; } }
         public string url { get { return m_request.url; } }
         public string error { get { return !m_op.isDone ? null : m_request.error ?? (m_request.responseCode >= 400 ? m_request.responseCode + " Error" : null); } }
         public byte[] bytes { get { return m_request.downloadHandler.data ?? new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
         public AssetBundle assetBundle
         {
             get { return m_assetBundle ?? (m_assetBundle = m_bundle && error == null ? new AssetBundle { name = Path.GetFileName(url) } : null); }
         }
-        public void Dispose() { m_request.Dispose(); }
+        public void Dispose() { }
     }
 
     // A bundle holds no packed assets headless: each asset asked for is a blank placeholder.

@@ -9,22 +9,19 @@ using System.Text;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] m_data;
         public byte[] data { get { return m_data; } }
         public string text { get { return m_data == null ? null : Encoding.UTF8.GetString(m_data); } }
-        public bool isDone { get; internal set; }
-        public void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         internal byte[] m_data;
         public byte[] data { get { return m_data; } }
-        public void Dispose() { }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler
@@ -32,7 +29,7 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) { m_data = data; }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
@@ -41,13 +38,9 @@ namespace UnityEngine.Networking
         // code and a body. Set by the partner server's stand-in (or a test); null = no network.
         public static Func<UnityWebRequest, (long code, byte[] body)> LocalHost;
 
-        readonly Dictionary<string, string> m_requestHeaders = new Dictionary<string, string>();
         readonly Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
         AsyncOperation m_op;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
@@ -58,13 +51,12 @@ namespace UnityEngine.Networking
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isError { get; private set; }
-        public bool isDone { get { return m_op != null && m_op.isDone; } }
 
-        public void SetRequestHeader(string name, string value) { m_requestHeaders[name] = value; }
+        // The in-process servers read no request headers.
+        public void SetRequestHeader(string name, string value) { }
         public Dictionary<string, string> GetResponseHeaders() { return new Dictionary<string, string>(m_responseHeaders); }
 
         // The reply arrives on the next frame.
@@ -99,10 +91,8 @@ namespace UnityEngine.Networking
             }
             catch (Exception ex) { Fail(ex.Message); return; }
             m_responseHeaders["Content-Length"] = body.Length.ToString();
-            if (downloadHandler != null) { downloadHandler.m_data = body; downloadHandler.isDone = true; }
+            if (downloadHandler != null) downloadHandler.m_data = body;
         }
         void Fail(string message) { isError = true; error = message; responseCode = 0; }
-
-        public void Dispose() { }
     }
 }
