@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's asset types: Texture/Texture2D, Sprite, Material, Mesh,
-// AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (and
-// pixels when set), sounds only their length; Resources hands out blank ones by name.
+// AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (every
+// pixel is clear) and sounds are silent, of no length; Resources hands out blank ones by name.
 using System;
 using System.IO;
 using System.Text;
@@ -16,22 +16,11 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        Color[] m_pixels;
-
         public Texture2D(int width, int height) { Resize(width, height); }
 
-        internal bool Resize(int width, int height)
-        {
-            m_width = width; m_height = height;
-            m_pixels = new Color[Math.Max(0, width * height)];
-            return true;
-        }
-        public Color GetPixel(int x, int y)
-        {
-            if (m_pixels.Length == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, m_width - 1); y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
+        void Resize(int width, int height) { m_width = width; m_height = height; }
+        // Nothing draws into a texture here.
+        public Color GetPixel(int x, int y) { return Color.clear; }
         // The engine's encoders are not here: a PNG keeps the size only (8-byte signature, IHDR).
         public byte[] EncodeToPNG()
         {
@@ -76,11 +65,7 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
+        public float length { get { return 0f; } }
     }
 
     public sealed class Font : Object
