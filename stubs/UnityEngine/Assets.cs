@@ -78,8 +78,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; this.name = name; }
         public string text
         {
@@ -89,7 +87,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -103,6 +100,5 @@ namespace UnityEngine
             Engine.CallMessage(so, "OnEnable");
             return so;
         }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 }
