@@ -39,7 +39,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_material;
-        public bool enabled { get; set; } = true;
         int m_sortingLayer;
         public Material material { get { return m_material ?? (m_material = new Material { name = "Default-Material" }); } set { m_material = value; } }
         public string sortingLayerName { get { return SortingLayer.IDToName(m_sortingLayer); } set { m_sortingLayer = SortingLayer.NameToID(value); } }
@@ -49,7 +48,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -108,7 +106,6 @@ namespace UnityEngine
         // Playing from Play() until the clip's length has passed in game time (for ever when looping).
         public bool isPlaying { get { return m_endTime >= 0f && (loop || Time.time < m_endTime) && isActiveAndEnabled; } }
         public void Play() { m_endTime = Time.time + (clip != null ? clip.length / System.Math.Max(0.01f, System.Math.Abs(pitch)) : 0f); }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_endTime = -1f; }
     }
@@ -124,7 +121,6 @@ namespace UnityEngine
         internal string m_name;
         internal float m_normalizedTime;
         public float normalizedTime { get { return m_normalizedTime; } }
-        public float length { get { return Animator.StateLength; } }
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
     }
 
@@ -137,7 +133,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName;
@@ -156,7 +151,6 @@ namespace UnityEngine
         public bool isPlaying { get { return m_end >= 0f && Time.time < m_end; } }
         public bool Play() { m_end = Time.time + Animator.StateLength; return true; }
         public bool Play(string animation) { return Play(); }
-        public void Stop() { m_end = -1f; }
     }
 
     // Plays for `duration` seconds of game time after Play.
@@ -181,9 +175,7 @@ namespace UnityEngine
         static readonly string[] s_names = { "Default", "Dialog", "Popup" };
         int m_id;
 
-        public int id { get { return m_id; } }
         public string name { get { return IDToName(m_id); } }
-        public int value { get { return m_id; } }
 
         public static SortingLayer[] layers
         {
