@@ -1,5 +1,5 @@
 // Stand-in only (not a Unity API): the engine player's loop, headless. The start (stubs/Player) and
-// the tests drive the game with it: Boot, then Frame/RunFrames/Wait, PressKey, Pause, Quit, Reset.
+// the tests drive the game with it: Boot, then RunFrames/Wait, PressKey, Pause, Quit, Reset.
 // One frame: the clock moves on by Time.deltaTime (0.02 s scaled by timeScale), input, Start,
 // FixedUpdate, Update, Invoke timers and coroutines, LateUpdate, end-of-frame waits, the destroy
 // queue, scene loads and async operations.
@@ -68,7 +68,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        static void Frame()
         {
             if (s_quitDone) return;
             Time.BeginFrame();
