@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static partial class Engine
     {
-        static string s_dataFolder, s_resourcesFolder;
+        static string s_dataFolder;
         static Assembly[] s_gameAssemblies = new Assembly[0];
         internal static bool s_quitRequested;
         static bool s_quitDone;
@@ -25,12 +25,8 @@ namespace UnityEngine
             get { return s_dataFolder ?? Path.Combine(Directory.GetCurrentDirectory(), "PlayerData"); }
             set { s_dataFolder = value; }
         }
-        // Where Resources.Load, Scenes.json and Prefabs.json are read. Default: <app>/Resources.
-        public static string ResourcesFolder
-        {
-            get { return s_resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set { s_resourcesFolder = value; ClearResourceCaches(); }
-        }
+        // Where Resources.Load, Scenes.json and Prefabs.json are read: <app>/Resources.
+        public static string ResourcesFolder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
         public static bool QuitRequested { get { return s_quitRequested; } }
 
         // Loads PlayerPrefs and the first scene of Scenes.json, running the RuntimeInitializeOnLoadMethods
@@ -136,7 +132,7 @@ namespace UnityEngine
         }
 
         // Destroys everything (no messages) and clears the engine's state, so that a test can boot
-        // a fresh engine in the same process. DataFolder and ResourcesFolder stay as set.
+        // a fresh engine in the same process. DataFolder stays as set.
         public static void Reset()
         {
             foreach (var root in new List<GameObject>(AllRoots())) MarkDestroyed(root);
