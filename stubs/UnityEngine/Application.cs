@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Application, Screen and SystemInfo: an Android player whose data
 // folders live under Engine.DataFolder; Quit() only raises a flag that the Engine loop acts on.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -29,7 +28,7 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; } = SystemLanguage.Korean;
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit() { Engine.s_quitRequested = true; }
     }
 
