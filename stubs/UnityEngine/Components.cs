@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // The last-made enabled 2D collider of an active object that holds the point.
+        // The last enabled 2D collider (in hierarchy order) of an active object that holds the point.
         public static Collider2D OverlapPoint(Vector2 point)
         {
             var all = Engine.FindAll(typeof(Collider2D));
