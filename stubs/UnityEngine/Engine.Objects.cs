@@ -337,7 +337,7 @@ namespace UnityEngine
                     list.Add(f);
             return s_copyFields[type] = list.ToArray();
         }
-        static bool IsSerialized(FieldInfo f)
+        internal static bool IsSerialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }

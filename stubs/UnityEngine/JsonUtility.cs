@@ -17,7 +17,7 @@ namespace UnityEngine
                 var list = new List<MemberInfo>();
                 for (var t = objectType; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false)) list.Add(f);
+                        if (Engine.IsSerialized(f)) list.Add(f);
                 return list;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
