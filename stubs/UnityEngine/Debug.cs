@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Debug (console output on stdout), Gizmos (drawing is a no-op
-// headless) and UnityException.
+// headless), UnityException and MissingReferenceException.
 using System;
 
 namespace UnityEngine
@@ -22,4 +22,9 @@ namespace UnityEngine
     }
 
     public class UnityException : Exception { }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }

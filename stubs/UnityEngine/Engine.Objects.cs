@@ -348,9 +348,4 @@ namespace UnityEngine
             return s_serializedFields[type] = Array.FindAll(CopyableFields(type), IsSerialized);
         }
     }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message) : base(message) { }
-    }
 }
