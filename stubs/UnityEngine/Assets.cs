@@ -10,8 +10,8 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal int m_width, m_height;
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
+        public int width { get { return m_width; } }
+        public int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture

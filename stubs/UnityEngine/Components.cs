@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; }
-        public float orthographicSize { get; set; } = 1f;
+        public float orthographicSize { get; } = 1f;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
@@ -67,12 +67,12 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
+        public Vector2 offset { get; }
         internal virtual bool Contains(Vector2 worldPoint) { return false; }
     }
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; } = Vector2.one;
         internal override bool Contains(Vector2 worldPoint)
         {
             Vector2 local = transform.InverseTransformPoint(worldPoint);
@@ -131,7 +131,7 @@ namespace UnityEngine
         string m_state = "";
         float m_start;
 
-        public float speed { get; set; } = 1f;
+        public float speed { get; } = 1f;
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -157,8 +157,8 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         float m_end = -1f;
-        public float duration { get; set; } = 1f;
-        public bool loop { get; set; }
+        public float duration { get; } = 1f;
+        public bool loop { get; }
         public bool isPlaying { get { return m_end >= 0f && (loop || Time.time < m_end); } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_end = Time.time + duration; }

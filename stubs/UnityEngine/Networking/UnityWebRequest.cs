@@ -47,10 +47,10 @@ namespace UnityEngine.Networking
         }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
 
-        public string url { get; set; }
-        public string method { get; set; } = kHttpVerbGET;
-        public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
+        public string url { get; }
+        public string method { get; }
+        public DownloadHandler downloadHandler { get; }
+        public UploadHandler uploadHandler { get; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isError { get; private set; }
