@@ -131,16 +131,15 @@ namespace UnityEngine
         string m_state = "";
         float m_start;
 
-        public float speed { get; } = 1f;
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName;
-            m_start = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength / System.Math.Max(0.0001f, speed);
+            m_start = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength;
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { m_name = m_state, m_normalizedTime = (Time.time - m_start) * speed / StateLength };
+            return new AnimatorStateInfo { m_name = m_state, m_normalizedTime = (Time.time - m_start) / StateLength };
         }
     }
 
