@@ -148,7 +148,7 @@ namespace UnityEngine
             s_quitRequested = s_quitDone = false;
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.Clear();
+            PlayerPrefs.DeleteAll();
             SceneManager.ClearEvents();
             Social.Reset();
             Networking.UnityWebRequest.LocalHost = null;

@@ -37,6 +37,5 @@ namespace UnityEngine
         {
             s = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath)) ?? new Store() : new Store();
         }
-        internal static void Clear() { s = new Store(); }
     }
 }
