@@ -4,9 +4,9 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal const float Step = 0.02f;
-        internal static float s_time, s_unscaledTime, s_deltaTime = Step;
-        internal static int s_frameCount;
+        const float Step = 0.02f;
+        static float s_time, s_unscaledTime, s_deltaTime = Step;
+        static int s_frameCount;
         static float s_timeScale = 1f;
 
         public static float time { get { return s_time; } }
