@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's asset types: Texture/Texture2D, Sprite, Material, Mesh,
-// AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (and
-// pixels when set), sounds only their length; Resources hands out blank ones by name.
+// AudioClip, Font, TextAsset and ScriptableObject. Headless, images hold only their size (every
+// pixel is clear) and sounds are silent, of no length; Resources hands out blank ones by name.
 using System;
 using System.IO;
 using System.Text;
@@ -10,28 +10,17 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal int m_width, m_height;
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
+        public int width { get { return m_width; } }
+        public int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture
     {
-        Color[] m_pixels;
-
         public Texture2D(int width, int height) { Resize(width, height); }
 
-        internal bool Resize(int width, int height)
-        {
-            m_width = width; m_height = height;
-            m_pixels = new Color[Math.Max(0, width * height)];
-            return true;
-        }
-        public Color GetPixel(int x, int y)
-        {
-            if (m_pixels.Length == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, m_width - 1); y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
+        void Resize(int width, int height) { m_width = width; m_height = height; }
+        // Nothing draws into a texture here.
+        public Color GetPixel(int x, int y) { return Color.clear; }
         // The engine's encoders are not here: a PNG keeps the size only (8-byte signature, IHDR).
         public byte[] EncodeToPNG()
         {
@@ -76,11 +65,7 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
+        public float length { get { return 0f; } }
     }
 
     public sealed class Font : Object
@@ -93,8 +78,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; this.name = name; }
         public string text
         {
@@ -104,7 +87,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -118,6 +100,5 @@ namespace UnityEngine
             Engine.CallMessage(so, "OnEnable");
             return so;
         }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 }

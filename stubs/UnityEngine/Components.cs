@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; }
-        public float orthographicSize { get; set; } = 1f;
+        public float orthographicSize { get; } = 1f;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
@@ -17,7 +17,7 @@ namespace UnityEngine
             get
             {
                 Camera first = null;
-                foreach (Camera c in Engine.FindAll(typeof(Camera), false))
+                foreach (Camera c in Engine.FindAll(typeof(Camera)))
                 {
                     if (!c.enabled) continue;
                     if (c.tag == "MainCamera") return c;
@@ -39,7 +39,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_material;
-        public bool enabled { get; set; } = true;
         int m_sortingLayer;
         public Material material { get { return m_material ?? (m_material = new Material { name = "Default-Material" }); } set { m_material = value; } }
         public string sortingLayerName { get { return SortingLayer.IDToName(m_sortingLayer); } set { m_sortingLayer = SortingLayer.NameToID(value); } }
@@ -49,7 +48,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -69,12 +67,12 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
+        public Vector2 offset { get; }
         internal virtual bool Contains(Vector2 worldPoint) { return false; }
     }
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; } = Vector2.one;
         internal override bool Contains(Vector2 worldPoint)
         {
             Vector2 local = transform.InverseTransformPoint(worldPoint);
@@ -85,10 +83,10 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // The last-made enabled 2D collider of an active object that holds the point.
+        // The last enabled 2D collider (in hierarchy order) of an active object that holds the point.
         public static Collider2D OverlapPoint(Vector2 point)
         {
-            var all = Engine.FindAll(typeof(Collider2D), false);
+            var all = Engine.FindAll(typeof(Collider2D));
             for (int i = all.Count - 1; i >= 0; i--)
             {
                 var c = (Collider2D)all[i];
@@ -108,7 +106,6 @@ namespace UnityEngine
         // Playing from Play() until the clip's length has passed in game time (for ever when looping).
         public bool isPlaying { get { return m_endTime >= 0f && (loop || Time.time < m_endTime) && isActiveAndEnabled; } }
         public void Play() { m_endTime = Time.time + (clip != null ? clip.length / System.Math.Max(0.01f, System.Math.Abs(pitch)) : 0f); }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_endTime = -1f; }
     }
@@ -124,7 +121,6 @@ namespace UnityEngine
         internal string m_name;
         internal float m_normalizedTime;
         public float normalizedTime { get { return m_normalizedTime; } }
-        public float length { get { return Animator.StateLength; } }
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
     }
 
@@ -135,17 +131,15 @@ namespace UnityEngine
         string m_state = "";
         float m_start;
 
-        public float speed { get; set; } = 1f;
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName;
-            m_start = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength / System.Math.Max(0.0001f, speed);
+            m_start = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength;
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { m_name = m_state, m_normalizedTime = (Time.time - m_start) * speed / StateLength };
+            return new AnimatorStateInfo { m_name = m_state, m_normalizedTime = (Time.time - m_start) / StateLength };
         }
     }
 
@@ -156,15 +150,14 @@ namespace UnityEngine
         public bool isPlaying { get { return m_end >= 0f && Time.time < m_end; } }
         public bool Play() { m_end = Time.time + Animator.StateLength; return true; }
         public bool Play(string animation) { return Play(); }
-        public void Stop() { m_end = -1f; }
     }
 
     // Plays for `duration` seconds of game time after Play.
     public sealed class ParticleSystem : Component
     {
         float m_end = -1f;
-        public float duration { get; set; } = 1f;
-        public bool loop { get; set; }
+        public float duration { get; } = 1f;
+        public bool loop { get; }
         public bool isPlaying { get { return m_end >= 0f && (loop || Time.time < m_end); } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_end = Time.time + duration; }
@@ -181,9 +174,7 @@ namespace UnityEngine
         static readonly string[] s_names = { "Default", "Dialog", "Popup" };
         int m_id;
 
-        public int id { get { return m_id; } }
         public string name { get { return IDToName(m_id); } }
-        public int value { get { return m_id; } }
 
         public static SortingLayer[] layers
         {

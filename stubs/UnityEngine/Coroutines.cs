@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's coroutine and yield types: Coroutine, YieldInstruction, WaitFor*,
 // WaitUntil/WaitWhile, CustomYieldInstruction and AsyncOperation/ResourceRequest. The Engine loop
-// resumes the coroutines; see Engine.Coroutines.cs.
+// resumes the coroutines; see Engine.Scripts.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,7 +43,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
         internal readonly string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
@@ -54,7 +53,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            m_owner = owner; m_root = routine; m_methodName = methodName;
+            m_owner = owner; m_methodName = methodName;
             m_stack.Push(routine);
         }
     }
@@ -64,11 +63,7 @@ namespace UnityEngine
         internal bool m_done;
         public bool isDone { get { return m_done; } }
 
-        internal void Finish()
-        {
-            if (m_done) return;
-            m_done = true;
-        }
+        internal void Finish() { m_done = true; }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -42,7 +42,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && go.GetComponent(req) == null && !req.IsAbstract) AddComponent(go, req);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(go, c);
@@ -224,25 +224,25 @@ namespace UnityEngine
         }
 
         // Active objects (and their components) of every loaded scene, in hierarchy order.
-        internal static List<Object> FindAll(Type type, bool includeInactive)
+        internal static List<Object> FindAll(Type type)
         {
             var list = new List<Object>();
-            foreach (var root in AllRoots()) Collect(root, type, includeInactive, list);
+            foreach (var root in AllRoots()) Collect(root, type, list);
             return list;
         }
-        static void Collect(GameObject go, Type type, bool includeInactive, List<Object> list)
+        static void Collect(GameObject go, Type type, List<Object> list)
         {
-            if (go.m_destroyed || (!includeInactive && !go.activeInHierarchy)) return;
+            if (go.m_destroyed || !go.activeInHierarchy) return;
             if (type.IsInstanceOfType(go)) list.Add(go);
             foreach (var c in go.m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            foreach (var child in go.m_transform.m_children) Collect(child.m_gameObject, type, includeInactive, list);
+            foreach (var child in go.m_transform.m_children) Collect(child.m_gameObject, type, list);
         }
 
         // Instantiate: a GameObject (or a component's GameObject) is cloned with its whole tree;
         // fields are copied and references into the tree re-pointed to the clones. Other objects
         // (materials, scriptable objects, ...) are copied member by member.
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (original is null || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.m_gameObject;
@@ -263,7 +263,6 @@ namespace UnityEngine
             {
                 t.m_parent = parent;
                 parent.m_children.Add(t);
-                if (worldStays) { t.position = srcGo.m_transform.position; t.rotation = srcGo.m_transform.rotation; }
             }
             else
             {
@@ -338,7 +337,7 @@ namespace UnityEngine
                     list.Add(f);
             return s_copyFields[type] = list.ToArray();
         }
-        static bool IsSerialized(FieldInfo f)
+        internal static bool IsSerialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }
@@ -348,10 +347,5 @@ namespace UnityEngine
             if (s_serializedFields.TryGetValue(type, out var fs)) return fs;
             return s_serializedFields[type] = Array.FindAll(CopyableFields(type), IsSerialized);
         }
-    }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message) : base(message) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in only (not a Unity API): the engine player's loop, headless. The start (stubs/Player) and
-// the tests drive the game with it: Boot, then Frame/RunFrames/Wait, PressKey, Pause, Quit, Reset.
+// the tests drive the game with it: Boot, then RunFrames/Wait, PressKey, Pause, Quit, Reset.
 // One frame: the clock moves on by Time.deltaTime (0.02 s scaled by timeScale), input, Start,
 // FixedUpdate, Update, Invoke timers and coroutines, LateUpdate, end-of-frame waits, the destroy
 // queue, scene loads and async operations.
@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static partial class Engine
     {
-        static string s_dataFolder, s_resourcesFolder;
+        static string s_dataFolder;
         static Assembly[] s_gameAssemblies = new Assembly[0];
         internal static bool s_quitRequested;
         static bool s_quitDone;
@@ -25,12 +25,8 @@ namespace UnityEngine
             get { return s_dataFolder ?? Path.Combine(Directory.GetCurrentDirectory(), "PlayerData"); }
             set { s_dataFolder = value; }
         }
-        // Where Resources.Load, Scenes.json and Prefabs.json are read. Default: <app>/Resources.
-        public static string ResourcesFolder
-        {
-            get { return s_resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set { s_resourcesFolder = value; ClearResourceCaches(); }
-        }
+        // Where Resources.Load, Scenes.json and Prefabs.json are read: <app>/Resources.
+        public static string ResourcesFolder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
         public static bool QuitRequested { get { return s_quitRequested; } }
 
         // Loads PlayerPrefs and the first scene of Scenes.json, running the RuntimeInitializeOnLoadMethods
@@ -68,7 +64,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        static void Frame()
         {
             if (s_quitDone) return;
             Time.BeginFrame();
@@ -136,7 +132,7 @@ namespace UnityEngine
         }
 
         // Destroys everything (no messages) and clears the engine's state, so that a test can boot
-        // a fresh engine in the same process. DataFolder and ResourcesFolder stay as set.
+        // a fresh engine in the same process. DataFolder stays as set.
         public static void Reset()
         {
             foreach (var root in new List<GameObject>(AllRoots())) MarkDestroyed(root);
@@ -152,9 +148,8 @@ namespace UnityEngine
             s_quitRequested = s_quitDone = false;
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.Clear();
+            PlayerPrefs.DeleteAll();
             SceneManager.ClearEvents();
-            Application.ClearLogListeners();
             Social.Reset();
             Networking.UnityWebRequest.LocalHost = null;
         }
