@@ -221,8 +221,7 @@ namespace PlayFab.Internal
         /// </summary>
         private static JObject DailyBonus(AccountState account, bool receive)
         {
-            PlayFabServer.Config.InternalData.TryGetValue("DailyBonusData", out var rows);
-            var days = rows == null ? 0 : rows.Count;
+            var days = PlayFabServer.Config.Rows("DailyBonusData").Count;
             if (days == 0)
                 return Refuse("NoDailyBonus");
             var now = Now;

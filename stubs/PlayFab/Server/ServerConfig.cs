@@ -1,6 +1,7 @@
 // Stand-in for the game's PlayFab title settings: the contents of stubs/PlayFab/TitleData.json (title data,
-// starting balance, other players on the leaderboards, welcome mails, the purchase catalog and the tables
-// the CloudScript functions read), as the in-process server loads it.
+// starting balance, other players on the leaderboards, welcome mails and the purchase catalog), as the
+// in-process server loads it, and the rows of the game's own tables (src/Resources/Data) that the
+// CloudScript functions read.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -20,8 +21,8 @@ namespace PlayFab.Internal
         /// <summary>Google Play product id → virtual currency granted by a validated receipt.</summary>
         public Dictionary<string, Dictionary<string, int>> Catalog = new Dictionary<string, Dictionary<string, int>>();
         public string EventMapVersion;
-        /// <summary>Table name → row key → row: the rows of the game's tables the CloudScript functions need.</summary>
-        public Dictionary<string, Dictionary<string, TableRow>> InternalData = new Dictionary<string, Dictionary<string, TableRow>>();
+
+        private readonly Dictionary<string, Dictionary<string, TableRow>> m_tables = new Dictionary<string, Dictionary<string, TableRow>>();
 
         public class OtherPlayer
         {
@@ -65,13 +66,23 @@ namespace PlayFab.Internal
             return data;
         }
 
-        public TableRow Row(string table, object key)
+        /// <summary>Row key → row of one of the game's tables, read as the game reads it (Resources "Data/&lt;table&gt;").</summary>
+        public Dictionary<string, TableRow> Rows(string table)
         {
             Dictionary<string, TableRow> rows;
+            if (!m_tables.TryGetValue(table, out rows))
+            {
+                var asset = UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/" + table);
+                rows = asset == null ? new Dictionary<string, TableRow>() : JsonConvert.DeserializeObject<Dictionary<string, TableRow>>(asset.text);
+                m_tables[table] = rows;
+            }
+            return rows;
+        }
+
+        public TableRow Row(string table, object key)
+        {
             TableRow row;
-            if (InternalData.TryGetValue(table, out rows) && rows.TryGetValue(key.ToString(), out row))
-                return row;
-            return null;
+            return Rows(table).TryGetValue(key.ToString(), out row) ? row : null;
         }
     }
 }
