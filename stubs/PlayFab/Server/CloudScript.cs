@@ -263,10 +263,8 @@ namespace PlayFab.Internal
         /// </summary>
         private static JObject UpdateRankingInfoV2(AccountState account, JObject p)
         {
-            // The request class names its coin list freely: take the array whose items carry a CoinType.
-            var items = p.Properties().Select(x => x.Value).OfType<JArray>()
-                .FirstOrDefault(a => a.Count > 0 && a[0] is JObject o && Arg(o, "CoinType") != null);
-            foreach (var item in items?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            var items = Arg(p, "Items") as JArray ?? new JArray();
+            foreach (var item in items.OfType<JObject>())
             {
                 var type = Int(item, "CoinType");
                 if (type < 0 || type >= kCoinStatistics.Length || !account.RankItemIds.Remove(Int(item, "Id")))
@@ -353,10 +351,10 @@ namespace PlayFab.Internal
 
         // ---- mails ----
 
-        /// <summary>MailBoxManager sends the mail id in a one-field wrapper: take its string value.</summary>
+        /// <summary>MailBoxManager sends the mail id as the Value of an ed&lt;string&gt;.</summary>
         private static MailState FindMail(AccountState account, JObject p)
         {
-            var id = p.Properties().Select(x => x.Value).FirstOrDefault(v => v.Type == JTokenType.String)?.ToString();
+            var id = Str(p, "Value");
             return account.Mails.FirstOrDefault(m => m.Id == id && !m.Opened);
         }
 
