@@ -39,7 +39,6 @@ namespace PlayFab.ClientModels
 
     public class UserAccountInfo
     {
-        public string PlayFabId;
         public UserTitleInfo TitleInfo;
     }
 
@@ -94,7 +93,6 @@ namespace PlayFab.ClientModels
 
     public class GetPlayerCombinedInfoResult
     {
-        public string PlayFabId;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;
     }
 
@@ -118,7 +116,6 @@ namespace PlayFab.ClientModels
     public class GetUserDataResult
     {
         public Dictionary<string, UserDataRecord> Data;
-        public uint DataVersion;
     }
 
     public class GetTitleDataRequest
@@ -195,7 +192,6 @@ namespace PlayFab.ClientModels
 
     public class ExecuteCloudScriptResult
     {
-        public string FunctionName;
         public object FunctionResult;
         public ScriptExecutionError Error;
     }
@@ -208,7 +204,6 @@ namespace PlayFab.ClientModels
 
     public class WriteEventResponse
     {
-        public string EventId;
     }
 
     public class ValidateGooglePlayPurchaseRequest

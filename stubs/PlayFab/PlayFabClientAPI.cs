@@ -60,13 +60,13 @@ namespace PlayFab
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback,
             Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            PlayFabHttp.Send("/Client/GetUserData", true, a => ServerApi.GetUserData(a.UserData, a, request), resultCallback, errorCallback);
+            PlayFabHttp.Send("/Client/GetUserData", true, a => ServerApi.GetUserData(a.UserData, request), resultCallback, errorCallback);
         }
 
         public static void GetUserReadOnlyData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback,
             Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            PlayFabHttp.Send("/Client/GetUserReadOnlyData", true, a => ServerApi.GetUserData(a.ReadOnlyData, a, request), resultCallback, errorCallback);
+            PlayFabHttp.Send("/Client/GetUserReadOnlyData", true, a => ServerApi.GetUserData(a.ReadOnlyData, request), resultCallback, errorCallback);
         }
 
         public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback,

@@ -23,7 +23,6 @@ namespace PlayFab
     public class PlayFabError
     {
         public string ApiEndpoint;
-        public int HttpCode;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
 

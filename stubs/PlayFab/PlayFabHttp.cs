@@ -47,7 +47,6 @@ namespace PlayFab.Internal
                     ApiEndpoint = api,
                     Error = e.Code,
                     ErrorMessage = e.Message,
-                    HttpCode = e.Code == PlayFabErrorCode.NotAuthenticated ? 401 : 400,
                 };
             }
 

@@ -63,7 +63,7 @@ namespace PlayFab.Internal
 
         public static ExecuteCloudScriptResult Execute(AccountState account, ExecuteCloudScriptRequest request)
         {
-            var result = new ExecuteCloudScriptResult { FunctionName = request.FunctionName };
+            var result = new ExecuteCloudScriptResult();
             Func<AccountState, JObject, JObject> function;
             if (request.FunctionName == null || !s_functions.TryGetValue(request.FunctionName, out function))
             {

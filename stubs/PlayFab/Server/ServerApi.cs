@@ -128,7 +128,7 @@ namespace PlayFab.Internal
             return new GetPlayerCombinedInfoResultPayload
             {
                 AccountInfo = info.GetUserAccountInfo
-                    ? new UserAccountInfo { PlayFabId = account.PlayFabId, TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
+                    ? new UserAccountInfo { TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
                     : null,
                 TitleData = info.GetTitleData ? new Dictionary<string, string>(PlayFabServer.TitleData) : null,
                 UserData = info.GetUserData ? Records(account.UserData, null) : null,
@@ -146,7 +146,6 @@ namespace PlayFab.Internal
         {
             return new GetPlayerCombinedInfoResult
             {
-                PlayFabId = account.PlayFabId,
                 InfoResultPayload = Payload(account, request.InfoRequestParameters ?? new GetPlayerCombinedInfoRequestParams()),
             };
         }
@@ -174,9 +173,9 @@ namespace PlayFab.Internal
             return new UpdateUserDataResult { DataVersion = account.DataVersion };
         }
 
-        public static GetUserDataResult GetUserData(Dictionary<string, string> data, AccountState account, GetUserDataRequest request)
+        public static GetUserDataResult GetUserData(Dictionary<string, string> data, GetUserDataRequest request)
         {
-            return new GetUserDataResult { Data = Records(data, request.Keys), DataVersion = account.DataVersion };
+            return new GetUserDataResult { Data = Records(data, request.Keys) };
         }
 
         public static GetTitleDataResult GetTitleData(GetTitleDataRequest request)
@@ -265,7 +264,7 @@ namespace PlayFab.Internal
             if (string.IsNullOrEmpty(request.EventName))
                 throw Fail(PlayFabErrorCode.InvalidParams, "EventName is required");
             PlayFabServer.AddEvent(account, request.EventName, request.Body);
-            return new WriteEventResponse { EventId = Guid.NewGuid().ToString("N") };
+            return new WriteEventResponse();
         }
 
         /// <summary>
