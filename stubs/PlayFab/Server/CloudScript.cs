@@ -428,8 +428,8 @@ namespace PlayFab.Internal
                 return Parse(json);
             return new JObject
             {
-                ["Version"] = PlayFabServer.Config.EventMapVersion, ["RoomId"] = "", ["EnterLast"] = Iso(DateTime.MinValue),
-                ["Reset"] = Iso(DateTime.MinValue), ["Point"] = 0, ["Count"] = 0, ["Total"] = 0, ["LimitedRewarded"] = new JArray(),
+                ["RoomId"] = "", ["EnterLast"] = Iso(DateTime.MinValue), ["Reset"] = Iso(DateTime.MinValue),
+                ["Point"] = 0, ["Count"] = 0, ["Total"] = 0, ["LimitedRewarded"] = new JArray(),
             };
         }
 
@@ -474,7 +474,6 @@ namespace PlayFab.Internal
             info["Count"] = count + 1;
             info["EnterLast"] = Iso(Now);
             info["RoomId"] = Guid.NewGuid().ToString("N");
-            info["Version"] = PlayFabServer.Config.EventMapVersion;
             return WritePlayInfo(account, info);
         }
 

@@ -20,7 +20,6 @@ namespace PlayFab.Internal
         public List<MailTemplate> Mails = new List<MailTemplate>();
         /// <summary>Google Play product id → virtual currency granted by a validated receipt.</summary>
         public Dictionary<string, Dictionary<string, int>> Catalog = new Dictionary<string, Dictionary<string, int>>();
-        public string EventMapVersion;
 
         private readonly Dictionary<string, Dictionary<string, TableRow>> m_tables = new Dictionary<string, Dictionary<string, TableRow>>();
 
