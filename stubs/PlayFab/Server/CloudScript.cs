@@ -77,7 +77,7 @@ namespace PlayFab.Internal
                 var output = function(account, parameter ?? new JObject());
                 result.FunctionResult = PlayFabSimpleJson.DeserializeObject(output.ToString(Formatting.None));
             }
-            catch (Exception e) when (!(e is PlayFabServerException))
+            catch (Exception e)
             {
                 result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
             }
