@@ -1,7 +1,7 @@
 // Stand-in for the game's PlayFab back end: an in-process server that keeps the accounts (one JSON file each
 // under <Engine.DataFolder>/playfab-server, written after each call, read on first use), the title settings
 // from TitleData.json and the current client session. Its public members are stand-in hooks for the start
-// and for tests (reset, the clock, account state for assertions, banning, title data).
+// and for tests (reset, the clock, account state and events for assertions, title data).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,9 +21,6 @@ namespace PlayFab.Internal
     public static class PlayFabServer
     {
         // ---- Stand-in hooks ----
-
-        /// <summary>Where the title settings are read from (the copy next to the program by default).</summary>
-        public static string TitleDataPath = Path.Combine(AppContext.BaseDirectory, "PlayFab", "TitleData.json");
 
         /// <summary>Added to the real clock: lets a test move the server's time forward (cool-downs, days).</summary>
         public static TimeSpan ClockOffset;
@@ -50,13 +47,6 @@ namespace PlayFab.Internal
             return playFabId != null && s_accounts.TryGetValue(playFabId, out account) ? account : null;
         }
 
-        /// <summary>Writes an account's file (call it after changing an account from a test).</summary>
-        public static void Save(AccountState account)
-        {
-            Directory.CreateDirectory(s_folder);
-            File.WriteAllText(Path.Combine(s_folder, account.PlayFabId + ".json"), JsonConvert.SerializeObject(account, Formatting.Indented));
-        }
-
         /// <summary>Drops everything held in memory (accounts, session, settings, queued callbacks, events); the files stay.</summary>
         public static void Reset()
         {
@@ -72,6 +62,9 @@ namespace PlayFab.Internal
 
         // ---- Server ----
 
+        /// <summary>Where the title settings are read from: the copy next to the program.</summary>
+        private static readonly string s_titleDataPath = Path.Combine(AppContext.BaseDirectory, "PlayFab", "TitleData.json");
+
         private static Dictionary<string, AccountState> s_accounts;
         private static string s_folder;
         private static string s_sessionId;
@@ -84,7 +77,7 @@ namespace PlayFab.Internal
         {
             if (s_config == null)
             {
-                s_config = ServerConfig.Load(TitleDataPath);
+                s_config = ServerConfig.Load(s_titleDataPath);
                 s_titleData = s_config.TitleDataStrings();
             }
 
@@ -124,6 +117,13 @@ namespace PlayFab.Internal
             if (CurrentAccount != null)
                 Save(CurrentAccount);
             return result;
+        }
+
+        /// <summary>Writes an account's file.</summary>
+        internal static void Save(AccountState account)
+        {
+            Directory.CreateDirectory(s_folder);
+            File.WriteAllText(Path.Combine(s_folder, account.PlayFabId + ".json"), JsonConvert.SerializeObject(account, Formatting.Indented));
         }
 
         internal static AccountState Find(Func<AccountState, bool> match)
