@@ -8,7 +8,6 @@ namespace PlayFab.Internal
     public class AccountState
     {
         public string PlayFabId;
-        public DateTime Created;
         public DateTime LastLogin;
         /// <summary>Time of the account's last call.</summary>
         public DateTime LastSeen;

@@ -138,7 +138,6 @@ namespace PlayFab.Internal
             var account = new AccountState
             {
                 PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant(),
-                Created = now,
                 LastSeen = now,
                 VirtualCurrency = new Dictionary<string, int>(s_config.StartingCurrency),
             };
