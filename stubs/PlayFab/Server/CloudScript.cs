@@ -23,6 +23,7 @@ namespace PlayFab.Internal
         private const int kMaxUfoCookies = 5;                 // DlgAdvertisement draws at most 5 cookies for a UFO video
         private const int kFreeEventEntries = 3;              // DlgEnterEventMap: 3 free entries, then EventMapPlayInfo.kEnterPrices
         private static readonly int[] kEnterPrices = { 0, 0, 0, 10, 20, 40, 70, 100, int.MaxValue };
+        private const int kEventMapResetHour = 15;            // DlgEnterEventMap: the entry count resets at 15:00 UTC
         private const int kDailyBonusFirstTID = 5100001;      // DlgDailyBonus: day n shows DailyBonusData 5100001 + n - 1
         // Silent in the code, kept simple:
         private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
@@ -453,7 +454,7 @@ namespace PlayFab.Internal
 
         /// <summary>
         /// Three free entries, then paid ones at EventMapPlayInfo.kEnterPrices; a count that starts over resets at the
-        /// next UTC midnight (the code does not say when; kept simple). Each entry opens a new room.
+        /// next 15:00 UTC (DlgEnterEventMap). Each entry opens a new room.
         /// </summary>
         private static JObject EnterEventMap(AccountState account, bool cash)
         {
@@ -470,7 +471,10 @@ namespace PlayFab.Internal
                 return Refuse("NotEnoughCash");
             account.CK -= price;
             if (count == 0)
-                info["Reset"] = Iso(Now.Date.AddDays(1));
+            {
+                var reset = Now.Date.AddHours(kEventMapResetHour);
+                info["Reset"] = Iso(reset > Now ? reset : reset.AddDays(1));
+            }
             info["Count"] = count + 1;
             info["EnterLast"] = Iso(Now);
             info["RoomId"] = Guid.NewGuid().ToString("N");
