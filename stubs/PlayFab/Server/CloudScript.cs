@@ -28,7 +28,7 @@ namespace PlayFab.Internal
         // Silent in the code, kept simple:
         private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
         private const int kRankItemIdsPerBatch = 10;          // ranking coin ids issued per UpdateRankingInfoV2
-        // RankingCoinItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds 3 / 2 / 1 to "Ranking".
+        // RankingItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds 3 / 2 / 1 to "Ranking".
         private static readonly string[] kCoinStatistics = { "GoldCoin", "SilverCoin", "BronzeCoin" };
         private static readonly int[] kCoinScores = { 3, 2, 1 };
 
