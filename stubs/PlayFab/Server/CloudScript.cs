@@ -202,7 +202,7 @@ namespace PlayFab.Internal
             return result;
         }
 
-        /// <summary>The price is the one the client sends (a shop item's sale price, a skin's or a pet's); the balance must cover it.</summary>
+        /// <summary>The price is the one the client sends (a shop item's price or sale price, a skin's or a pet's); the balance must cover it.</summary>
         private static JObject BuyItem(AccountState account, JObject p)
         {
             var price = Int(p, "Price");
