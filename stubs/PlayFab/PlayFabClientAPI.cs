@@ -126,7 +126,7 @@ namespace PlayFab
         public static void UpdateAvatarUrl(UpdateAvatarUrlRequest request, Action<EmptyResult> resultCallback,
             Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            PlayFabHttp.Send("/Client/UpdateAvatarUrl", true, a => { a.AvatarUrl = request.ImageUrl; return new EmptyResult(); }, resultCallback, errorCallback);
+            PlayFabHttp.Send("/Client/UpdateAvatarUrl", true, a => ServerApi.UpdateAvatarUrl(a, request), resultCallback, errorCallback);
         }
 
         public static void ReportPlayer(ReportPlayerClientRequest request, Action<ReportPlayerClientResult> resultCallback,

@@ -1,6 +1,6 @@
 // Stand-in for the game's PlayFab back end: the server side of each client API call the game makes —
 // logins and linked identities, user / read-only / title data, virtual currency, statistics and leaderboards,
-// display names, events, receipt validation and player reports — computed from the stored account state.
+// display names and avatars, events, receipt validation and player reports — computed from the stored account state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -198,6 +198,12 @@ namespace PlayFab.Internal
                 throw Fail(PlayFabErrorCode.NameNotAvailable, "Name not available");
             account.DisplayName = name;
             return new UpdateUserTitleDisplayNameResult { DisplayName = name };
+        }
+
+        public static EmptyResult UpdateAvatarUrl(AccountState account, UpdateAvatarUrlRequest request)
+        {
+            account.AvatarUrl = request.ImageUrl;
+            return new EmptyResult();
         }
 
         // ---- Statistics and leaderboards ----
