@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace PlayFab.ClientModels
 {
-    public enum UserDataPermission { Private, Public }
+    public enum UserDataPermission { Public }
 
-    public enum CloudScriptRevisionOption { Live, Latest, Specific }
+    public enum CloudScriptRevisionOption { Live }
 
     public class PlayerProfileViewConstraints
     {

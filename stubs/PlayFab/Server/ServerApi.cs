@@ -168,7 +168,7 @@ namespace PlayFab.Internal
                 foreach (var key in request.KeysToRemove)
                     account.UserData.Remove(key);
             }
-            // Permission (Public/Private) only matters to other players reading this data, which the game never does.
+            // Permission only matters to other players reading this data, which the game never does.
             account.DataVersion++;
             return new UpdateUserDataResult { DataVersion = account.DataVersion };
         }
