@@ -4,7 +4,6 @@ namespace PlayFab
 {
     public enum PlayFabErrorCode
     {
-        Unknown,
         InvalidParams,
         NotAuthenticated,
         AccountNotFound,
@@ -23,7 +22,6 @@ namespace PlayFab
     public class PlayFabError
     {
         public string ApiEndpoint;
-        public int HttpCode;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
 

@@ -23,11 +23,12 @@ namespace PlayFab.Internal
         private const int kMaxUfoCookies = 5;                 // DlgAdvertisement draws at most 5 cookies for a UFO video
         private const int kFreeEventEntries = 3;              // DlgEnterEventMap: 3 free entries, then EventMapPlayInfo.kEnterPrices
         private static readonly int[] kEnterPrices = { 0, 0, 0, 10, 20, 40, 70, 100, int.MaxValue };
+        private const int kEventMapResetHour = 15;            // DlgEnterEventMap: the entry count resets at 15:00 UTC
         private const int kDailyBonusFirstTID = 5100001;      // DlgDailyBonus: day n shows DailyBonusData 5100001 + n - 1
         // Silent in the code, kept simple:
         private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
         private const int kRankItemIdsPerBatch = 10;          // ranking coin ids issued per UpdateRankingInfoV2
-        // RankingCoinItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds 3 / 2 / 1 to "Ranking".
+        // RankingItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds 3 / 2 / 1 to "Ranking".
         private static readonly string[] kCoinStatistics = { "GoldCoin", "SilverCoin", "BronzeCoin" };
         private static readonly int[] kCoinScores = { 3, 2, 1 };
 
@@ -63,7 +64,7 @@ namespace PlayFab.Internal
 
         public static ExecuteCloudScriptResult Execute(AccountState account, ExecuteCloudScriptRequest request)
         {
-            var result = new ExecuteCloudScriptResult { FunctionName = request.FunctionName };
+            var result = new ExecuteCloudScriptResult();
             Func<AccountState, JObject, JObject> function;
             if (request.FunctionName == null || !s_functions.TryGetValue(request.FunctionName, out function))
             {
@@ -77,7 +78,7 @@ namespace PlayFab.Internal
                 var output = function(account, parameter ?? new JObject());
                 result.FunctionResult = PlayFabSimpleJson.DeserializeObject(output.ToString(Formatting.None));
             }
-            catch (Exception e) when (!(e is PlayFabServerException))
+            catch (Exception e)
             {
                 result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message };
             }
@@ -201,7 +202,7 @@ namespace PlayFab.Internal
             return result;
         }
 
-        /// <summary>The price is the one the client sends (the server has no shop table); the balance must cover it.</summary>
+        /// <summary>The price is the one the client sends (a shop item's price or sale price, a skin's or a pet's); the balance must cover it.</summary>
         private static JObject BuyItem(AccountState account, JObject p)
         {
             var price = Int(p, "Price");
@@ -221,8 +222,7 @@ namespace PlayFab.Internal
         /// </summary>
         private static JObject DailyBonus(AccountState account, bool receive)
         {
-            PlayFabServer.Config.InternalData.TryGetValue("DailyBonusData", out var rows);
-            var days = rows == null ? 0 : rows.Count;
+            var days = PlayFabServer.Config.Rows("DailyBonusData").Count;
             if (days == 0)
                 return Refuse("NoDailyBonus");
             var now = Now;
@@ -264,10 +264,8 @@ namespace PlayFab.Internal
         /// </summary>
         private static JObject UpdateRankingInfoV2(AccountState account, JObject p)
         {
-            // The request class names its coin list freely: take the array whose items carry a CoinType.
-            var items = p.Properties().Select(x => x.Value).OfType<JArray>()
-                .FirstOrDefault(a => a.Count > 0 && a[0] is JObject o && Arg(o, "CoinType") != null);
-            foreach (var item in items?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            var items = Arg(p, "Items") as JArray ?? new JArray();
+            foreach (var item in items.OfType<JObject>())
             {
                 var type = Int(item, "CoinType");
                 if (type < 0 || type >= kCoinStatistics.Length || !account.RankItemIds.Remove(Int(item, "Id")))
@@ -354,10 +352,10 @@ namespace PlayFab.Internal
 
         // ---- mails ----
 
-        /// <summary>MailBoxManager sends the mail id in a one-field wrapper: take its string value.</summary>
+        /// <summary>MailBoxManager sends the mail id as the Value of an ed&lt;string&gt;.</summary>
         private static MailState FindMail(AccountState account, JObject p)
         {
-            var id = p.Properties().Select(x => x.Value).FirstOrDefault(v => v.Type == JTokenType.String)?.ToString();
+            var id = Str(p, "Value");
             return account.Mails.FirstOrDefault(m => m.Id == id && !m.Opened);
         }
 
@@ -431,8 +429,8 @@ namespace PlayFab.Internal
                 return Parse(json);
             return new JObject
             {
-                ["Version"] = PlayFabServer.Config.EventMapVersion, ["RoomId"] = "", ["EnterLast"] = Iso(DateTime.MinValue),
-                ["Reset"] = Iso(DateTime.MinValue), ["Point"] = 0, ["Count"] = 0, ["Total"] = 0, ["LimitedRewarded"] = new JArray(),
+                ["RoomId"] = "", ["EnterLast"] = Iso(DateTime.MinValue), ["Reset"] = Iso(DateTime.MinValue),
+                ["Point"] = 0, ["Count"] = 0, ["Total"] = 0, ["LimitedRewarded"] = new JArray(),
             };
         }
 
@@ -456,7 +454,7 @@ namespace PlayFab.Internal
 
         /// <summary>
         /// Three free entries, then paid ones at EventMapPlayInfo.kEnterPrices; a count that starts over resets at the
-        /// next UTC midnight (the code does not say when; kept simple). Each entry opens a new room.
+        /// next 15:00 UTC (DlgEnterEventMap). Each entry opens a new room.
         /// </summary>
         private static JObject EnterEventMap(AccountState account, bool cash)
         {
@@ -473,11 +471,13 @@ namespace PlayFab.Internal
                 return Refuse("NotEnoughCash");
             account.CK -= price;
             if (count == 0)
-                info["Reset"] = Iso(Now.Date.AddDays(1));
+            {
+                var reset = Now.Date.AddHours(kEventMapResetHour);
+                info["Reset"] = Iso(reset > Now ? reset : reset.AddDays(1));
+            }
             info["Count"] = count + 1;
             info["EnterLast"] = Iso(Now);
             info["RoomId"] = Guid.NewGuid().ToString("N");
-            info["Version"] = PlayFabServer.Config.EventMapVersion;
             return WritePlayInfo(account, info);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's PlayFab back end: the server side of each client API call the game makes —
 // logins and linked identities, user / read-only / title data, virtual currency, statistics and leaderboards,
-// display names, events, receipt validation and player reports — computed from the stored account state.
+// display names and avatars, events, receipt validation and player reports — computed from the stored account state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,7 +128,7 @@ namespace PlayFab.Internal
             return new GetPlayerCombinedInfoResultPayload
             {
                 AccountInfo = info.GetUserAccountInfo
-                    ? new UserAccountInfo { PlayFabId = account.PlayFabId, TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
+                    ? new UserAccountInfo { TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
                     : null,
                 TitleData = info.GetTitleData ? new Dictionary<string, string>(PlayFabServer.TitleData) : null,
                 UserData = info.GetUserData ? Records(account.UserData, null) : null,
@@ -146,7 +146,6 @@ namespace PlayFab.Internal
         {
             return new GetPlayerCombinedInfoResult
             {
-                PlayFabId = account.PlayFabId,
                 InfoResultPayload = Payload(account, request.InfoRequestParameters ?? new GetPlayerCombinedInfoRequestParams()),
             };
         }
@@ -169,14 +168,14 @@ namespace PlayFab.Internal
                 foreach (var key in request.KeysToRemove)
                     account.UserData.Remove(key);
             }
-            // Permission (Public/Private) only matters to other players reading this data, which the game never does.
+            // Permission only matters to other players reading this data, which the game never does.
             account.DataVersion++;
             return new UpdateUserDataResult { DataVersion = account.DataVersion };
         }
 
-        public static GetUserDataResult GetUserData(Dictionary<string, string> data, AccountState account, GetUserDataRequest request)
+        public static GetUserDataResult GetUserData(Dictionary<string, string> data, GetUserDataRequest request)
         {
-            return new GetUserDataResult { Data = Records(data, request.Keys), DataVersion = account.DataVersion };
+            return new GetUserDataResult { Data = Records(data, request.Keys) };
         }
 
         public static GetTitleDataResult GetTitleData(GetTitleDataRequest request)
@@ -199,6 +198,12 @@ namespace PlayFab.Internal
                 throw Fail(PlayFabErrorCode.NameNotAvailable, "Name not available");
             account.DisplayName = name;
             return new UpdateUserTitleDisplayNameResult { DisplayName = name };
+        }
+
+        public static EmptyResult UpdateAvatarUrl(AccountState account, UpdateAvatarUrlRequest request)
+        {
+            account.AvatarUrl = request.ImageUrl;
+            return new EmptyResult();
         }
 
         // ---- Statistics and leaderboards ----
@@ -265,7 +270,7 @@ namespace PlayFab.Internal
             if (string.IsNullOrEmpty(request.EventName))
                 throw Fail(PlayFabErrorCode.InvalidParams, "EventName is required");
             PlayFabServer.AddEvent(account, request.EventName, request.Body);
-            return new WriteEventResponse { EventId = Guid.NewGuid().ToString("N") };
+            return new WriteEventResponse();
         }
 
         /// <summary>
