@@ -8,7 +8,7 @@ public static class EventConst
     public const int BrickChanged = GameEventId.OnEventBrickChanged;
     public const int BrickChanging = GameEventId.OnEventStageBrickNext;
     public const int CargoChanged = (int)EventIDs.CARGO_CHANGED;
-    public const int CheckClearQuest = 15001;
+    public const int CheckClearQuest = GameEvent.OnQuestRewarded;
     public const int CurrentDepthChanged = (int)EventIDs.DEPTH_UPDATED;
     public const int DrillChanged = (int)EventIDs.DRILL_LEVEL_CHANGED;
     public const int EnterEventStage = GameEventID.ENTER_EVENT_STAGE;

@@ -67,10 +67,8 @@ public class UCPanelRelic : XBehaviour
 
                 relic.FirstReward = true;
                 Reward.isEnabled = true;
-                UpdateUI();
-                // The count drops after the refresh, so the label keeps the old count until the
-                // next refresh.
                 relic.Count -= 1;
+                UpdateUI();
                 ShopRewardPopup.Show(2000, recievedCash, null);
             });
         }

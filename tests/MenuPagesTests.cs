@@ -293,10 +293,14 @@ public class MenuPagesTests
         Engine.Wait(1);
         TakeMessage();
         Assert.Equal(500001, GameApp.User.ActivePetTID);
+        UnitPet[] FieldPets() => Object.FindObjectOfType<PetManager>().GetComponentsInChildren<UnitPet>();
+        Assert.Single(FieldPets());                      // the first pet now walks beside the hero
         Program.FindObject("PagePet").SendMessage("SetDataSource", 500005);
         page.toggleVisible.value = false;
         page.OnToggleVisible(page.toggleVisible);
+        Engine.RunFrames(1);
         Assert.False(pet.Visible);
+        Assert.Empty(FieldPets());
         Send("PagePet", "OnNotifyButtonUsing");
         Assert.Equal(500005, GameApp.User.ActivePetTID);
         Assert.True(pet.Visible);
@@ -341,6 +345,7 @@ public class MenuPagesTests
         GameApp.User.GameMoney = 100000;
         Send("Hero", "OnNotifyButtonLevelUp");       // level 2 clears "hero level 2"
         Assert.True(quest.isClear);
+        Send("Hero", "OnNotifyButtonLevelUp");       // level 3 already meets the quest's next level
 
         OpenMenu(3);
         long gold = GameApp.User.GameMoney;
@@ -350,7 +355,7 @@ public class MenuPagesTests
         ClosePopup();
         Assert.Equal(gold + 300, GameApp.User.GameMoney);
         Assert.Equal(2, quest.Level);
-        Assert.False(quest.isClear);
+        Assert.True(quest.isClear);                  // the reward re-checked the next level
     }
 
     [Fact]
@@ -369,6 +374,7 @@ public class MenuPagesTests
         Assert.Equal(cookies + 10, PlayFab.Internal.PlayFabServer.CurrentAccount.CK);
         Assert.Equal(cookies + 10, GameApp.User.Cash);
         Assert.Equal(1, GameApp.User.FindPlayerRelic(1010001).Count);
+        Assert.Equal("1", Panel().LabelRelicCount.text);      // the row shows the count left
 
         long gold = GameApp.User.GameMoney;
         Panel().OnNotifyButtonReward();
