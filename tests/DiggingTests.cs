@@ -278,8 +278,9 @@ public class DiggingTests
             Tap(1);
         Engine.Wait(1f);
         var me = ranking.RankingInfo.Me;
-        Assert.True(me.Score > 0);
         Assert.True(me.Gold + me.Silver + me.Bronze >= 1);
+        // Each coin scores its RankingCoinData OreScore: gold 100, silver 30, bronze 10.
+        Assert.Equal(100 * me.Gold + 30 * me.Silver + 10 * me.Bronze, me.Score);
     }
 
     [Fact]

@@ -28,9 +28,10 @@ namespace PlayFab.Internal
         // Silent in the code, kept simple:
         private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
         private const int kRankItemIdsPerBatch = 10;          // ranking coin ids issued per UpdateRankingInfoV2
-        // RankingItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds 3 / 2 / 1 to "Ranking".
+        // RankingItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds the OreScore of
+        // its RankingCoinData row (TypeID.MakeRankingCoinTID: 4100001 + CoinType) to "Ranking".
         private static readonly string[] kCoinStatistics = { "GoldCoin", "SilverCoin", "BronzeCoin" };
-        private static readonly int[] kCoinScores = { 3, 2, 1 };
+        private const int kRankingCoinFirstTID = 4100001;     // TypeID.MakeRankingCoinTID
 
         private static readonly Dictionary<string, Func<AccountState, JObject, JObject>> s_functions =
             new Dictionary<string, Func<AccountState, JObject, JObject>>
@@ -271,7 +272,8 @@ namespace PlayFab.Internal
                 if (type < 0 || type >= kCoinStatistics.Length || !account.RankItemIds.Remove(Int(item, "Id")))
                     continue;
                 account.Statistics[kCoinStatistics[type]] = account.Stat(kCoinStatistics[type]) + 1;
-                account.Statistics["Ranking"] = account.Stat("Ranking") + kCoinScores[type];
+                var row = Row("RankingCoinData", kRankingCoinFirstTID + type);
+                account.Statistics["Ranking"] = account.Stat("Ranking") + (row == null ? 0 : row.OreScore);
             }
 
             account.RankItemIds.Clear();

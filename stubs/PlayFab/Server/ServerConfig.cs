@@ -49,6 +49,7 @@ namespace PlayFab.Internal
             public int RewardCount;
             public int MaxCount;
             public int Score;
+            public int OreScore;
             public int BuyLimit;
         }
 
