@@ -215,6 +215,14 @@ public class MailRankingEventTests
         Engine.Wait(1);
         Assert.NotNull(Program.FindObject("PageOption/rootUnlinked"));
         Assert.Null(Program.FindObject("PageOption/rootLinked"));
+
+        // The partner app is not installed on the device: its market page opens.
+        var console = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try { Send("PageOption", "LaunchCoinSerfApp"); }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("OpenURL: market://details?id=com.obnebex.bico", log.ToString());
     }
 
     [Fact]

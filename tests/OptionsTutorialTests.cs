@@ -217,7 +217,9 @@ public class OptionsTutorialTests
     [Fact]
     public void BackgroundChecksReportSpeedHackTapMacroAndRefreshVersionInfo()
     {
-        TestGame.EnterMain();
+        StandInAndroidDevice.Rooted = true;  // NativeAndroid: the Java helper finds the device rooted
+        try { TestGame.EnterMain(); }
+        finally { StandInAndroidDevice.Rooted = false; }
         var account = PlayFabServer.CurrentAccount;
         var info = Newtonsoft.Json.Linq.JObject.Parse(PlayFabServer.TitleData["_VersionInfo"]);
         info["ForceUpdateVersionIOS"] = 7;
@@ -227,6 +229,8 @@ public class OptionsTutorialTests
         Engine.Wait(2f);
         Time.timeScale = 1f;
         Assert.Equal(1, account.Stat("SpeedHackHour"));
+        Assert.Equal(1, account.Stat("RootingPlayHour"));
+        Assert.Contains(account.PlayFabId + ": Android device rooting", account.Reports);
         Assert.Equal(0, account.Stat("Input_Macro_Abuse"));
 
         Engine.Wait(60f);                    // TouchAnalystics' first ten-second window opens after a minute
@@ -236,6 +240,10 @@ public class OptionsTutorialTests
         Assert.Contains(PlayFabServer.Events, e => e.EventName == "player_pattern_abuse");
         Assert.DoesNotContain(PlayFabServer.Events, e => e.EventName == "player_tapcount_abuse");   // 120 taps stay under 390
         Assert.Equal(7, VersionInfo.Instance.ForceUpdateVersionIOS);   // PlayFabHeartbeat, every ten seconds
+
+        Assert.Null(GameApp.User.GetEventQuestByTID("7100002"));        // the rooted device's video: every 3 minutes
+        Engine.Wait(110f);
+        Assert.Equal(1, GameApp.User.GetEventQuestByTID("7100002").value);
     }
 
     [Fact]

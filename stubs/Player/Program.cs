@@ -14,7 +14,8 @@
 //   show             print the active objects with their labels' text
 //   quit             quit the application and stop
 // Options: --data <folder> (the run's data folder: PlayerPrefs, saves, the server stand-ins' state),
-//          --script <file> (commands from a file instead of standard input).
+//          --script <file> (commands from a file instead of standard input),
+//          --rooted (the stand-in Android device is rooted: the game's Java helper's Test answers true).
 using System;
 using System.IO;
 using System.Text;
@@ -25,10 +26,11 @@ public static class Program
     public static int Main(string[] args)
     {
         string script = null;
-        for (int i = 0; i + 1 < args.Length; i++)
+        for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--data") Engine.DataFolder = args[++i];
-            else if (args[i] == "--script") script = args[++i];
+            if (args[i] == "--data" && i + 1 < args.Length) Engine.DataFolder = args[++i];
+            else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
+            else if (args[i] == "--rooted") StandInAndroidDevice.Rooted = true;
         }
 
         Engine.Boot(typeof(GameApp).Assembly);
