@@ -25,13 +25,13 @@ namespace PlayFab.Internal
         private static readonly int[] kEnterPrices = { 0, 0, 0, 10, 20, 40, 70, 100, int.MaxValue };
         private const int kEventMapResetHour = 15;            // DlgEnterEventMap: the entry count resets at 15:00 UTC
         private const int kDailyBonusFirstTID = 5100001;      // DlgDailyBonus: day n shows DailyBonusData 5100001 + n - 1
-        // Silent in the code, kept simple:
-        private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
-        private const int kRankItemIdsPerBatch = 10;          // ranking coin ids issued per UpdateRankingInfoV2
         // RankingItem.CoinType is (int)RankingCoinType: Gold = 0, Silver = 1, Bronze = 2; a coin adds the OreScore of
         // its RankingCoinData row (TypeID.MakeRankingCoinTID: 4100001 + CoinType) to "Ranking".
         private static readonly string[] kCoinStatistics = { "GoldCoin", "SilverCoin", "BronzeCoin" };
         private const int kRankingCoinFirstTID = 4100001;     // TypeID.MakeRankingCoinTID
+        // Silent in the code, kept simple:
+        private const int kPlayTimeGiftMinutes = 30;          // time between play-time gifts
+        private const int kRankItemIdsPerBatch = 10;          // ranking coin ids issued per UpdateRankingInfoV2
 
         private static readonly Dictionary<string, Func<AccountState, JObject, JObject>> s_functions =
             new Dictionary<string, Func<AccountState, JObject, JObject>>
