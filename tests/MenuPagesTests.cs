@@ -144,12 +144,29 @@ public class MenuPagesTests
         Assert.Equal(300002, GameApp.User.Cargo.UsedCargoTID);
         Assert.Equal(40, GameApp.User.Cargo.LoadingMaxSize);
         Assert.Equal(10L, GameApp.User.GameMoney);
+
+        // FreeLevelUp (job 58) takes the cargo past 300005 to the panel's cap, 300030.
+        Send("SRDebugger", "OnClick");
+        Send("SRDebugger/Options/PlayerData/FreeLevelUp", "OnClick");
+        try
+        {
+            for (int i = 0; i < 29; i++)
+                Send("UCPanelNextCargo", "OnNotifyUpgrade");
+        }
+        finally
+        {
+            SROptions.kFreeLevelUp = false;
+        }
+        Assert.Equal(Localization.Get("SYS_ERR_MAX_LEVEL"), TakeMessage());
+        Assert.Equal(300030, GameApp.User.Cargo.UsedCargoTID);
+        Assert.Equal(110000, GameApp.User.Cargo.LoadingMaxSize);
+        Assert.Equal("화물 열차 26", Program.FindObject("UCPanelUsingCargoLabelCargoName").GetComponent<UILabel>().text);
     }
 
     [Fact]
     public void DrillLevelUpIsRefusedWithoutGoldOrOresThenPaid()
     {
-        EnterMain();
+        string folder = TestGame.EnterMain();
         OpenMenu(1);
         GameApp.User.GameMoney = 29;
         Send("PageDrill", "OnNotifyLevelUp");
@@ -164,6 +181,32 @@ public class MenuPagesTests
         Send("PageDrill", "OnNotifyLevelUp");     // level 3 wants 5 coal and 2 copper
         Assert.Equal(Localization.Get("SYS_ERR_ORE"), TakeMessage());
         Assert.Equal(2, GameApp.User.Drill.Level);
+
+        // The debug option FreeLevelUp (job 58) takes the drill past level 20; on the next start
+        // (tutorial cleared) the hero digs with it.
+        Send("SRDebugger", "OnClick");
+        Send("SRDebugger/Options/PlayerData/FreeLevelUp", "OnClick");
+        Send("SRDebugger/Options/PlayerData/ClearTutorial", "OnClick");
+        try
+        {
+            GameApp.User.Drill.Level = 20;
+            Send("PageDrill", "OnNotifyLevelUp");
+        }
+        finally
+        {
+            SROptions.kFreeLevelUp = false;
+        }
+        Assert.Equal(21, GameApp.User.Drill.Level);
+        Assert.Equal("Lv.22", Program.FindObject("PageDrill/LabelNextLevel").GetComponent<UILabel>().text);
+        Assert.Equal("드릴 데미지", Program.FindObject("PageDrill/DrillNextAbilityName").GetComponent<UILabel>().text);
+        GameApp.SaveUserData(true);
+        Engine.Wait(1f);
+        TestGame.EnterMain(folder);
+        var brick = (PlayerOreBrick)GameApp.User.GetCurrentPlayerStage().CurrentBrick;
+        Assert.True(brick.TryGetFocusedOre(out var ore));
+        float hp = ore.CurrentHp;
+        Engine.Wait(1f);
+        Assert.True(ore.CurrentHp < hp || ore.CurrentHp <= 0);
     }
 
     [Fact]
