@@ -107,7 +107,7 @@ public class ShopTests
 
         Send("CP_Event_Popup(Clone)", "Purchase");   // unpaid
         Engine.Wait(1);
-        Assert.Contains("TEXT_BUY_FAILED", Program.Show());
+        Assert.Contains(Localization.Get("TEXT_BUY_FAILED"), Program.Show());
         Send("CP_DlgMessageBox(Clone)", "ButtonOK_Click");
         Engine.Wait(1);
 
