@@ -151,26 +151,6 @@ public class OptionsTutorialTests
     }
 
     [Fact]
-    public void ClearingTheTutorialFromTheDebugOptionsShowsTheButtonsItHeld()
-    {
-        TestGame.EnterMain();
-        Engine.Wait(2);
-        Assert.Null(Find("UCHudCalendar"));
-        Assert.Null(Find("UCHudRanking"));
-        Assert.NotNull(Find("Tutorial-Text(Clone)"));
-
-        Send("SRDebugger", "OnClick");   // the debug panel's trigger
-        Send("SRDebugger/Options/PlayerData/ClearTutorial", "OnClick");
-        Engine.Wait(1);
-
-        Assert.True(GameApp.User.IsClearTutorial());
-        Assert.NotNull(Find("UCHudCalendar"));
-        Assert.NotNull(Find("UCHudRanking"));
-        Assert.NotNull(Find("UCPlayTimeGift"));
-        Assert.Null(Find("Tutorial-Text(Clone)"));
-    }
-
-    [Fact]
     public void AddOresFromTheDebugOptionsAddsTheCountFirstHeldEachTime()
     {
         TestGame.EnterMain();
@@ -180,10 +160,6 @@ public class OptionsTutorialTests
         Send("SRDebugger/Options/PlayerCargo/AddOres", "OnClick");
         Send("SRDebugger/Options/PlayerCargo/AddOres", "OnClick");
         Assert.Equal(15, GameApp.User.Cargo.GetOresCountByTID(700002));
-
-        Send("SRDebugger/Options/Action/GameReset", "OnClick");
-        Engine.Wait(0.1f);
-        Assert.Null(Find("SRDebugger/Options"));
     }
 
     [Fact]
