@@ -4,14 +4,16 @@
 //   <object> = { "name": "...", "components": ["TypeName", ...], "children": [ <object>, ... ],
 //                "active": true, "tag": "...", "fields": { "Type.field": value } }   (all but name optional;
 //                fields: values the editor would have set on a component of the object; a reference, or an
-//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab)
+//                array of them, is given by object name, looked up in the tree when it is wired, else a prefab;
+//                "Type.field.member" sets a member of a [Serializable] class, "Type.list.0.member" of a list's element)
 // Component types are found by full or simple name (Engine.FindType). When a scene or a prefab is
 // made, each null serialized field of the game's scripts (public or [SerializeField], not
-// [HideInInspector]; the stand-ins' own fields are left alone) of a
-// GameObject or Component type gets the scene's (prefab's) object of that type — one named like the
-// field first, in the script's own subtree first — else a new child named after the field carrying that type,
-// itself filled the same way; a null serialized array, list or [Serializable] class gets an empty one, as
-// Unity's serializer makes.
+// [HideInInspector]; the stand-ins' own fields are left alone) of a GameObject or Component type
+// gets an object of its own, one that no other field of the game's scripts holds: the scene's
+// (prefab's) object named like the field, in the script's own subtree first; else (after all the
+// named ones) a component of that type on the script's own object; else a new child named after the
+// field carrying that type, itself filled the same way. A null serialized array, list or
+// [Serializable] class gets an empty one, as Unity's serializer makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,7 +143,8 @@ namespace UnityEngine
             if (o["fields"] is JObject fields)
                 foreach (var p in fields.Properties())
                 {
-                    // "Type.field" or "Type.field.member" (a member of a serializable class field).
+                    // "Type.field", "Type.field.member" (a member of a serializable class field) or
+                    // "Type.list.0.member" (a member of a list's element, by its index).
                     var path = p.Name.Split('.');
                     object target = go.GetComponent(FindType(path[0]));
                     FieldInfo f = null;
@@ -153,6 +156,7 @@ namespace UnityEngine
                             f.SetValue(target, inner);
                             target = inner;
                         }
+                        if (target is System.Collections.IList list && int.TryParse(path[i], out int n)) { target = list[n]; f = null; continue; }
                         f = FindField(target.GetType(), path[i]);
                         if (f == null) target = null;
                     }
@@ -170,6 +174,7 @@ namespace UnityEngine
         {
             var objects = new List<GameObject>();
             foreach (var r in roots) AddTree(r, objects);
+            var held = new HashSet<Object>();   // the objects handed to a field
             foreach (var r in s_refs.ToArray())
             {
                 if (!objects.Contains(r.owner)) continue;
@@ -183,10 +188,13 @@ namespace UnityEngine
                     if (go == null) Debug.LogError("No object '" + names[i] + "' for " + r.field.Name);
                     else found.SetValue(type == typeof(GameObject) ? go : (object)go.GetComponent(type), i);
                 }
+                foreach (Object o in found) if (o != null && r.field.DeclaringType.Assembly != typeof(Engine).Assembly) held.Add(o);
                 r.field.SetValue(r.target, r.field.FieldType.IsArray ? found : found.GetValue(0));
             }
             var queue = new List<Component>();
             foreach (var go in objects) queue.AddRange(go.m_components);
+            // Two passes: first the fields that find an object named like them, then the rest.
+            for (int pass = 0; pass < 2; pass++)
             for (int i = 0; i < queue.Count; i++)
             {
                 var comp = queue[i];
@@ -201,17 +209,17 @@ namespace UnityEngine
                     if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                     if (f.GetValue(comp) is Object current && current != null) continue;
                     Object value = null;
-                    // The component's own subtree first, so a widget repeated in the tree gets its own children.
+                    // Each field its own object: one named like the field that no other field holds, in the
+                    // component's own subtree first, then in the scene.
                     var own = new List<GameObject>();
                     AddTree(comp.m_gameObject, own);
                     foreach (var go in own.Concat(objects))
-                    {
-                        if (ft == typeof(GameObject) || ft == typeof(Transform)) { if (SameName(go.name, f.Name)) value = ft == typeof(GameObject) ? (Object)go : go.m_transform; }
-                        else
-                            foreach (var c in go.m_components)
-                                if (c != comp && ft.IsInstanceOfType(c) && (value == null || SameName(go.name, f.Name))) value = c;
-                        if (value != null && SameName(((value as Component)?.m_gameObject ?? (GameObject)value).name, f.Name)) break;
-                    }
+                        if (SameName(go.name, f.Name) && (value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft)) != null && value != comp && !held.Contains(value)) break;
+                        else value = null;
+                    if (pass == 0 && value == null) continue;
+                    // Else one of its type on the component's own object that no other field holds, else a new child.
+                    if (value == null && ft != typeof(GameObject) && ft != typeof(Transform))
+                        value = comp.m_gameObject.m_components.Find(c => c != comp && ft.IsInstanceOfType(c) && !held.Contains(c));
                     if (value == null && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name, (SceneData)null);
@@ -222,7 +230,7 @@ namespace UnityEngine
                         else if (ft == typeof(Transform)) value = child.m_transform;
                         else { value = AddComponent(child, ft); queue.AddRange(child.m_components); }
                     }
-                    if (value != null) f.SetValue(comp, value);
+                    if (value != null) { f.SetValue(comp, value); held.Add(value); }
                 }
             }
         }
