@@ -163,31 +163,43 @@ public class DiggingTests
     public void TheFeverPotionGivesStaminaAndThirtySecondsOfFever()
     {
         Enter();
-        GameApp.User.AddItem(1001, 1);
+        GameApp.User.Hero.CurStamina = GameApp.User.Hero.MaxStamina;
+        Tap(1);
+        Assert.False(Object.FindObjectOfType<GameUnit>().IsFeverTime);   // the fever meter is not the stamina bar
+        GameApp.User.AddItem(1001, 3);
         GameApp.User.Hero.CurStamina = 50;
         Send("ButtonUseFeverPotion", "OnClick");
         Engine.Wait(0.5f);
-        Assert.Equal(0, GameApp.User.UseItem.FeverPotionCount);
+        Assert.Equal(2, GameApp.User.UseItem.FeverPotionCount);
         Assert.True(GameApp.User.Hero.CurStamina >= 60);
         Assert.True(Object.FindObjectOfType<GameUnit>().IsFeverTime);
         Engine.Wait(31f);
         Assert.False(Object.FindObjectOfType<GameUnit>().IsFeverTime);
+        Send("ButtonUseFeverPotion", "OnClick");
+        Send("ButtonUseFeverPotion", "OnClick");   // a second one during the fever adds 30 s: its "+30" rises and goes
+        Assert.Contains("label \"+30\"", Program.Show());
+        Engine.Wait(2f);
+        Assert.Null(Program.FindObject("SCT(Clone)"));
     }
 
     [Fact]
     public void ThePowerCandyTriplesTheTapDamageForThirtySeconds()
     {
         Enter();
-        GameApp.User.AddItem(1003, 1);
+        GameApp.User.AddItem(1003, 2);
         Send("ButtonUseCandy", "OnClick");
         Engine.RunFrames(1);
-        Assert.Equal(0, GameApp.User.UseItem.CandyCount);
+        Assert.Equal(1, GameApp.User.UseItem.CandyCount);
         Assert.True(float.Parse(Object.FindObjectOfType<CandyController>().candyTimeLabel.text) > 29f);
         var brick = (PlayerOreBrick)Stage.CurrentBrick;
         brick.TryGetFocusedOre(out var ore);
         float hp = ore.CurrentHp;
         HedgehogTeam.EasyTouch.EasyTouch.SimulateTap(new Vector2(100, 100));
         Assert.Equal(System.Math.Max(0f, hp - 30f), ore.CurrentHp);
+        Send("ButtonUseCandy", "OnClick");   // a second one adds 30 s: its "+30" rises and goes
+        Assert.Contains("label \"+30\"", Program.Show());
+        Engine.Wait(2f);
+        Assert.Null(Program.FindObject("SCT(Clone)"));
     }
 
     static void ToSecondStage()
@@ -211,7 +223,10 @@ public class DiggingTests
         Assert.Equal(7, Stage.CurrentBrick.Index);
         Assert.True(Stage.IsGasBrick);
         int gasIndex = Stage.CurrentBrick.Index;
-        Engine.Wait(32f);
+        GameApp.User.Hero.CurStamina = GameApp.User.Hero.MaxStamina;   // stamina leaves the gas timer alone
+        Engine.Wait(10f);
+        Assert.InRange(((PlayerGasBrick)Stage.CurrentBrick).LastTime, 19f, 21f);
+        Engine.Wait(22f);
         Assert.Equal(gasIndex - 1, Stage.CurrentBrick.Index);
         Assert.True(Stage.IsRepeatBrick);
 
@@ -230,6 +245,11 @@ public class DiggingTests
         DigToEnd();
         Engine.Wait(1f);
         var book = Object.FindObjectOfType<DlgPuzzleBook>();
+        Assert.Equal(400002, book.TargetStageTID);
+        Assert.NotNull(Program.FindObject("CP_DlgPuzzleBook(Clone)/cancel"));
+        Send("CP_DlgPuzzleBook(Clone)/scroll", "MoveLeft");   // browsed back to stage 1, then right again
+        Assert.Equal(400001, book.TargetStageTID);
+        Send("CP_DlgPuzzleBook(Clone)/moveRight", "OnClick");
         Assert.Equal(400002, book.TargetStageTID);
         var items = GameApp.User.UseItem;
         int before = items.FeverPotionCount + items.DynamiteCount + items.CandyCount;

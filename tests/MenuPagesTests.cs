@@ -69,6 +69,8 @@ public class MenuPagesTests
         Assert.DoesNotContain("TabMark2", Program.Show());
         menu.Close();
         Assert.False(menu.gameObject.activeSelf);
+        Send("Hud/ButtonMenu", "OnClick");   // the HUD's menu button opens it too
+        Assert.True(menu.gameObject.activeSelf);
     }
 
     [Fact]

@@ -83,7 +83,12 @@ public class StartAndAccountTests
     [InlineData("TapGooglePlayLogin", LoginPlatform.GooglePlay)]
     public void PlatformLoginCreatesItsAccountAndTheNextStartFindsIt(string button, LoginPlatform platform)
     {
-        string folder = TestGame.EnterMain(nickname: "Platformer", login: button);
+        string folder = TestGame.Boot();
+        PlayerPrefs.SetString("UserAgreementVersion", "Kr-3");   // the terms agreed before
+        Engine.Wait(6);
+        Tap();
+        Assert.NotNull(Program.FindObject("SceneGameTitle/loginButtonGroup/grid/button" + platform));
+        TestGame.PlayTitleToMain("Platformer", button);
         var account = PlayFabServer.CurrentAccount;
         Assert.Equal(platform, LoginHelper.GetLoginPlatform());
         Assert.Empty(account.AndroidDeviceIds);
@@ -340,6 +345,8 @@ public class StartAndAccountTests
 
         TestGame.EnterMain(folder);
         Assert.NotNull(Open<DlgDailyBonus>());
+        Engine.Wait(1.5f);
+        Assert.Contains("labelValue \"x300\"", Program.Show());   // the day's reward pop-up
         Assert.Equal(300, GameApp.User.GameMoney);   // day 1 of DailyBonusData: 300 gold
         Assert.Equal(1, PlayFabServer.CurrentAccount.DailyBonusIndex);
 
