@@ -24,6 +24,7 @@ public enum EventIDs
     BRICK_UPDATED = 4513,
     DETERMINE_TREASURE_BOX = 4518,
     OWEND_PET_ADDED = 4606,
+    PET_VISIBLE_CHANGED = OWEND_PET_ADDED,            // sent by PlayerPet.Visible; PetManager reloads the field on it
     USE_ITEM_VIDEO_SKIP = 4607,
     TUTORIAL_CLEAR = 4904,
 
@@ -53,7 +54,6 @@ public enum EventIDs
     ON_TAP_UPGRADE_CARGO = 7024,
     OWEND_RELIC_ADDED = 7025,
     OWEND_RELIC_UPDATED = 7026,
-    PET_VISIBLE_CHANGED = OWEND_PET_ADDED,              // PetManager reloads the field on it
     PLAYER_ACTIVE_PET_CHANGED = 7028,
     PLAYER_SKIN_USED = 7029,
     PLAYTIME_HOUR_UPDATED = 7030,

@@ -129,7 +129,7 @@ public class DiggingTests
         Send("Hud", "NotifyClickButtonTryNextStage");
         Engine.Wait(1f);
         Assert.Equal(400002, GameApp.User.CurrentStageTID);
-        Assert.Contains("STAGE. 2", Program.Show());
+        Assert.Contains("currentStageIndex \"STAGE. 2\"", Program.Show());
 
         // The previous-stage swipe: the slider dragged past 80% and let go.
         var swipe = Object.FindObjectOfType<UCSwipeSlider>();
@@ -263,6 +263,7 @@ public class DiggingTests
     public void ATappedTreasureBoxGivesItsItem()
     {
         Enter();
+        Engine.Wait(6f);   // the day's login-bonus reward pop-up opens and closes itself
         for (int i = 0; i < 300 && Object.FindObjectOfType<TreasureBox>() == null; i++)
             Tap(1);
         var box = Object.FindObjectOfType<TreasureBox>();

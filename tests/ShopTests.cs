@@ -199,7 +199,7 @@ public class ShopTests
         Send("CP_Event_Popup(Clone)", "Close");
         NextStage();   // to stage 2, saved when the game quits
         EnterMain(Engine.DataFolder);   // a second start on the same data, at stage 2
-        Engine.Wait(2);
+        Engine.Wait(5);   // the login bonus's reward pop-up opens and closes itself
         Send("CP_DlgCalender(Clone)", "Close");   // the day's login bonus; then no dialog is up and the review may open
         NextStage();
         Assert.Equal(400003, GameApp.User.CurrentStageTID);
