@@ -80,9 +80,7 @@ public class PagePet : XBehaviour
             {
                var inactivePet = list.First();
                inactivePet.Visible = false;
-               // string.Format is given the key itself, not a localized format, so the arguments
-               // are not inserted.
-               GameNotice.Show(string.Format("TEXT_FORMAT_AUTO_HIDE_PET", 8, TypeID.GetItemName(inactivePet.TID)), 3.5f);
+               GameNotice.Show(string.Format(Localization.Get("TEXT_FORMAT_AUTO_HIDE_PET"), 8, TypeID.GetItemName(inactivePet.TID)), 3.5f);
             }
          }
 
