@@ -131,6 +131,22 @@ public class MenuPagesTests
         Assert.Equal(2L * 3, GameApp.User.GameMoney);
     }
 
+    // The debug panel's FreeLevelUp (job 58) for the level-ups given; the flag is static, so it is
+    // switched off again for the next test.
+    static void WithFreeLevelUp(System.Action levelUps)
+    {
+        Send("SRDebugger", "OnClick");
+        Send("SRDebugger/Options/PlayerData/FreeLevelUp", "OnClick");
+        try
+        {
+            levelUps();
+        }
+        finally
+        {
+            SROptions.kFreeLevelUp = false;
+        }
+    }
+
     [Fact]
     public void CargoUpgradeIsRefusedWithoutGoldThenPaid()
     {
@@ -148,17 +164,11 @@ public class MenuPagesTests
         Assert.Equal(10L, GameApp.User.GameMoney);
 
         // FreeLevelUp (job 58) takes the cargo past 300005 to the panel's cap, 300030.
-        Send("SRDebugger", "OnClick");
-        Send("SRDebugger/Options/PlayerData/FreeLevelUp", "OnClick");
-        try
+        WithFreeLevelUp(() =>
         {
             for (int i = 0; i < 29; i++)
                 Send("UCPanelNextCargo", "OnNotifyUpgrade");
-        }
-        finally
-        {
-            SROptions.kFreeLevelUp = false;
-        }
+        });
         Assert.Equal(Localization.Get("SYS_ERR_MAX_LEVEL"), TakeMessage());
         Assert.Equal(300030, GameApp.User.Cargo.UsedCargoTID);
         Assert.Equal(110000, GameApp.User.Cargo.LoadingMaxSize);
@@ -186,18 +196,12 @@ public class MenuPagesTests
 
         // The debug option FreeLevelUp (job 58) takes the drill past level 20; on the next start
         // (tutorial cleared) the hero digs with it.
-        Send("SRDebugger", "OnClick");
-        Send("SRDebugger/Options/PlayerData/FreeLevelUp", "OnClick");
-        Send("SRDebugger/Options/PlayerData/ClearTutorial", "OnClick");
-        try
+        WithFreeLevelUp(() =>
         {
+            Send("SRDebugger/Options/PlayerData/ClearTutorial", "OnClick");
             GameApp.User.Drill.Level = 20;
             Send("PageDrill", "OnNotifyLevelUp");
-        }
-        finally
-        {
-            SROptions.kFreeLevelUp = false;
-        }
+        });
         Assert.Equal(21, GameApp.User.Drill.Level);
         Assert.Equal("Lv.22", Program.FindObject("PageDrill/LabelNextLevel").GetComponent<UILabel>().text);
         Assert.Equal("드릴 데미지", Program.FindObject("PageDrill/DrillNextAbilityName").GetComponent<UILabel>().text);
