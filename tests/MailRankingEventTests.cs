@@ -65,7 +65,7 @@ public class MailRankingEventTests
     {
         TestGame.EnterMain();
         var account = PlayFabServer.CurrentAccount;
-        account.Statistics["Ranking"] = 100;   // between DrillSergeant (150) and OreHunter (90)
+        account.Statistics["Ranking"] = 2000;   // between DrillSergeant (3200) and OreHunter (1800)
         account.Statistics["GoldCoin"] = 7;
         ClearTutorial();
         Send("UCHudRanking", "OnNotifyButtonClick");
