@@ -66,6 +66,9 @@ public class OptionsTutorialTests
         Assert.Equal("Us", PlayerPrefs.GetString("Language"));
         Assert.Equal("Collect stars to call helpers, then send them on missions.", Localization.Get("HELP_TEXT_05"));
         Send("CP_DlgLanguage(Clone)", "Close");
+        Object.FindObjectOfType<DlgMainMenu>().Open(2);   // the cargo page, opened before the switch
+        Engine.Wait(1);
+        Assert.Equal("Coal", Object.FindObjectsOfType<UCPanelOre>().First(p => p.OreTID == 700001).OreNameLabel.text);
 
         TestGame.Boot(folder);
         Assert.Equal("Us", Localization.language);
