@@ -152,6 +152,8 @@ public class MenuPagesTests
     {
         EnterMain();
         OpenMenu(2);
+        var maxNotice = Object.FindObjectOfType<UCPanelNextCargo>().MaxNotice;
+        Assert.False(maxNotice.activeSelf);
         GameApp.User.GameMoney = 49;
         Send("UCPanelNextCargo", "OnNotifyUpgrade");
         Assert.Equal(Localization.Get("SYS_ERR_GOLD"), TakeMessage());
@@ -172,6 +174,7 @@ public class MenuPagesTests
         Assert.Equal(Localization.Get("SYS_ERR_MAX_LEVEL"), TakeMessage());
         Assert.Equal(300030, GameApp.User.Cargo.UsedCargoTID);
         Assert.Equal(110000, GameApp.User.Cargo.LoadingMaxSize);
+        Assert.True(maxNotice.activeSelf);
         Assert.Equal("화물 열차 26", Program.FindObject("UCPanelUsingCargoLabelCargoName").GetComponent<UILabel>().text);
     }
 
