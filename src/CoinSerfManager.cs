@@ -181,6 +181,17 @@ public class CoinSerfManager : MonoBehaviour {
                 return;
             }
 
+            AccessToken = string.Empty;
+            PlayerPrefs.DeleteKey("CoinSerfAccessToken");
+
+            LinkEmail = string.Empty;
+            PlayerPrefs.DeleteKey("CoinSerfLinkEmail");
+
+            Mid = string.Empty;
+            PlayerPrefs.DeleteKey("CoinSerfMid");
+
+            BitcoinPieceCount = 0;
+
             callback(true, res.GetErrorMessage());
         });        
     }

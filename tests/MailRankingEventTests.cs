@@ -215,6 +215,8 @@ public class MailRankingEventTests
         Engine.Wait(1);
         Assert.NotNull(Program.FindObject("PageOption/rootUnlinked"));
         Assert.Null(Program.FindObject("PageOption/rootLinked"));
+        Assert.False(Object.FindObjectOfType<CoinSerfManager>().IsLinked());   // the link is forgotten, saved prefs too
+        Assert.False(PlayerPrefs.HasKey("CoinSerfAccessToken"));
 
         // The partner app is not installed on the device: its market page opens.
         var console = System.Console.Out;
