@@ -66,6 +66,7 @@ public class CompletionNotice : XBehaviour
             // Snaps to the start position without tweening.
             tween.gameObject.transform.localPosition = new Vector3(0, tweenStartY);
             tween.ResetToBeginning();
+            tween.enabled = false;
             m_isOpened = false;
         }
     }
