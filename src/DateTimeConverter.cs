@@ -17,13 +17,14 @@ public class DateTimeConverter : JsonConverter
 
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
     {
-        DateTime result = DateTime.MaxValue;
-        DateTime.TryParse(reader.Value.ToString(), out result);
+        DateTime result;
+        if (reader.Value == null || !DateTime.TryParse(reader.Value.ToString(), out result))
+            result = DateTime.MaxValue;
         // A value with no zone is taken as local time before it is converted to UTC.
         return result.ToUniversalTime();
     }
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
-        serializer.Serialize(writer, value.ToString());
+        serializer.Serialize(writer, ((DateTime)value).ToLocalTime().ToString());
     }
 }
