@@ -11,7 +11,7 @@ using DorroNo.External;
 public class DlgInterlock : EzDialog
 {
     /// <summary>
-    /// Set only by the link callbacks.
+    /// Set by the link callbacks; cleared when a link attempt starts.
     /// </summary>
     public bool m_isLinked;
 
@@ -42,21 +42,30 @@ public class DlgInterlock : EzDialog
 
     private void LinkPlatform(LoginPlatform platform)
     {
+        IEnumerator link = null;
         if (platform == LoginPlatform.Facebook)
         {
-            StartCoroutine(LinkFacebook());
+            link = LinkFacebook();
         }
         else if (platform == LoginPlatform.GooglePlay)
         {
-            StartCoroutine(LinkGooglePlay());
+            link = LinkGooglePlay();
         }
         else if (platform == LoginPlatform.Twitter)
         {
-            StartCoroutine(LinkTwitter());
+            link = LinkTwitter();
         }
-        // The coroutine started above has only run up to its first yield when this line executes.
-        // PostProcessLogin and EndedLoginProgress therefore see m_isLinked as it was before this
-        // link attempt.
+        // PostProcessLogin and EndedLoginProgress run once the link coroutine has finished.
+        StartCoroutine(LinkAndFinish(platform, link));
+    }
+
+    private IEnumerator LinkAndFinish(LoginPlatform platform, IEnumerator link)
+    {
+        m_isLinked = false;
+        if (link != null)
+        {
+            yield return StartCoroutine(link);
+        }
         PostProcessLogin(platform, !m_isLinked);
         EndedLoginProgress(m_isLinked);
     }
