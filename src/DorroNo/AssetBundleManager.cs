@@ -70,8 +70,13 @@ public class AssetBundleManager : MonoBehaviour {
 
 			string targetPath = targetDir + bundleInfo.BundleName;
 
-			// The response bytes are written without checking the request for an error, and an
+			// A failed request or an error status is logged and skipped; otherwise an
 			// existing file with the same name is overwritten.
+			if (!string.IsNullOrEmpty(request.error) || request.responseCode >= 400 || request.downloadHandler.data == null)
+			{
+				UnityEngine.Debug.LogError("Failed to download AssetBundle: " + uri + " " + request.error + " (" + request.responseCode + ")");
+				continue;
+			}
 			File.WriteAllBytes(targetPath, request.downloadHandler.data);
 		}
 
