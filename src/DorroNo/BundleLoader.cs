@@ -25,6 +25,11 @@ namespace DorroNo
             using (var www = WWW.LoadFromCacheOrDownload(url, version))
             {
                 yield return www;
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    Debug.LogError(www.error);
+                    yield break;
+                }
                 var bundle = www.assetBundle;
                 foreach (var name in bundle.GetAllAssetNames())
                 {
