@@ -59,7 +59,9 @@ namespace DorroNo
 		/// </summary>
 		public static void PlayFx(this Component self, string prefab, string tag, Transform parent = null)
 		{
-			FxController destroyer = self.GetComponent<FxController>() ?? self.gameObject.AddComponent<FxController>();
+			FxController destroyer = self.GetComponent<FxController>();
+			if (destroyer == null)
+				destroyer = self.gameObject.AddComponent<FxController>();
 			if (destroyer.CreateFx(prefab, tag, parent))
 			{
 			}
