@@ -134,9 +134,10 @@ namespace DorroNo
 
             var list = mapListeners[eventID];
             if (list != null) {
-                for (int i = 0; i < list.Count; i++) {
-                    var listener = list[i];
-                    if (listener.EventID == eventID) {
+                var snapshot = list.ToArray();
+                for (int i = 0; i < snapshot.Length; i++) {
+                    var listener = snapshot[i];
+                    if (listener.EventID == eventID && list.Contains(listener)) {
                         args.EventID = eventID;
                         listener.Listener(sender, args);
                     }
