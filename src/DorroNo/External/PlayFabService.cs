@@ -115,8 +115,8 @@ namespace DorroNo.External
                 if (result.FunctionResult == null)
                 {
                     // A null FunctionResult usually comes with result.Error set; if it does not,
-                    // this line throws inside the callback.
-                    Log.Error("'{0}' has no result, {1}", functionName, result.Error.Message);
+                    // the message is logged as empty.
+                    Log.Error("'{0}' has no result, {1}", functionName, result.Error != null ? result.Error.Message : null);
                     callback.Invoke(null);
                 }
                 else
