@@ -40,6 +40,7 @@ namespace DorroNo
                 if (mInstance)
                 {
                     Destroy(mInstance.gameObject);
+                    mInstance = null;
                 }
             }
         }
@@ -61,9 +62,12 @@ namespace DorroNo
         protected override void OnRelease()
         {
             SceneManager.activeSceneChanged -= OnActiveSceneChanged;
-            // Destroy is deferred, so the instance is cleared here. A later SetActive(true) then
-            // creates a fresh one.
-            mInstance = null;
+            // Destroy is deferred, so SetActive(false) clears the instance at once and here it is
+            // cleared only if it is still this one. A later SetActive(true) then creates a fresh one.
+            if (mInstance == this)
+            {
+                mInstance = null;
+            }
         }
     }
 }
