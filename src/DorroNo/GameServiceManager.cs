@@ -102,7 +102,10 @@ namespace DorroNo
             }
 
             // Assets 릴리즈
-            ResourceManager.Clear();
+            if (m_instance == this)
+            {
+                ResourceManager.Clear();
+            }
         }
     }
 }
