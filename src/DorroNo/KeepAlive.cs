@@ -32,10 +32,13 @@ namespace DorroNo
             string html = string.Empty;
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create("https://www.google.com");
             req.Timeout = 5000;
+            float abortTime = Time.realtimeSinceStartup + req.Timeout / 1000f;
             // The empty callback is there because completion is polled through IsCompleted on the
             // coroutine below.
             var iasync = req.BeginGetResponse((ar) => { }, null);
-            yield return new WaitUntil(() => iasync.IsCompleted);
+            yield return new WaitUntil(() => iasync.IsCompleted || Time.realtimeSinceStartup >= abortTime);
+            if (!iasync.IsCompleted)
+                req.Abort();
 
             bool error = true;
             try
@@ -185,9 +188,14 @@ namespace DorroNo
         protected void OnDisable()
         {
             Status = NetStatus.NotChecked;
-            // Cancels only the pending next check; a coroutine already running still finishes and
-            // calls Perform, which returns early while disabled.
+            // Cancels the pending next check and stops a check already running; OnEnable starts
+            // checking again.
             CancelInvoke("Perform");
+            if (m_coroutine != null)
+            {
+                StopCoroutine(m_coroutine);
+                m_coroutine = null;
+            }
         }
 
         private static System.Net.Security.RemoteCertificateValidationCallback CertificateCallback;

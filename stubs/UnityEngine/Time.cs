@@ -13,6 +13,7 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_unscaledTime; } }
         public static float deltaTime { get { return s_deltaTime; } }
         public static float unscaledDeltaTime { get { return Step; } }
+        public static float realtimeSinceStartup { get { return s_unscaledTime; } }
         public static float fixedDeltaTime { get { return Step * s_timeScale; } }
         public static int frameCount { get { return s_frameCount; } }
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = value < 0f ? 0f : value; } }
