@@ -249,9 +249,9 @@ namespace DorroNo
         {
             if (o != null)
             {
-                // Add throws if the key already exists. Only RegisterGameObject checks for that
-                // beforehand.
-                mMapCache.Add(key, o);
+                // An existing entry under the same key is replaced. Only RegisterGameObject checks
+                // for that beforehand.
+                mMapCache[key] = o;
             }
         }
 
@@ -297,7 +297,7 @@ namespace DorroNo
             // 캐싱되어 있는 에셋을 로드
             T result = FindAsset<T>(assetKey);
             // A cached entry of a different type also comes back as null here. It is then
-            // reloaded, and registering it again throws on the duplicate key.
+            // reloaded, and registering it again replaces the entry under the same key.
             if (result == null)
             {
                 // 로딩 경로 가져오기
