@@ -206,10 +206,11 @@ public class NetWait : MonoBehaviour
         }
 
         // An Exit may arrive before the deferred enable; the component is already disabled then,
-        // but the pending Invoke will still turn it on.
+        // and the pending Invoke is cancelled once no owner remains.
         if (ownerIdSet.Count == 0)
         {
             Log.Trace("NetWait disabled.");
+            CancelInvoke("InvokeEnable");
             this.enabled = false;
         }
         else
