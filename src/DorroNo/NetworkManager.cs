@@ -208,6 +208,7 @@ public class NetworkManager : MonoBehaviour {
         var url = request.GetUrl();
 
         UnityWebRequest www = null;
+        bool buildFailed = false;
 
         try
         {
@@ -233,8 +234,15 @@ public class NetworkManager : MonoBehaviour {
         catch (Exception ex)
         {
             Log.Warning("Request failed - {0}", request.GetUrl());
-            // Exits here without calling OnResponse, so the listener is never notified when the
+            // Ends without calling OnResponse, so the listener is never notified when the
             // request cannot be built.
+            buildFailed = true;
+        }
+
+        if (buildFailed)
+        {
+            // Wait a frame so Update has stored m_routine before it is cleared.
+            yield return null;
             if (item.Id > 0)
             {
                 m_routine = null;
