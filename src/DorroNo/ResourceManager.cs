@@ -41,8 +41,8 @@ namespace DorroNo
 		}
 
 		/// <summary>
-		/// The name is still checked against the path metadata, but Resources.Load gets the raw
-		/// name and the result is not cached.
+		/// The name is looked up in the path metadata and Resources.Load gets the resolved
+		/// path; the result is not cached.
 		/// </summary>
 		public static T LoadUnmanagedAsset<T>(string fname) where T : UnityEngine.Object
 		{
@@ -53,7 +53,7 @@ namespace DorroNo
 				return null;
 			}
 
-			T asset = Resources.Load<T>(fname);
+			T asset = Resources.Load<T>(path);
 			return asset;
 		}
 
