@@ -12,7 +12,7 @@ namespace DorroNo
 		/// </summary>
 		protected virtual void Awake()
 		{
-			if (FindObjectsOfType<T>().Length > 1)
+			if (null != mInstance && mInstance.GetInstanceID() != GetInstanceID())
 			{
 				Log.Warning("Singleton '{0}' is already exist. So destroy component of '{1}'", typeof(T).Name, gameObject.name);
 				Destroy(this);
