@@ -212,7 +212,7 @@ namespace DorroNo
             int lastPanelDepth = panelBaseDepth;
 
             // 패널 중복없이 정렬.
-            SortedList<int, UIPanel> panels = new SortedList<int, UIPanel>();
+            List<SortOrderItem<UIPanel>> panels = new List<SortOrderItem<UIPanel>>();
 
             var childPanels = root.GetComponentsInChildren<UIPanel>();
             foreach (var childPanel in childPanels)
@@ -220,11 +220,12 @@ namespace DorroNo
                 // Add self 해 버리면 끝 없는 재귀 발생 + 로그 틱나감
                 if (childPanel == root) continue;
 
-                panels.Add(childPanel.depth, childPanel);
+                panels.Add(new SortOrderItem<UIPanel>(childPanel.depth, childPanel));
             }
 
             // 반복문을 돌면서 패널 / 위젯 계층에 동일하게 SortingOrder를 사용하도록 설정합니다.
-            var items = panels.Values;
+            panels.Sort();
+            var items = panels.Select(p => p.Value).ToList();
             for (int i = 0; i < items.Count; i++)
             {
                 var panel = items[i];
