@@ -12,6 +12,11 @@ namespace DorroNo {
             EasyTouch.On_TouchStart += OnTouchStart;
         }
 
+        protected void OnDestroy()
+        {
+            EasyTouch.On_TouchStart -= OnTouchStart;
+        }
+
         protected void OnTouchStart(Gesture g)
         {
             // Converts the touch into the UI camera's world space and checks whether the 2D
