@@ -135,7 +135,7 @@ namespace DorroNo
                   .SetEase(Ease.OutExpo);
 
             // Fade Out
-            target.FadeTo(new TweenArg<float>(0.1f, 0.5f, 0, 0.5f, Ease.Linear, 1, null));
+            target.FadeTo(new TweenArg<float>(0.1f, 0.5f, 0.5f, 0.5f, Ease.Linear, 1, null));
 
             // Move to Upper
             target.transform.DOLocalMoveY(150f, 0.5f, false)
@@ -198,7 +198,7 @@ namespace DorroNo
         /// </summary>
         public static TweenArg<float> Zero = new TweenArg<float>(0f);
         public static TweenArg<float> One = new TweenArg<float>(1f);
-        public static TweenArg<float> ZeroToOne = new TweenArg<float>(0f, 1f);
-        public static TweenArg<float> OneToZero = new TweenArg<float>(1f, 0f);
+        public static TweenArg<float> ZeroToOne = new TweenArg<float>(1f, 0f);
+        public static TweenArg<float> OneToZero = new TweenArg<float>(0f, 1f);
     }
 }
