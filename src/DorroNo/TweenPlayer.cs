@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace DorroNo
 {
-    public class TweenPlayer
+    public class TweenPlayer : MonoBehaviour
     {
         public UIWidget Target;
         public EnumTweenPreset Preset;
