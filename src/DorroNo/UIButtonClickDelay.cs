@@ -52,7 +52,7 @@ namespace DorroNo {
 
         protected void OnPress()
         {
-            if (trigger == Trigger.Press)
+            if (trigger == Trigger.Press && !IsInvoking("ToggleEnabled"))
             {
                 if (m_target != null)
                 {

@@ -64,6 +64,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this); }
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     }
 }

@@ -131,9 +131,9 @@ namespace UnityEngine
         {
             s_invokes.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name));
         }
-        internal static bool IsInvoking(MonoBehaviour owner)
+        internal static bool IsInvoking(MonoBehaviour owner, string name)
         {
-            return s_invokes.Exists(e => e.owner == (object)owner);
+            return s_invokes.Exists(e => e.owner == (object)owner && (name == null || e.name == name));
         }
         static void RunInvokes()
         {
