@@ -34,9 +34,10 @@ namespace DorroNo {
             var m = obj.GetComponent<UIBezierMovement>();
             m.start = UICamera.currentTouch.pos;
             // The touch position is in screen pixels with the origin at the bottom left.
-            // Subtracting half the root size moves the origin to the centre.
-            m.start.x -= GameObject.FindObjectOfType<UIRoot>().manualWidth * 0.5f; // 考虑到屏幕分辨率的影响需要偏移
-            m.start.y -= GameObject.FindObjectOfType<UIRoot>().manualHeight * 0.5f;
+            // Subtracting half the screen size moves the origin to the centre; scaling converts pixels to root units.
+            m.start.x -= Screen.width * 0.5f; // 考虑到屏幕分辨率的影响需要偏移
+            m.start.y -= Screen.height * 0.5f;
+            m.start *= GameObject.FindObjectOfType<UIRoot>().pixelSizeAdjustment;
             m.end = end;
             // The curve point is drawn between the fractions rateCurveMin and rateCurveMax. Its z
             // is cleared to keep the flight flat.

@@ -31,6 +31,8 @@ public class UIRoot : MonoBehaviour
 {
     public int manualWidth = 1280;
     public int manualHeight = 720;
+    /// <summary>Root units per screen pixel: the manual height over the screen's.</summary>
+    public float pixelSizeAdjustment { get { return (float)manualHeight / Screen.height; } }
 
     /// <summary>Sends the message to every object under every UIRoot.</summary>
     public static void Broadcast(string funcName)
