@@ -36,13 +36,13 @@ namespace DorroNo {
                 {
                     continue;
                 }
-                if (TapNoticeMark[i] == null)
+                if (TapNoticeMark[index] == null)
                 {
                     continue;
                 }
                 if (TapPages[index].activeSelf)
                 {
-                    TapNoticeMark[i].SetActive(false);
+                    TapNoticeMark[index].SetActive(false);
                 }
                 else
                 {
