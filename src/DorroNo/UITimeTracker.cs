@@ -126,8 +126,12 @@ namespace DorroNo {
             }
         }
 
-        protected void FixedUpdate()
+        protected void Update()
         {
+            if (!Application.isPlaying)
+            {
+                return;
+            }
             if (m_remainSeconds > 0)
             {
                 // Unscaled time keeps time scale from slowing the countdown. The value is resynced
