@@ -42,11 +42,8 @@ namespace DorroNo
             go.transform.parent = gameObject.transform;
             go.layer = gameObject.layer;
 
-            // Example: with manualWidth 720 and manualHeight 1280, a touch at (360, 640) lands at
-            // local (0, 0).
-            Vector2 v = UICamera.currentTouch.pos;
-            v.x -= m_screenHalfWidth;
-            v.y -= m_screenHalfHeight;
+            // The touch position is taken through the UI camera into this object's local space.
+            Vector2 v = transform.InverseTransformPoint(UICamera.currentCamera.ScreenToWorldPoint(UICamera.currentTouch.pos));
 
             go.transform.localPosition = v;
             go.transform.localScale = Vector3.one;
@@ -58,10 +55,9 @@ namespace DorroNo
             // not followed.
             accelMovement.target = target.localPosition;
             accelMovement.playOnStart = true;
-            // autoRotation is always set to true here, and the inspector's autoRotation flag is
-            // fed into autoDestroy instead.
-            accelMovement.autoRotation = true;
-            accelMovement.autoDestroy = autoRotation;
+            // autoRotation follows the inspector flag, and bullets always destroy themselves.
+            accelMovement.autoRotation = autoRotation;
+            accelMovement.autoDestroy = true;
 
             UI2DSprite sprite = go.GetComponent<UI2DSprite>();
             sprite.sprite2D = image;

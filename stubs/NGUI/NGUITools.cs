@@ -110,4 +110,7 @@ public class UICamera : MonoBehaviour
             return cam != null ? cam : Camera.main;
         }
     }
+
+    /// <summary>The camera that sent the current event: here always mainCamera.</summary>
+    public static Camera currentCamera { get { return mainCamera; } }
 }
