@@ -26,7 +26,7 @@ namespace DorroNo
         public float duration = 0.5f;
         public float delay = 0f;
         /// <summary>
-        /// Each loop decrements this public field, so a second Play keeps the remaining count; 0 or
+        /// Each play counts down from this value, so a second Play runs the full count again; 0 or
         /// below gives endless loops.
         /// </summary>
         public int loopCount = 1;
@@ -51,10 +51,11 @@ namespace DorroNo
         {
             m_seqence = null;
             float beg = target.alpha;
+            int remaining = loopCount > 0 ? loopCount : -1;
 
-            while (loopCount != 0)
+            while (remaining != 0)
             {
-                loopCount--;
+                remaining--;
 
                 if (delay > 0)
                 {
@@ -73,10 +74,11 @@ namespace DorroNo
         {
             Vector3 begS = GetCaptureValue("begS", target.transform.localScale);
             Quaternion begR = GetCaptureValue("begR", target.transform.rotation);
+            int remaining = loopCount > 0 ? loopCount : -1;
 
-            while (loopCount != 0)
+            while (remaining != 0)
             {
-                loopCount--;
+                remaining--;
                 // The scale and rotation are reset before each shake so the random offsets do not
                 // pile up across loops.
                 target.transform.localScale = begS;
@@ -119,10 +121,11 @@ namespace DorroNo
                         // give 20 units.
                         float distance = GetCaptureValue("distance", target.height * rate);
                         float upY = GetCaptureValue("upY", org.y + distance);
+                        int remaining = loopCount > 0 ? loopCount : -1;
 
-                        while (loopCount != 0)
+                        while (remaining != 0)
                         {
-                            loopCount--;
+                            remaining--;
 
                             m_seqence = DOTween.Sequence();
                             m_seqence.SetDelay(delay);
@@ -145,10 +148,11 @@ namespace DorroNo
                         Vector3 org = GetCaptureValue("org", target.transform.localPosition);
                         float distance = GetCaptureValue("distance", target.height * rate);
                         float downY = GetCaptureValue("downY", org.y - distance);
+                        int remaining = loopCount > 0 ? loopCount : -1;
 
-                        while (loopCount != 0)
+                        while (remaining != 0)
                         {
-                            loopCount--;
+                            remaining--;
                             
                             m_seqence = DOTween.Sequence();
                             m_seqence.SetDelay(delay);
@@ -170,10 +174,11 @@ namespace DorroNo
 
                         float begAlpha = GetCaptureValue("beganAlpha", target.alpha);
                         Vector3 begScale = GetCaptureValue("beganScale", target.transform.localScale);
+                        int remaining = loopCount > 0 ? loopCount : -1;
 
-                        while (loopCount != 0)
+                        while (remaining != 0)
                         {
-                            loopCount--;
+                            remaining--;
 
                             target.alpha = begAlpha;
                             target.transform.localScale = begScale;
@@ -203,10 +208,11 @@ namespace DorroNo
                         // End scale is beg * (1 + rate): (1, 1, 1) with rate 0.1 gives (1.1, 1.1,
                         // 1.1).
                         Vector3 end = GetCaptureValue("end", beg + (beg * rate));
+                        int remaining = loopCount > 0 ? loopCount : -1;
 
-                        while (loopCount != 0)
+                        while (remaining != 0)
                         {
-                            loopCount--;
+                            remaining--;
 
                             m_seqence = DOTween.Sequence();
                             m_seqence.SetDelay(delay);
