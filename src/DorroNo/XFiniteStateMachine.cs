@@ -61,7 +61,8 @@ namespace DorroNo
 
 		public bool ContainsCustomAttribute<T>(string stateName) where T : CustomStateAttribute
 		{
-			return this.FindCustomAttribute<T>(stateName) != null;
+			FiniteStateDescriptor descriptor = FindDescriptor(stateName);
+			return descriptor != null && descriptor.FindCustomAttribute<T>() != null;
 		}
 
 		public T FindCustomAttribute<T>(string stateName) where T : CustomStateAttribute
