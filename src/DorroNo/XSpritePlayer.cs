@@ -28,6 +28,7 @@ namespace DorroNo
 
         public float PlaySecond = 1.0f;
         private float m_speed;
+        private int m_loopsPlayed;
 
         [SerializeField]
         private int m_startIndex;
@@ -174,16 +175,17 @@ namespace DorroNo
 
             if (Application.isPlaying)
             {
-                // Counting down from 1 reaches 0 and ends. Starting at 0 or below it only goes
-                // further negative and never hits 0, so it loops forever. Each further loop is a
+                // Passes are counted up to LoopCount, then it ends. With LoopCount at 0 or below
+                // it loops forever. Each further loop is a
                 // new coroutine that waits LoopDelay first.
-                LoopCount--;
-                if (LoopCount != 0)
+                m_loopsPlayed++;
+                if (LoopCount <= 0 || m_loopsPlayed < LoopCount)
                 {
                     StartCoroutine(CoPlay(LoopDelay));
                 }
                 else
                 {
+                    m_loopsPlayed = 0;
                     // Placed under the same parent, so the chained object is not destroyed along
                     // with this one below.
                     if (PrefabChain != null)
@@ -227,6 +229,7 @@ namespace DorroNo
         public void Stop()
         {
             CurrentSprite = null;
+            m_loopsPlayed = 0;
             StopAllCoroutines();
         }
 
