@@ -110,10 +110,9 @@ public class DropBoxItems
             int prob = m_items[i].Probability;
             if (itemID == m_items[i].ItemID)
             {
-                // Only the first entry with a matching ItemID is scaled here, while the picking
-                // loop below scales every match.
-                offset = (int)(prob * multiply) - prob;
-                break;
+                // Every entry with a matching ItemID is scaled here, as in the picking loop
+                // below.
+                offset += (int)(prob * multiply) - prob;
             }
         }
 
