@@ -40,15 +40,15 @@ public class EventAnimtor : MonoBehaviour
     // enum타입 EventIDs에 들어있는 문자열값으로 이벤트 아이디 가져오기
     static public EventIDs ConvertToEventID(string eventName)
     {
-        // Enum.Parse throws on an unknown name rather than returning null, so a misspelled event
-        // name fails here instead of falling back to UNDEFINDED.
-        var retEvent = System.Enum.Parse(typeof(EventIDs), eventName);
-        if (retEvent == null)
+        // Enum.TryParse returns false on an unknown or empty name, so a misspelled event
+        // name falls back to UNDEFINDED.
+        EventIDs retEvent;
+        if (!System.Enum.TryParse(eventName, out retEvent))
         {
             Log.Warning("이벤트 아이디를 찾을 수 없습니다. {0}", eventName);
             return EventIDs.UNDEFINDED;
         }
-        return (EventIDs)retEvent;
+        return retEvent;
     }
 
     protected void Awake()
