@@ -115,14 +115,17 @@ public class EventLandController : XBehaviour
                 brick.SetActiveGasDeco(false);
                 break;
             case (int)BrickType.OBSTACLE:
+                brick.SetActiveGasDeco(false);
                 brick.SetActiveObstacle(true);
                 brick.SetObstacleSprite(data.ImageIndex);
                 break;
             case (int)BrickType.GAS:
+                brick.SetActiveObstacle(false);
                 brick.SetActiveGasDeco(true);
                 brick.SetGasDecoSprite();
                 break;
             case (int)BrickType.GAS_PREV:
+                brick.SetActiveObstacle(false);
                 brick.SetGasSprite(data.ImageIndex);
                 brick.SetActiveGasDeco(false);
                 break;
