@@ -68,6 +68,7 @@ public class EventPrefabFactory : XBehaviour
 
     protected override void OnInit()
     {
+        HashSet<int> registeredEventIDs = new HashSet<int>();
         for (int i = 0; i < preloads.Length; ++i)
         {
             // Entries without a trigger or prefab are only reachable through the name and trigger
@@ -82,9 +83,12 @@ public class EventPrefabFactory : XBehaviour
             if (eventTypeByString != null)
             {
                 int eventID = (int)eventTypeByString;
-                // Entries sharing a trigger register the same handler more than once, and each
-                // call spawns every matching entry.
-                AddEventListener(eventID, HandleInstantiatePrefab);
+                // Entries sharing a trigger register the handler once, and each call spawns every
+                // matching entry.
+                if (registeredEventIDs.Add(eventID))
+                {
+                    AddEventListener(eventID, HandleInstantiatePrefab);
+                }
             }
         }
     }
