@@ -394,32 +394,36 @@ public class FeverController : XBehaviour
 
         FeverSliderValue = FeverMax;
 
-        while (m_timeValue > 0f)
+        do
         {
-            bool isDiggingComplete = GameApp.User.IsStageDiggingComplete();
-            bool isGroggy = GameApp.User.Hero.IsGroggy;
-
-            // The timer pauses while the hero rests, is groggy, or digging is complete. Nothing is
-            // saved during those pauses.
-            if (!m_isRestHero && !isDiggingComplete && !isGroggy)
+            while (m_timeValue > 0f)
             {
-                m_timeValue -= reduceValue;
+                bool isDiggingComplete = GameApp.User.IsStageDiggingComplete();
+                bool isGroggy = GameApp.User.Hero.IsGroggy;
 
-                UpdateFeverTimeLabel(feverTime * m_timeValue);
+                // The timer pauses while the hero rests, is groggy, or digging is complete. Nothing is
+                // saved during those pauses.
+                if (!m_isRestHero && !isDiggingComplete && !isGroggy)
+                {
+                    m_timeValue -= reduceValue;
 
-                // Saved every step so a restart resumes with the remaining time.
-                PlayerPrefs.SetFloat("ContinuousUsePotionValue", m_timeValue);
+                    UpdateFeverTimeLabel(feverTime * m_timeValue);
 
-                // The slider shows only the last unit, so it stays full until less than one
-                // duration remains.
-                FeverSliderValue = Mathf.Clamp(m_timeValue, 0, 1);
+                    // Saved every step so a restart resumes with the remaining time.
+                    PlayerPrefs.SetFloat("ContinuousUsePotionValue", m_timeValue);
+
+                    // The slider shows only the last unit, so it stays full until less than one
+                    // duration remains.
+                    FeverSliderValue = Mathf.Clamp(m_timeValue, 0, 1);
+                }
+
+                yield return new WaitForFixedUpdate();
             }
 
-            yield return new WaitForFixedUpdate();
+            // Short hold before fever ends and the effects stop.
+            yield return new WaitForSeconds(0.5f);
         }
-
-        // Short hold before fever ends and the effects stop.
-        yield return new WaitForSeconds(0.5f);
+        while (m_timeValue > 0f);
 
         PlayerPrefs.SetFloat("ContinuousUsePotionValue", 0);
 

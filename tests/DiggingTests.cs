@@ -183,6 +183,21 @@ public class DiggingTests
     }
 
     [Fact]
+    public void AFeverPotionUsedInTheHoldAfterTheCountdownStillAddsItsThirtySeconds()
+    {
+        Enter();
+        GameApp.User.AddItem(1001, 2);
+        Send("ButtonUseFeverPotion", "OnClick");
+        Engine.Wait(30.3f);   // the 30 s have run out: the half-second hold before the fever ends
+        Assert.True(PlayerPrefs.GetFloat("ContinuousUsePotionValue") <= 0f);
+        Send("ButtonUseFeverPotion", "OnClick");
+        Engine.Wait(1f);
+        Assert.Equal(0, GameApp.User.UseItem.FeverPotionCount);
+        Assert.True(Object.FindObjectOfType<GameUnit>().IsFeverTime);
+        Assert.True(PlayerPrefs.GetFloat("ContinuousUsePotionValue") > 0.9f);
+    }
+
+    [Fact]
     public void ThePowerCandyTriplesTheTapDamageForThirtySeconds()
     {
         Enter();
