@@ -186,6 +186,8 @@ public class GameRule : XBehaviour
         if (m_currentStage.IsEventStage())
         {
             GameNotice.Show(Localization.Get("ERR_UNAVAILABLE_ACTION_EVENT_STAGE"), 2.3f);
+            yield return null;
+            m_coroutine = null;
             yield break;
         }
         int currentStageTID = m_currentStage.TID;
