@@ -36,8 +36,10 @@ public class PlayerBrickConverter : JsonConverter
 {
 	public override bool CanConvert(Type objectType)
 	{
-		return typeof(IPlayerBrick).IsAssignableFrom(objectType);
+		return objectType == typeof(IPlayerBrick);
 	}
+
+	public override bool CanWrite { get { return false; } }
 
 	/// <summary>
 	/// Any TypeName other than the ore or gas names is read back as PlayerObstacleBrick.
