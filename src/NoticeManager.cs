@@ -51,7 +51,10 @@ public class NoticeManager : DorroNo.ServiceBase<NoticeManager>
     {
         // The view is detached from the previous scene's UI root here. Show attaches it again
         // under whichever UIRoot it finds next.
+        if (m_view == null)
+            return;
         m_view.transform.SetParent(null);
+        UnityEngine.Object.DontDestroyOnLoad(m_view);
     }
     #endregion MonoBehaviour methods
 
@@ -60,6 +63,12 @@ public class NoticeManager : DorroNo.ServiceBase<NoticeManager>
     {
         // Show expects a UIRoot to exist in the loaded scenes and reparents the view under it on
         // every call.
+        if (m_view == null)
+        {
+            m_view = DorroNo.ResourceManager.Instantiate("VP_NoticePopup", null);
+            UnityEngine.Object.DontDestroyOnLoad(m_view);
+            m_view.SetActive(false);
+        }
         var root = GameObject.FindObjectOfType<UIRoot>();
         m_view.transform.SetParent(root.transform);
         m_view.transform.localScale = Vector3.one;
