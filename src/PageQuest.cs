@@ -112,8 +112,9 @@ public class PageQuest : XBehaviour {
         var firstRewardRelics = new List<PlayerRelic>();
 
         // A zero bound in either field means the stage has no relics; the old panels are then kept
-        // and only the marker is hidden.
+        // and the relic count and marker are cleared.
         if (stage.MaxRelicTID == 0 || stage.MinRelicTID == 0) {
+            m_gatherRelicCount = 0;
             RelicsNotice.SetActive(false);
             return;
         }
