@@ -199,6 +199,7 @@ public class PageQuest2 : XBehaviour {
         // A zero bound means the stage has no relics; old panels remain and only the marker is
         // hidden.
         if (stage.MaxRelicTID == 0 || stage.MinRelicTID == 0) {
+            m_gatherRelicCount = 0;
             RelicsNotice.SetActive(false);
             return;
         }
