@@ -19,6 +19,7 @@ public class PageShop : XBehaviour
     public UIToggle toggleItem;
 
     string m_currentCategory;
+    int m_refreshVersion;
 
     /// <summary>
     /// Only the three known categories pass; anything else logs a warning and is rejected.
@@ -120,10 +121,12 @@ public class PageShop : XBehaviour
     void SetupStorePanels()
     {
         IAPManager IAP = FindObjectOfType<IAPManager>();
+        int version = m_refreshVersion;
 
         // These panels are built only once the store products are available, inside the callback.
         IAP.Initialize((Product[] products) =>
         {
+            if (version != m_refreshVersion) return;
             var shopDatas = ServiceBase<DataService>.Instance.GetValues<ShopData>()
                 .Where(data => data.Tap == ShopPanelCategories.TAP_COOKIE_INDEX && data.TID > 0)
                 .OrderBy(data => data.DisplayOrder);
@@ -155,9 +158,11 @@ public class PageShop : XBehaviour
     void SetupItemPanels()
     {
         var IAP = FindObjectOfType<IAPManager>();
+        int version = m_refreshVersion;
 
         IAP.Initialize(products =>
         {
+            if (version != m_refreshVersion) return;
             var shopDatas = ServiceBase<DataService>.Instance.GetValues<ShopData>()
                 .Where(data => data.Tap == ShopPanelCategories.TAP_ITEM_INDEX && data.TID > 0)
                 .OrderBy(data => data.DisplayOrder);
@@ -223,6 +228,7 @@ public class PageShop : XBehaviour
     void Refresh()
     {
         // Every refresh destroys all panels and builds them again from the data.
+        m_refreshVersion++;
         RemoveChildrenAll();
 
         if (m_currentCategory == ShopPanelCategories.Gold)
