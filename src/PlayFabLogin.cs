@@ -423,7 +423,7 @@ public class PlayFabLogin : PlayFabBehaviour
         catch (Exception e)
         {
             Log.Error(e.ToString());
-            callback(false, result);
+            callback(true, result);
             return;
         }
 

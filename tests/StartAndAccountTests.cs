@@ -213,6 +213,16 @@ public class StartAndAccountTests
     }
 
     [Fact]
+    public void UnreadableVersionInfoInTitleDataFailsTheLogin()
+    {
+        AgreeTermsAndLogInAsGuest("not json");
+
+        Assert.Contains(Localization.Get("TEXT_AUTH_FAILED"), Program.Show());
+        Assert.Null(Open<DlgChangeNick>());
+        Assert.False(LoginHelper.HasSavedLoginData());
+    }
+
+    [Fact]
     public void InGameMainTheHeartbeatSeesAForcedUpdateAndSendsThePlayerBackToSplash()
     {
         TestGame.EnterMain();
