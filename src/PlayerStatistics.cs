@@ -41,8 +41,8 @@ public class PlayerStatistics : IDataSource
     public int GetStatistic(string name) {
         switch (name) {
             case "Gold":
-                // Throws OverflowException once the total exceeds int.MaxValue.
-                return int.Parse(TotalGameMoney.ToString());
+                // Totals above int.MaxValue are reported as int.MaxValue.
+                return (int)Math.Min(TotalGameMoney, (long)int.MaxValue);
             case "OreCount":
                 return TotalOreCount;
         }
