@@ -371,16 +371,16 @@ namespace Protocol
 			// 1시간 미만
 			else if (span.TotalMinutes < 60)
 			{
-				return string.Format(Localization.Get("FORMAT_MIN_SEC"), totalSeconds / 60, totalSeconds % 60);
+				return string.Format(Localization.Get("FORMAT_MIN_SEC"), (int)(totalSeconds / 60), (int)(totalSeconds % 60));
 			}
 			// 1일 미만
 			else if(span.TotalDays < 1)
 			{
-				return string.Format(Localization.Get("FORMAT_HOUR_MIN"), totalMinutes / 60, totalMinutes % 60);
+				return string.Format(Localization.Get("FORMAT_HOUR_MIN"), (int)(totalMinutes / 60), (int)(totalMinutes % 60));
 			}
 			else
 			{
-				return string.Format(Localization.Get("FORMAT_DAY_HOUR"), totalHours / 24, totalHours % 24);
+				return string.Format(Localization.Get("FORMAT_DAY_HOUR"), (int)(totalHours / 24), (int)(totalHours % 24));
 			}
 		}
 	}
