@@ -61,7 +61,7 @@ public class RangeConverter : JsonConverter
 
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
-        var text = value.ToString();
+        var text = string.Format("{0},{1}", ((Range)value).Min, ((Range)value).Max);
         serializer.Serialize(writer, text);
     }
 }
