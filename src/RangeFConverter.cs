@@ -53,7 +53,7 @@ public class RangeFConverter : Newtonsoft.Json.JsonConverter
 
     public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, Newtonsoft.Json.JsonSerializer serializer)
     {
-        var text = value.ToString();
+        var text = string.Format("{0},{1}", ((RangeF)value).Min, ((RangeF)value).Max);
         serializer.Serialize(writer, text);
     }
 }
