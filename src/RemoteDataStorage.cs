@@ -97,12 +97,13 @@ public class RemoteDataStorage : XDataStorage
 
         // A leftover local file means the last upload did not finish, so it is treated as newer
         // than the server copy.
-        if (trustLocalData && File.Exists(SaveFilePath))
+        PlayerData localData = (trustLocalData && File.Exists(SaveFilePath)) ? LocalLoad() : null;
+        if (localData != null)
         {
             GameData = null;
-            // LocalLoad returns null on a read or decrypt error, and the next line would then
-            // fail.
-            GameData = LocalLoad();
+            // LocalLoad returns null on a read or decrypt error, in which case server data or
+            // defaults are used instead.
+            GameData = localData;
             Lw.Trace("User data loaded.(Local used)");           
             GameData.PlayFabId = login.PlayFabId;
             GameData.ServerData.UpdateFromLoginResult(login);
