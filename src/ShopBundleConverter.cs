@@ -67,7 +67,10 @@ public class ShopBundleConverter : JsonConverter
 
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
-        var text = value.ToString();
+        var parts = new List<string>();
+        foreach (var item in ((ShopBundle)value).Items)
+            parts.Add(item.itemTid + ":" + item.itemCount);
+        var text = string.Join(",", parts.ToArray());
         serializer.Serialize(writer, text);
     }
 }
