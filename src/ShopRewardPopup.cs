@@ -215,6 +215,9 @@ public class ShopRewardPopup : DorroNo.EzPopup
         grid.Reposition();
         // The touch button is hidden so the second page is shown only once.
         touchButton.SetActive(false);
+
+        // The 3-second auto close starts once the remaining rewards are shown.
+        m_coroutine = StartCoroutine(CoWait());
     }
 
     protected override IEnumerator OnOpen()
@@ -226,8 +229,9 @@ public class ShopRewardPopup : DorroNo.EzPopup
         // Tap-to-close becomes available only after the Open animation ends.
         EnableTapClose = true;
 
-        // The 3-second auto close starts whatever the reward count is.
-        m_coroutine = StartCoroutine(CoWait());
+        // The 3-second auto close starts here only when every reward is already shown.
+        if (m_rewardTIDs == null || m_rewardTIDs.Length <= 3)
+            m_coroutine = StartCoroutine(CoWait());
     }
 
     protected override IEnumerator OnClose()
