@@ -30,6 +30,11 @@ public class TitleHeroUnit : UnitBase
         if (drillTID != 200001)
         {
             var drillData = FindData<DataModel.DrillData>(drillTID);
+            if (drillData == null)
+            {
+                Lw.Warning("Equip failed - Drill not found. {0}", drillTID);
+                return;
+            }
             var sprite = ResourceManager.LoadSprite(drillData.Sprite);
             if (sprite == null)
             {
