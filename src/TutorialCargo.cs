@@ -50,7 +50,7 @@ public class TutorialCargo : XBehaviour
     {
         // Only the first click counts, so the click event is sent once per component, since Start
         // alone resets the flag.
-        if (m_isClicked)
+        if (m_isClicked || m_isFading)
         {
             return;
         }
@@ -62,7 +62,7 @@ public class TutorialCargo : XBehaviour
 
     public void OnNotifyButtonSellAllOre()
     {
-        if (m_isClicked)
+        if (m_isClicked || m_isFading)
         {
             return;
         }
@@ -130,8 +130,8 @@ public class TutorialCargo : XBehaviour
 
     private void Close()
     {
-        // A click during a fade still marks the flag, but the panel stays open and the listener is
-        // not called.
+        // A call during a fade is ignored, so the panel stays open and the listener is not
+        // called.
         if (m_isFading)
         {
             return;
