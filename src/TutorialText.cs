@@ -127,7 +127,9 @@ public class TutorialText : XBehaviour
 	private void Close ()
 	{
 		m_panel.FadeOut (Consts.TutorialPopupFadeTime);
-		Destroy (spine.gameObject);
+		if (spine != null) {
+			Destroy (spine.gameObject);
+		}
 		if (m_onClosed != null) {
 			m_onClosed ();
 		}
