@@ -62,7 +62,7 @@ public class TutorialUseItem : XBehaviour
 	public void OnNotifyUseDynamite ()
 	{
         // 체크
-        if (m_isClicked)
+        if (m_isClicked || m_isFading)
         {
             return;
         }
