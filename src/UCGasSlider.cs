@@ -103,6 +103,12 @@ public class UCGasSlider : XBehaviour
         //우선 남은시간부터
         TimeBar.SetValue(1);
 
+        if (m_coroutine != null)
+        {
+            StopCoroutine(m_coroutine);
+            m_coroutine = null;
+        }
+
         m_widget.TweenCancel();
         m_widget.FadeIn(0.35f).OnComplete(() =>
         {
