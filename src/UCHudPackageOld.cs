@@ -17,7 +17,7 @@ public class UCHudPackageOld : XBehaviour {
 
 	// Use this for initialization
 	protected void Start () {
-		if (GetPackageIndexOutRange()) {
+		if (GameApp.User.Statistics.PopupPackageIndex != 0 && GetPackageIndexOutRange()) {
 			SetGameObjectActive(false);
 			return;
 		}
@@ -33,7 +33,7 @@ public class UCHudPackageOld : XBehaviour {
 				GameApp.User.Statistics.PopupPackageIndex = 1;
 			}
 			if(GetAlreadyBuyPackage(GameApp.User.Statistics.PopupPackageIndex) == true) {
-				return;
+				SetGameObjectActive(false);
 			}
 			UpdatePopupPackage();
 			// Polls every second so the one-hour show window and the 24-hour move to the next
