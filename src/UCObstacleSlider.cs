@@ -132,7 +132,7 @@ public class UCObstacleSlider : XBehaviour {
 
                 // When HP reaches zero with a puzzle icon, all items still remaining are granted
                 // as pieces, so none are left on the brick.
-                if (CenterItemIcon.spriteName == kPuzzleIconName) {
+                if (RightItemIcon.spriteName == kPuzzleIconName) {
                     SendEvent(EventId.PuzzleMined, eventArgs);
                     playerStage.AddOwningPuzzlePieces();
                     obstacleBrick.RemainItemCount -= 1;
