@@ -71,9 +71,11 @@ public class UCPanelEvent : XBehaviour
 
     public void OnNotifyReward()
     {
-        // Only marks the reward on the server data; the list rebuild depends on a separate
-        // UpdateEventQuest event.
+        // Marks the reward on the server data and notifies the caller; the list rebuild depends
+        // on a separate UpdateEventQuest event.
         GameApp.User.ServerData.SetEventQuestRewarded(m_tid);
+        if (m_OnReward != null)
+            m_OnReward();
     }
 
     private void HandleLocaleChanged(object sender, GameEventArgs e)
