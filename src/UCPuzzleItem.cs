@@ -79,7 +79,7 @@ public sealed class UCPuzzleItem : XBehaviour {
         {
             UpdateStageSprite();
         }
-        else if(playerStage.OwningPuzzlePieces.Length == 9)
+        else if(playerStage != null && playerStage.OwningPuzzlePieces.Length == 9)
         {
             UpdateStageSprite();
         }
