@@ -103,10 +103,10 @@ public class UFO : XBehaviour
   void OnTouchStart(Gesture gesture)
   {
     Vector3 wp = UICamera.mainCamera.ScreenToWorldPoint(gesture.position);
-    // Any 2D collider under the touch counts as a hit, not only this saucer's.
+    // Only this saucer's collider counts as a hit, and only while it is flying.
     var hit = Physics2D.OverlapPoint(wp);
 
-    if (hit != null)
+    if (m_isPlaying && hit != null && hit.transform.IsChildOf(transform))
     {
       GameApp.User.ServerData.AddEventQuestValue(7100001);
       // The active skin decides the reward: "ufo" gives the ad, any other skin gives event items.
