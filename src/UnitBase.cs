@@ -18,6 +18,7 @@ public abstract class UnitBase : XBehaviour
     private GameObject m_prefab;
 
     private SpineStateMachine m_stateMachine = null;
+    private Coroutine m_loading = null;
 
     public Spine.Unity.SkeletonAnimation Animation
     {
@@ -84,9 +85,9 @@ public abstract class UnitBase : XBehaviour
     protected virtual void WalkTo(Vector3 target)
     {
         // Only a UnitStateMachine can walk; any other state machine makes this call do nothing.
-        if (m_stateMachine is UnitStateMachine)
+        if (StateMachine is UnitStateMachine)
         {
-            var stateMachine = m_stateMachine as UnitStateMachine;
+            var stateMachine = StateMachine as UnitStateMachine;
             stateMachine.ChangeState<EnumUnitState>(EnumUnitState.Walk);
 
             transform.DOLocalMove(target, 1.5f)
@@ -122,7 +123,7 @@ public abstract class UnitBase : XBehaviour
             var startValue = fromValue == null ? Skeleton.A : fromValue.Value;
 
             DOTween.To(
-                value => { Skeleton.A = value; },
+                value => { var skeleton = Skeleton; if (skeleton != null) { skeleton.A = value; } },
                 startValue,
                 toValue,
                 duration
@@ -194,6 +195,7 @@ public abstract class UnitBase : XBehaviour
         // TID is stored before the name lookup, so an unknown TID still counts as current and
         // requesting it again will not retry.
         TID = unitTID;
+        if (m_loading != null) { StopCoroutine(m_loading); m_loading = null; }
         // TID 0 means no unit: the current model is unloaded and nothing is loaded in its place.
         if (TID == 0)
         {
@@ -204,8 +206,8 @@ public abstract class UnitBase : XBehaviour
         string assetName = GetAssetName(TID);
         if (string.IsNullOrEmpty(assetName)) { return; }
 
-        // If a previous load has not finished, that coroutine keeps running; its result replaces
-        // whatever model is current when it completes.
-        StartCoroutine(CoLoadAsset(assetName + ".prefab"));
+        // If a previous load has not finished, that coroutine has been stopped above, so only
+        // the latest request produces a model.
+        m_loading = StartCoroutine(CoLoadAsset(assetName + ".prefab"));
     }
 }
