@@ -141,14 +141,17 @@ public class LandController : XBehaviour
 			brick.SetActiveGasDeco (false);
 			break;
 		case (int)BrickType.OBSTACLE:
+			brick.SetActiveGasDeco (false);
 			brick.SetActiveObstacle (true);
 			brick.SetObstacleSprite (data.ImageIndex);
 			break;
 		case (int)BrickType.GAS:
+			brick.SetActiveObstacle (false);
 			brick.SetActiveGasDeco (true); // Active gas's decoration object
 			brick.SetGasDecoSprite ();
 			break;
 		case (int)BrickType.GAS_PREV:
+			brick.SetActiveObstacle (false);
 			brick.SetGasSprite (data.ImageIndex); // Set gas's real image
 			brick.SetActiveGasDeco (false);
 			break;
