@@ -11,8 +11,7 @@ namespace DorroNo
         public SpriteBlendMode BlendMode;
 
         /// <summary>
-        /// The tooltip says a LoopCount of 0 or below loops forever, since the decrement never
-        /// reaches zero.
+        /// The tooltip says a LoopCount of 0 or below loops forever.
         /// </summary>
         [Tooltip(@"0 이하 무한 루프")]
         public int LoopCount = 1;
@@ -42,6 +41,7 @@ namespace DorroNo
 
         private UISprite m_sprite;
         private List<string> m_spriteNames = new List<string>();
+        private int m_loopsPlayed;
 
         protected void Awake()
         {
@@ -147,6 +147,7 @@ namespace DorroNo
         public void Stop()
         {
             m_sprite.spriteName = null;
+            m_loopsPlayed = 0;
             // Stops every coroutine on this behaviour, not just the playback one.
             StopAllCoroutines();
         }
@@ -213,11 +214,10 @@ namespace DorroNo
 
             if (Application.isPlaying)
             {
-                // Changes the public field, so a replay keeps the loops that are left rather than
-                // the count first set.
-                LoopCount--;
+                // Passes are counted up to LoopCount, so a replay runs the full count again.
+                m_loopsPlayed++;
 
-                if (LoopCount != 0)
+                if (LoopCount <= 0 || m_loopsPlayed < LoopCount)
                 {
                     // Each loop starts a fresh coroutine, which waits LoopDelay and picks a new
                     // rotation, scale and speed.
@@ -225,6 +225,7 @@ namespace DorroNo
                 }
                 else
                 {
+                    m_loopsPlayed = 0;
                     if (PrefabChain != null)
                     {
                         // The chain prefab is made under the same parent as this object.
