@@ -161,4 +161,16 @@ public class DropBoxItems
         Log.Error("DropBoxItem, RandomPick failed.");
         return null;
     }
+
+    /// <summary>
+    /// The FromString format, which DropBoxItemsConverter writes: "prob:itemID:min:max" entries
+    /// separated by commas.
+    /// </summary>
+    public override string ToString()
+    {
+        var parts = new List<string>();
+        foreach (var item in m_items)
+            parts.Add(item.Probability + ":" + item.ItemID + ":" + item.CountMin + ":" + item.CountMax);
+        return string.Join(",", parts.ToArray());
+    }
 }
