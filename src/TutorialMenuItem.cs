@@ -175,7 +175,7 @@ public class TutorialMenuItem : XBehaviour
 	public void OnNotifyExchangeUnit ()
 	{
 		// 플래그 체크해서 한번만 누르기
-		if (m_isClicked) {
+		if (m_isClicked || m_isFading) {
 			return;
 		}
 
@@ -200,7 +200,7 @@ public class TutorialMenuItem : XBehaviour
 	public void OnNotifyDrillLevelUp ()
 	{
 		// 플래그 체크해서 한번만 누르기
-		if (m_isClicked) {
+		if (m_isClicked || m_isFading) {
 			return;
 		}
 		m_isClicked = true;
@@ -218,7 +218,7 @@ public class TutorialMenuItem : XBehaviour
 	public void OnNotifyUpgradeCargo ()
 	{
 		// 플래그 체크해서 한번만 누르기
-		if (m_isClicked) {
+		if (m_isClicked || m_isFading) {
 			return;
 		}
 		m_isClicked = true;
