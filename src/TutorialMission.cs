@@ -97,7 +97,7 @@ public class TutorialMission : XBehaviour
 	public void OnNotifyButtonAccept ()
 	{
         // 체크
-        if (m_isClicked)
+        if (m_isClicked || m_isFading)
         {
             return;
         }
@@ -121,7 +121,7 @@ public class TutorialMission : XBehaviour
 	public void OnNotifyButtonComplete ()
 	{
         // 체크
-        if (m_isClicked)
+        if (m_isClicked || m_isFading)
         {
             return;
         }
