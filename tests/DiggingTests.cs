@@ -2,7 +2,7 @@ using DorroNo;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The digging loop in GameMain (jobs 15–28), driven as the start drives it.</summary>
+/// <summary>The digging loop in GameMain, driven as the start drives it.</summary>
 public class DiggingTests
 {
     static PlayerStage Stage { get { return GameApp.User.GetCurrentPlayerStage(); } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the mailbox, the ranking board, the event map and the partner (CoinSerf) account link,
+/// The mailbox, the ranking board, the event map and the partner (CoinSerf) account link,
 /// each from GameMain after the title path, as the start drives them.
 /// </summary>
 public class MailRankingEventTests

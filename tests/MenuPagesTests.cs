@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The menu pages of GameMain (jobs 29–40): each job runs through the page's own handler, reached
+/// The menu pages of GameMain: each job runs through the page's own handler, reached
 /// as the start's `send`/`click` reaches it.
 /// </summary>
 public class MenuPagesTests
@@ -131,7 +131,7 @@ public class MenuPagesTests
         Assert.Equal(2L * 3, GameApp.User.GameMoney);
     }
 
-    // The debug panel's FreeLevelUp (job 58) for the level-ups given; the flag is static, so it is
+    // The debug panel's FreeLevelUp for the level-ups given; the flag is static, so it is
     // switched off again for the next test.
     static void WithFreeLevelUp(System.Action levelUps)
     {
@@ -165,7 +165,7 @@ public class MenuPagesTests
         Assert.Equal(40, GameApp.User.Cargo.LoadingMaxSize);
         Assert.Equal(10L, GameApp.User.GameMoney);
 
-        // FreeLevelUp (job 58) takes the cargo past 300005 to the panel's cap, 300030.
+        // FreeLevelUp takes the cargo past 300005 to the panel's cap, 300030.
         WithFreeLevelUp(() =>
         {
             for (int i = 0; i < 29; i++)
@@ -197,7 +197,7 @@ public class MenuPagesTests
         Assert.Equal(Localization.Get("SYS_ERR_ORE"), TakeMessage());
         Assert.Equal(2, GameApp.User.Drill.Level);
 
-        // The debug option FreeLevelUp (job 58) takes the drill past level 20; on the next start
+        // The debug option FreeLevelUp takes the drill past level 20; on the next start
         // (tutorial cleared) the hero digs with it.
         WithFreeLevelUp(() =>
         {

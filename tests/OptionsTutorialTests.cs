@@ -4,7 +4,7 @@ using PlayFab.Internal;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Options (sound, language, help), the tutorial, the epilogue and the background checks (issue 9).</summary>
+/// <summary>Options (sound, language, help), the tutorial, the epilogue and the background checks.</summary>
 public class OptionsTutorialTests
 {
     static GameObject Find(string path) { return Program.FindObject(path); }

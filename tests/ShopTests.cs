@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Shop and offers (group D, jobs 41–46): each driven as the start drives it, through the game's code.</summary>
+/// <summary>Shop and offers: each driven as the start drives it, through the game's code.</summary>
 public class ShopTests
 {
     /// <summary>A new account in GameMain with the tutorial cleared (the game's own debug cheat), where the offers live.</summary>

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the start up to the main scene (boot, splash, terms, login, nickname, prologue) and the
+/// The start up to the main scene (boot, splash, terms, login, nickname, prologue) and the
 /// account jobs around it (link, version checks, session, save, entry pop-ups, exit).
 /// </summary>
 public class StartAndAccountTests
