@@ -10,21 +10,6 @@ namespace DorroNo
         public float initialVelocity;
         public bool autoRotation;
 
-        private float m_screenHalfWidth;
-        private float m_screenHalfHeight;
-
-        /// <summary>
-        /// Half the UIRoot manual size is the offset that turns a screen-space touch position into
-        /// a local position centred on the root. This assumes a UIRoot exists in the scene when
-        /// this component wakes.
-        /// </summary>
-        protected void Awake()
-        {
-            UIRoot uiRoot = FindObjectOfType<UIRoot>();
-            m_screenHalfWidth = uiRoot.manualWidth * 0.5f;
-            m_screenHalfHeight = uiRoot.manualHeight * 0.5f;
-        }
-
         protected void OnDestroy()
         {
         }
