@@ -42,7 +42,7 @@ public class PlayerStatistics : IDataSource
         switch (name) {
             case "Gold":
                 // Totals above int.MaxValue are reported as int.MaxValue.
-                return (int)Math.Min(TotalGameMoney, (long)int.MaxValue);
+                return (int)Math.Min(TotalGameMoney, int.MaxValue);
             case "OreCount":
                 return TotalOreCount;
         }
