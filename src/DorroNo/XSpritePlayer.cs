@@ -175,9 +175,8 @@ namespace DorroNo
 
             if (Application.isPlaying)
             {
-                // Passes are counted up to LoopCount, then it ends. With LoopCount at 0 or below
-                // it loops forever. Each further loop is a
-                // new coroutine that waits LoopDelay first.
+                // Passes are counted up to LoopCount, then it ends. With LoopCount at 0 or below it
+                // loops forever. Each further loop is a new coroutine that waits LoopDelay first.
                 m_loopsPlayed++;
                 if (LoopCount <= 0 || m_loopsPlayed < LoopCount)
                 {
