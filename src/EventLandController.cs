@@ -155,7 +155,21 @@ public class EventLandController : XBehaviour
             return;
         }
 
-        ComponentEx.StopFx(this);
+        // A GAS brick plays the small effect and a PREV_GAS brick the full one; other bricks stop
+        // effects.
+        BrickData brickData = m_stageData.GetBrickInfo(m_currentStage.CurrentBrick.Index);
+        if (brickData.BrickType == (int)BrickType.GAS)
+        {
+            if (!ComponentEx.IsPlayFx(this, "prev_gas"))
+                ComponentEx.PlayFx(this, "fx_gas_eff_s", "prev_gas");
+        }
+        else if (brickData.BrickType == (int)BrickType.GAS_PREV)
+        {
+            if (!ComponentEx.IsPlayFx(this, "gas"))
+                ComponentEx.PlayFx(this, "fx_gas_eff", "gas");
+        }
+        else
+            ComponentEx.StopFx(this);
     }
 
     private void HandleEnterEventStage(object sender, GameEventArgs e)
