@@ -51,7 +51,7 @@ namespace DorroNo
             Lw.Debug("OnEnterScene, {0}", name);
         }
 
-        protected virtual void FixedUpdate()
+        protected virtual void Update()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {
